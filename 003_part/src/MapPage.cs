@@ -20,7 +20,7 @@ public class MapPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
         public SqlCommand Lt_SqlCommand;
         public SqlDataReader sql数据读取Reader;
 
-        protected webtop Pager1;
+        protected publish_webtop Pager1;
         protected System.Web.UI.WebControls.Literal WebTitle;
         protected System.Web.UI.WebControls.Literal WebContent;
 

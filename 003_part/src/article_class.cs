@@ -30,7 +30,7 @@ public class article_class : System.Web.UI.Page, System.Web.SessionState.IRequir
         public int ItemIndex;
         public int PageSize;
         public int current_view_page;
-        protected webtop Pager1;
+        protected publish_webtop Pager1;
         protected System.Web.UI.WebControls.Literal ArticlePageLink;
         protected System.Web.UI.WebControls.Literal WebCopyRight;
 

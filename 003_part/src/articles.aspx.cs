@@ -19,7 +19,7 @@ public class articles : System.Web.UI.Page
     public SqlCommand Lt_SqlCommand, Lt_SqlCommand_;
     public SqlDataReader sql数据读取Reader, sql数据读取Reader_;
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal WebCopyRight;
 
     protected void Page_Load(object sender, EventArgs e)

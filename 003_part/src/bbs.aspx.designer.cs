@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 public partial class BbsPage {
     /// <summary>Control Pager1 wurde automatisch generiert.
     /// Um es zu &#228;ndern, &#228;ndern Sie die Control-Deklaration im Designer-File.</summary>
-    protected global::webtop Pager1;
+    protected global::publish_webtop Pager1;
 
     /// <summary>Control WebCopyRight wurde automatisch generiert.
     /// Um es zu &#228;ndern, &#228;ndern Sie die Control-Deklaration im Designer-File.</summary>

@@ -23,7 +23,7 @@ public class catalog : System.Web.UI.Page
     public int RecordCount,PageCount, CurrentPage, ItemIndex,PageSize,current_view_page;
     public string catalogid;
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal ProductsPgeLink;
     protected Literal WebCopyRight;
 

@@ -12,7 +12,7 @@ using System.IO;
 
 public partial class code : System.Web.UI.Page
 {
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected System.Web.UI.WebControls.Literal Literal1;
     protected System.Web.UI.WebControls.TextBox code_title;
     protected System.Web.UI.WebControls.CheckBoxList tech_lang;

@@ -20,7 +20,7 @@ public class control : System.Web.UI.Page
     public string useridData;
     public string user_nameData;
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal Literal1;
     protected TextBox user_name;
     protected Literal userPhotoData;

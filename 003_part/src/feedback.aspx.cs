@@ -23,7 +23,7 @@ public partial class feedback : System.Web.UI.Page
     public  SqlCommand Lt_SqlCommand;
     public  SqlDataReader sql数据读取Reader;
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal Literal1;
     protected TextBox say_title;
     protected TextBox say_remark;

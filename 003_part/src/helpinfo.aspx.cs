@@ -18,7 +18,7 @@ public partial class helpinfo : System.Web.UI.Page
     public string[] PageDatas;
     public string articleid;
     public string articleContent;
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected System.Web.UI.WebControls.Literal EfectImagesData;
     protected System.Web.UI.WebControls.Literal WebCopyRight;
 

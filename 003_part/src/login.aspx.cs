@@ -20,7 +20,7 @@ public partial class login : System.Web.UI.Page
     public  SqlCommand Lt_SqlCommand;
     public  SqlDataReader sql数据读取Reader;
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected TextBox user_name;
     protected TextBox user_password;
     protected TextBox confirm_data;

@@ -21,7 +21,7 @@ public partial class newtitle : System.Web.UI.Page
     public  SqlCommand Lt_SqlCommand;
     public  SqlDataReader sql数据读取Reader;
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal Literal1;
     protected DropDownList classid;
     protected TextBox bbs_title;

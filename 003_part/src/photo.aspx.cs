@@ -13,7 +13,7 @@ using System.Data.SqlClient;
 
 public class photo : System.Web.UI.Page {
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal PhotoTitle;
     protected Literal PhotoLarge;
     protected Literal PhotoText;

@@ -15,7 +15,7 @@ using System.Data.SqlClient;
 /// </summary>
 public class photo_class : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected System.Web.UI.WebControls.Literal ProductsPageLink;
     protected System.Web.UI.WebControls.Literal WebCopyRight;
         public string[] WebPageKeyWords;

@@ -15,7 +15,7 @@ public class reg : System.Web.UI.Page
     public string[] WebPageKeyWords;
     public string[] pageWords;
 
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal Literal1;
     protected TextBox user_name;
     protected TextBox user_password;

@@ -24,7 +24,7 @@ public class thecart : System.Web.UI.Page
 
     public string sessionid;
     public string total;
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected DataGrid DataGrid1;
     protected Literal TotalPrices;
     protected Literal Literal1;

@@ -20,7 +20,7 @@ public partial class user : System.Web.UI.Page
     public System.Data.SqlClient.SqlDataReader sql数据读取Reader;
     public string useridData = null;
     public string user_nameData = null;
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected System.Web.UI.WebControls.Literal Literal1;
     protected System.Web.UI.WebControls.Literal user_name;
     protected System.Web.UI.WebControls.Literal userPhotoData;

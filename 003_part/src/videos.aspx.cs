@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 public class videos : System.Web.UI.Page
 {
-    protected webtop Pager1;
+    protected publish_webtop Pager1;
     protected Literal ProductsPageLink;
     protected Literal WebCopyRight;
     new ConnClass Conn_class = new ConnClass();

@@ -1,0 +1,5 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="publish_webtop" %>
+<div><asp:Literal ID="WebTopMenu" runat="server" /></div>
+<div><asp:Literal ID="WebMainMenu" runat="server" /></div>
+<div><asp:Literal ID="WebAuthour" runat="server" /> <asp:Literal ID="WebNotice" runat="server" /></div>
+<div><asp:Literal ID="WebKeyLink" runat="server" /></div>
