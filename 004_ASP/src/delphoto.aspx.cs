@@ -42,7 +42,7 @@ public partial class admin_delphoto : System.Web.UI.Page
             
             ProductOldimage(photoid);//删除原来的图片
             Conn_class.执行sql语句("delete from Lt_photo_data where photoid=" + photoid + ""); 
-            Conn_class.执行sql语句("delete from Lt_productslist where photoid=" + photoid + "");              
+            Conn_class.执行sql语句("delete from Lt_photo_comments where photoid=" + photoid + "");              
            
             Thread.Sleep(500);//暂停0.5秒
             Response.Redirect("photo_list.aspx?ptyoeid=" + ptypeid + "");

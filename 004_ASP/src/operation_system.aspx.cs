@@ -88,7 +88,7 @@ public class admin_operation_system : System.Web.UI.Page
                     int DeleteID;
                     if (int.TryParse(Request.QueryString["cd"].ToString().Trim(), out DeleteID) && System_object.执行sql语句("delete from Lt_operation_class where systemid=" + DeleteID + "") == true)
                     {
-                        if (System_object.执行sql语句("update Lt_systems set systemid=0 where systemid=" + DeleteID + "") == true)
+                        if (System_object.执行sql语句("update Lt_source_data set operation_os='0' where operation_os='" + DeleteID + "'") == true)
                         {
                             ShowLabel.Text = "<font color=\"#0000cc\">"+ pageWords[7] +"</font>";
                             showDefault();

@@ -316,7 +316,7 @@ namespace ASP {
                                 && (Request.QueryString["action"] != null) 
                                 && (Request.QueryString["action"] == "del"))) {
                         if ((System_object.执行sql语句(("delete from Lt_photo_type where ptypeid=" + (cd + ""))) 
-                                    && System_object.执行sql语句(("update Lt_photos set ptypeid=0 where ptypeid=" + (cd + ""))))) {
+                                    && System_object.执行sql语句(("update Lt_photo_data set classid=0 where classid=" + (cd + ""))))) {
                             ShowLabel.Text = ("<font color=\"#0000cc\">" + (pageWords[7] + "</font>"));
                             showDefault();
                             return;
