@@ -7,6 +7,9 @@ using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 
+// Tests share one site and database, and some change site-wide settings: they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // A visitor of the running site at http://localhost/: keeps its session cookie and follows no redirect.
 public class Web
 {
