@@ -81,7 +81,7 @@ CREATE TABLE Lt_user_say (id int IDENTITY(1,1) PRIMARY KEY, say_title nvarchar(2
 GO
 CREATE TABLE Lt_video_class (classid int IDENTITY(1,1) PRIMARY KEY, parentid int NOT NULL DEFAULT 0, class_name nvarchar(100) NULL, class_order int NOT NULL DEFAULT 0, page_title nvarchar(255) NULL, page_keywords nvarchar(1000) NULL, page_description nvarchar(1000) NULL, class_ico nvarchar(255) NULL, class_remark ntext NULL)
 GO
-CREATE TABLE Lt_video_data (sourceid int IDENTITY(1,1) PRIMARY KEY, classid int NOT NULL DEFAULT 0, source_title nvarchar(255) NULL, page_title nvarchar(255) NULL, page_keywords nvarchar(1000) NULL, page_description nvarchar(1000) NULL, source_url nvarchar(255) NULL, source_from nvarchar(255) NULL, source_content ntext NULL, source_image1 nvarchar(255) NULL, source_image2 nvarchar(255) NULL, imageid bigint NOT NULL DEFAULT 0, source_time datetime NULL DEFAULT GETDATE(), article_url nvarchar(255) NULL)
+CREATE TABLE Lt_video_data (sourceid int IDENTITY(1,1) PRIMARY KEY, classid int NOT NULL DEFAULT 0, source_title nvarchar(255) NULL, page_title nvarchar(255) NULL, page_keywords nvarchar(1000) NULL, page_description nvarchar(1000) NULL, source_url nvarchar(255) NULL, source_from nvarchar(255) NULL, source_content ntext NULL, source_image1 nvarchar(255) NULL, source_image2 nvarchar(255) NULL, imageid bigint NOT NULL DEFAULT 0, source_time datetime NULL DEFAULT GETDATE())
 GO
 -- columns 1 to 6 are read by position
 CREATE TABLE Lt_web_keywords (id int IDENTITY(1,1) PRIMARY KEY, page_title nvarchar(255) NULL, page_author nvarchar(255) NULL, page_copyright nvarchar(255) NULL, page_description nvarchar(1000) NULL, page_keywords nvarchar(1000) NULL, page_classification nvarchar(255) NULL)
@@ -104,8 +104,8 @@ CREATE VIEW Lt_products_view AS SELECT p.*, c.catalogid FROM Lt_products p LEFT 
 GO
 CREATE VIEW Lt_source_data_view AS SELECT s.*, c.class_name FROM Lt_source_data s LEFT JOIN Lt_source_class c ON c.classid = s.classid
 GO
--- explicit list: publish_video reads columns 3 to 12 by position, with class_name third
-CREATE VIEW Lt_video_data_view AS SELECT v.sourceid, v.classid, c.class_name, v.source_title, v.page_title, v.page_keywords, v.page_description, v.source_url, v.source_from, v.source_content, v.source_image1, v.source_image2, v.imageid, v.source_time, v.article_url FROM Lt_video_data v LEFT JOIN Lt_video_class c ON c.classid = v.classid
+-- explicit list: publish_video reads 15 columns by position (3 to 12 used), with class_name third
+CREATE VIEW Lt_video_data_view AS SELECT v.sourceid, v.classid, c.class_name, v.source_title, v.page_title, v.page_keywords, v.page_description, v.source_url, v.source_from, v.source_content, v.source_image1, v.source_image2, v.imageid, v.source_time, c.class_ico FROM Lt_video_data v LEFT JOIN Lt_video_class c ON c.classid = v.classid
 GO
 CREATE VIEW Lt_images_list AS SELECT id, imageid, image_path, confirmid FROM Lt_upload_image
 GO

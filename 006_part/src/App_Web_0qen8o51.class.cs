@@ -808,23 +808,23 @@ public class publish_helpinfo : global::System.Web.UI.Page, global::System.Web.S
                 // A null result leaves the keywords, images and content unset, so the page renders
                 // without article data.
                 if ((this.PageDatas != null)) {
-                    if ((this.PageDatas[3].Trim() != "")) {
+                    if ((this.PageDatas[4].Trim() != "")) {
                         this.WebPageKeyWords[0] = this.PageDatas[4].Trim();
                     }
                     else {
-                        this.WebPageKeyWords[0] = this.PageDatas[3].Trim();
+                        this.WebPageKeyWords[0] = this.PageDatas[2].Trim();
                     }
-                    if ((this.PageDatas[4].Trim() != "")) {
+                    if ((this.PageDatas[5].Trim() != "")) {
                         this.WebPageKeyWords[4] = this.PageDatas[5].Trim();
                     }
                     else {
-                        this.WebPageKeyWords[4] = this.PageDatas[3].Trim();
+                        this.WebPageKeyWords[4] = this.PageDatas[2].Trim();
                     }
-                    if ((this.PageDatas[5].Trim() != "")) {
+                    if ((this.PageDatas[6].Trim() != "")) {
                         this.WebPageKeyWords[3] = this.PageDatas[6].Trim();
                     }
                     else {
-                        this.WebPageKeyWords[3] = this.PageDatas[3].Trim();
+                        this.WebPageKeyWords[3] = this.PageDatas[2].Trim();
                     }
                     // Column 12 of the article row is the image group id whose confirmed images
                     // are shown.

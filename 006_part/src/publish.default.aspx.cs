@@ -100,7 +100,8 @@ public partial class publish_catalog : System.Web.UI.Page
         //获得记录总条数
         Conn = new SqlConnection(Conn_class.Return_Conn()); Conn.Open();
         SqlCommand Lt_SqlCommand = new SqlCommand("select count(productid)"
-            + " as totalNo from Lt_products", Conn);
+            + " as totalNo from Lt_products_view where catalogid=@catalogid", Conn);
+        Lt_SqlCommand.Parameters.AddWithValue("@catalogid", catalogid ?? "");
         SqlDataReader sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
         if (sql数据读取Reader.Read())
         {

@@ -37,7 +37,7 @@ public class publish_article : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        pageWords = System_object.PageWords(9, "article.aspx", Server.MapPath("~/xml/article.xml"));
+        pageWords = System_object.PageWords(10, "article.aspx", Server.MapPath("~/xml/article.xml"));
         if (pageWords == null)
         {
             Response.Redirect("message.aspx?err=pagecfg");
@@ -52,34 +52,34 @@ public class publish_article : System.Web.UI.Page
                 PageDatas = Conn_class.Return_Array("select * from Lt_article_data_view where articleid=" + articleid + "", 15);
                 if (PageDatas != null)
                 {
-                    if (PageDatas[3].Trim() != "")
+                    if (PageDatas[4].Trim() != "")
                     {
                         WebPageKeyWords[0] = PageDatas[4].Trim();
                     }
                     else
                     {
-                        WebPageKeyWords[0] = PageDatas[3].Trim();
+                        WebPageKeyWords[0] = PageDatas[2].Trim();
                     }
-                    if (PageDatas[4].Trim() != "")
+                    if (PageDatas[5].Trim() != "")
                     {
                         WebPageKeyWords[4] = PageDatas[5].Trim();
                     }
                     else
                     {
-                        WebPageKeyWords[4] = PageDatas[3].Trim();
+                        WebPageKeyWords[4] = PageDatas[2].Trim();
                     }
-                    if (PageDatas[5].Trim() != "")
+                    if (PageDatas[6].Trim() != "")
                     {
                         WebPageKeyWords[3] = PageDatas[6].Trim();
                     }
                     else
                     {
-                        WebPageKeyWords[3] = PageDatas[3].Trim();
+                        WebPageKeyWords[3] = PageDatas[2].Trim();
                     }
-                }
                 this.LiteralComments.Text = getComments(articleid);
                 this.EfectImagesData.Text = EfectImages(PageDatas[12].ToString());
                 this.articleContent = System.Web.HttpContext.Current.Server.HtmlDecode(PageDatas[9].ToString());
+                }
 
             }
             else

@@ -219,6 +219,7 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
                     // than lenth, and Math.Min keeps Substring in range. With lenth 50 and a
                     // 90-character remark holding 60 characters of tags, 30 characters are left
                     // and all are kept.
+                    product_content = System.Text.RegularExpressions.Regex.Replace(dr["product_remark"].ToString(), "<[^>]*>", "");
                     if (dr["product_remark"].ToString().Length > lenth)
                     {
                         String product_remark = System.Text.RegularExpressions.Regex.Replace(dr["product_remark"].ToString(), "<[^>]*>", "");

@@ -151,6 +151,7 @@ public partial class publish_product : System.Web.UI.Page
                     {
                         ProDataWords.Add(sql数据读取Reader_cs["colum_data"].ToString().Trim());
                     }
+                    else ProDataWords.Add("");
                     sql数据读取Reader_cs.Close();
                     Lt_SqlCommand_cs.Dispose();
                     Conn_cs.Close();

@@ -55,7 +55,7 @@ public partial class publish_source : System.Web.UI.Page
 						 }
 						 else
 						 {
-							WebPageKeyWords[0]=PageDatas[5].Trim();
+							WebPageKeyWords[0]=PageDatas[2].Trim();
 						 }
 						 
 						// Entries 4 and 3 fall back to column 5 when their own column is blank.

@@ -117,7 +117,7 @@ public partial class publish_source_class : System.Web.UI.Page
         string Rtnstr = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height); //调用List
         // Conn is only closed after the pager is built, although its last use is the count query
         // above.
-        ProductsPageLink.Text = Conn_class.BuildPagerHtml(RecordCount, PageCount, current_view_page, PageSize, "sources_class_" + classid + "", "Pre", "Next");
+        ProductsPageLink.Text = Conn_class.BuildPagerHtml(RecordCount, PageCount, current_view_page, PageSize, "source_class_" + classid + "", "Pre", "Next");
         Conn.Close();
         Conn = null;
         return Rtnstr;

@@ -163,6 +163,7 @@ public partial class publish_sources : System.Web.UI.Page
                      // Content is tag-stripped and cut only when its raw length exceeds lenth.
                      // With lenth 100, a 300-character body has its tags removed and is then cut
                      // to the first 100 characters.
+                     list_2 = Regex.Replace(source_Row["source_content"].ToString(), "<[^>]*>", "");
                      if (source_Row["source_content"].ToString().Length > lenth)
                      {
                          list_2 = Regex.Replace(source_Row["source_content"].ToString(), "<[^>]*>", "");

@@ -246,11 +246,11 @@ public partial class publish_video : System.Web.UI.Page
                 if (sql数据读取Reader["source_url"].ToString().Trim() != "" && sql数据读取Reader["source_url"].ToString().Trim() != null)
                 {
                     TempImage = "<a href=\"" + sql数据读取Reader["source_url"].ToString() + "\"><img src=\"" + sql数据读取Reader["source_image1"] + "\" width=\"" + Pic_width + "\" height=\"" + Pic_height + "\" border=\"0\" alt=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\" /></a>";
-                    SqlStringNew = SqlStringNew.Replace("$_item2", "<a href=\"" + sql数据读取Reader["article_url"].ToString() + "\" title=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\" target=\"_blank\">" + sql数据读取Reader["source_title"].ToString().Trim() + "</a>");
+                    SqlStringNew = SqlStringNew.Replace("$_item2", "<a href=\"" + sql数据读取Reader["source_url"].ToString() + "\" title=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\" target=\"_blank\">" + sql数据读取Reader["source_title"].ToString().Trim() + "</a>");
                 }
                 else
                 {
-                    TempImage = "<a href=\"video.aspx?id=" + sql数据读取Reader["sourceid"].ToString() + "\"><img src=\"" + sql数据读取Reader["source_image1"] + "\" width=\"" + Pic_width + "\" height=\"" + Pic_height + "\" border=\"0\" alt=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\" /></a>";					
+                    TempImage = "<a href=\"/html/video_" + sql数据读取Reader["sourceid"].ToString() + ".html\"><img src=\"" + sql数据读取Reader["source_image1"] + "\" width=\"" + Pic_width + "\" height=\"" + Pic_height + "\" border=\"0\" alt=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\" /></a>";					
 					SqlStringNew = SqlStringNew.Replace("$_item2", "<a href=\"/html/video_" + sql数据读取Reader["sourceid"].ToString() + ".html\" title=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\">" + sql数据读取Reader["source_title"].ToString().Trim() + "</a>");					
                 }
                 SqlStringNew = SqlStringNew.Replace("$_item1", TempImage);

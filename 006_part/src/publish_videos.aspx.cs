@@ -145,6 +145,7 @@ public partial class publish_videos : System.Web.UI.Page
                         PicUrl = "/video/ico/product_demo.gif";
                     }
                     //截取描述
+                    DescribeText = Regex.Replace(dr["source_content"].ToString(), "<[^>]*>", "");
                     if (dr["source_content"].ToString().Length > lenth)
                     {
                         // Tags are stripped only when the raw content is longer than lenth, and

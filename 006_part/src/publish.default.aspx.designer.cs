@@ -1,0 +1,4 @@
+public partial class publish_catalog {
+    protected global::System.Web.UI.WebControls.Literal WebCopyRight;
+    protected global::System.Web.UI.WebControls.Literal ProductsPgeLink;
+}

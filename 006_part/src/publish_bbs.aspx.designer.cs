@@ -1,0 +1,3 @@
+public partial class publish_bbs {
+    protected global::System.Web.UI.WebControls.Literal WebCopyRight;
+}

@@ -1,0 +1,3 @@
+public partial class publish_help {
+    protected global::System.Web.UI.WebControls.Literal WebCopyRight;
+}
