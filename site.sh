@@ -6,7 +6,7 @@ ROOT=$PWD
 dotnet build Site.csproj -nologo -v q
 dotnet build stubs/sqlserver -nologo -v q -o stubs/sqlserver/bin/out
 [ "$1" = test ] && rm -rf data
-mkdir -p data host/tmp
+mkdir -p data host/tmp web/html
 pids=()
 stop() { kill "${pids[@]}" 2>/dev/null || true; nginx -p "$ROOT/host/" -c nginx.conf -s stop 2>/dev/null || true; wait 2>/dev/null || true; }
 trap stop EXIT

@@ -29,9 +29,9 @@ public partial class message : System.Web.UI.Page
         {
             WebPageKeyWords = Conn_class.WebPageKeyWords(); 
             WebCopyRight.Text = Conn_class.getWebCopyRight();
-            if (Request.QueryString["action"] != "" && Request.QueryString["action"] != null)
+            action = Request.QueryString["action"] ?? Request.QueryString["err"];
+            if (action != "" && action != null)
             {
-                action = Request.QueryString["action"].ToString();
                 switch (action)
                 {
                     //common

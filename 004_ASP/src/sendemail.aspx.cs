@@ -60,9 +60,9 @@ public partial class admin_sendemail : System.Web.UI.Page
         Conn = null;
 
 
-        string email_subject = System_object.我要替换字符串内容(this.email_subject.Text);
-        string email_content = System_object.我要替换字符串内容(Lt_content.Value);
-        string sendtoemail = System_object.我要替换字符串内容(this.sendtoemail.Text);
+        string email_subject = this.email_subject.Text.Trim();
+        string email_content = Lt_content.Value.Trim();
+        string sendtoemail = this.sendtoemail.Text.Trim();
 
         int noEmail = 0;
 

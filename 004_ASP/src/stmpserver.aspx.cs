@@ -56,7 +56,7 @@ public partial class admin_stmpserver : System.Web.UI.Page
         string address_ = System_object.我要替换字符串内容(send_address.Text);
         string password_ = System_object.Pwd_Replace(send_password.Text);
         string port_ = System_object.Check_Integer(send_port.Text);
-        if (Conn_class.执行sql语句("") == true)
+        if (Conn_class.执行sql语句("delete from Lt_stmpserver") == true)
         {
             bool inserted = false;
             try

@@ -159,11 +159,6 @@ public partial class admin_website : System.Web.UI.Page
         Lt_SqlCommand_.Dispose();
         Conn_.Close();
         Conn_ = null;
-        if (Delparentid != "" && Delparentid != "0")
-        {//当前操作删除有子拦目情况下
-            delwebclassChild(Delparentid);
-
-        }
         Conn_class.执行sql语句("delete from Lt_website where classid=" + classid + "");
         showInfoClass();
     }

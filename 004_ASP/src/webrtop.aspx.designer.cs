@@ -1,0 +1,5 @@
+public partial class admin_webrtop
+{
+    protected global::System.Web.UI.HtmlControls.HtmlInputHidden Lt_content;
+    protected global::System.Web.UI.WebControls.Literal Literal1;
+}

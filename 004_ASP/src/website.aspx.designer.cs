@@ -1,0 +1,20 @@
+public partial class admin_website
+{
+    protected global::System.Web.UI.WebControls.Button Button1;
+    protected global::System.Web.UI.WebControls.Button Button2;
+    protected global::System.Web.UI.WebControls.DropDownList parentid;
+    protected global::System.Web.UI.WebControls.TextBox class_name;
+    protected global::System.Web.UI.WebControls.TextBox class_order;
+    protected global::System.Web.UI.WebControls.TextBox file_name;
+    protected global::System.Web.UI.WebControls.TextBox file_name1_;
+    protected global::System.Web.UI.WebControls.TextBox file_url;
+    protected global::System.Web.UI.WebControls.TextBox class_title;
+    protected global::System.Web.UI.WebControls.TextBox class_keywords;
+    protected global::System.Web.UI.WebControls.TextBox class_description;
+    protected global::System.Web.UI.HtmlControls.HtmlInputHidden Lt_content;
+    protected global::System.Web.UI.WebControls.HiddenField classid_;
+    protected global::System.Web.UI.WebControls.HiddenField class_image1_;
+    protected global::System.Web.UI.WebControls.Label ShowLabel;
+    protected global::System.Web.UI.WebControls.Label Class_Label;
+    protected global::System.Web.UI.WebControls.Label Copy_right_html;
+}

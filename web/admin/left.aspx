@@ -1,0 +1,62 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="admin_left" %>
+<html>
+<body>
+<p><%= pageWords[1] %></p>
+<a href="right.aspx" target="right"><%= pageWords[2] %></a><br />
+<a href="sysconfig.aspx" target="right"><%= pageWords[3] %></a><br />
+<a href="adminuser.aspx" target="right"><%= pageWords[4] %></a><br />
+<a href="website.aspx" target="right"><%= pageWords[5] %></a><br />
+<a href="uplogo.aspx" target="right"><%= pageWords[6] %></a><br />
+<a href="copyright.aspx" target="right"><%= pageWords[7] %></a><br />
+<a href="webkeywork.aspx" target="right"><%= pageWords[8] %></a><br />
+<a href="webnotice.aspx" target="right"><%= pageWords[9] %></a><br />
+<a href="webrtop.aspx" target="right"><%= pageWords[10] %></a><br />
+<a href="keylink.aspx" target="right"><%= pageWords[11] %></a><br />
+<a href="stmpserver.aspx" target="right"><%= pageWords[12] %></a><br />
+<a href="sendemail.aspx" target="right"><%= pageWords[13] %></a><br />
+<a href="siteadv.aspx" target="right"><%= pageWords[14] %></a><br />
+<a href="pageadv.aspx" target="right"><%= pageWords[15] %></a><br />
+<a href="floatadv.aspx" target="right"><%= pageWords[16] %></a><br />
+<a href="webadvs.aspx" target="right"><%= pageWords[17] %></a><br />
+<a href="weblinks.aspx" target="right"><%= pageWords[18] %></a><br />
+<a href="article_class.aspx" target="right"><%= pageWords[19] %></a><br />
+<a href="article_upload.aspx" target="right"><%= pageWords[20] %></a><br />
+<a href="article_cls.aspx" target="right"><%= pageWords[21] %></a><br />
+<a href="webcatalog.aspx" target="right"><%= pageWords[22] %></a><br />
+<a href="catalogclass.aspx" target="right"><%= pageWords[23] %></a><br />
+<a href="setptype.aspx" target="right"><%= pageWords[24] %></a><br />
+<a href="proupload.aspx" target="right"><%= pageWords[25] %></a><br />
+<a href="phototype.aspx" target="right"><%= pageWords[26] %></a><br />
+<a href="photo_upload.aspx" target="right"><%= pageWords[27] %></a><br />
+<a href="photo_cls.aspx" target="right"><%= pageWords[28] %></a><br />
+<a href="video_class.aspx" target="right"><%= pageWords[29] %></a><br />
+<a href="video_upload.aspx" target="right"><%= pageWords[30] %></a><br />
+<a href="video_cls.aspx" target="right"><%= pageWords[31] %></a><br />
+<a href="source_class.aspx" target="right"><%= pageWords[32] %></a><br />
+<a href="source_upload.aspx" target="right"><%= pageWords[33] %></a><br />
+<a href="source_cls.aspx" target="right"><%= pageWords[34] %></a><br />
+<a href="operation_system.aspx" target="right"><%= pageWords[35] %></a><br />
+<a href="code_class.aspx" target="right"><%= pageWords[36] %></a><br />
+<a href="bbs_class.aspx" target="right"><%= pageWords[37] %></a><br />
+<a href="bbs_cls.aspx" target="right"><%= pageWords[38] %></a><br />
+<a href="users.aspx" target="right"><%= pageWords[39] %></a><br />
+<a href="orderslist.aspx" target="right"><%= pageWords[40] %></a><br />
+<a href="projects.aspx" target="right"><%= pageWords[41] %></a><br />
+<a href="getcodes.aspx" target="right"><%= pageWords[42] %></a><br />
+<a href="guestwords.aspx" target="right"><%= pageWords[43] %></a><br />
+<a href="makewebpage.aspx" target="right"><%= pageWords[44] %></a><br />
+<a href="mkarticlehtml.aspx" target="right"><%= pageWords[45] %></a><br />
+<a href="mkarticlepage.aspx" target="right"><%= pageWords[46] %></a><br />
+<a href="mkbbshtml.aspx" target="right"><%= pageWords[47] %></a><br />
+<a href="mkhelphtml.aspx" target="right"><%= pageWords[48] %></a><br />
+<a href="mkphotohtml.aspx" target="right"><%= pageWords[49] %></a><br />
+<a href="mkphotopage.aspx" target="right"><%= pageWords[50] %></a><br />
+<a href="mkproduct.aspx" target="right"><%= pageWords[51] %></a><br />
+<a href="mkproductpage.aspx" target="right"><%= pageWords[52] %></a><br />
+<a href="mksourcehtml.aspx" target="right"><%= pageWords[53] %></a><br />
+<a href="mksourcepage.aspx" target="right"><%= pageWords[54] %></a><br />
+<a href="video_mkhtml.aspx" target="right"><%= pageWords[55] %></a><br />
+<a href="mkvideopage.aspx" target="right"><%= pageWords[56] %></a><br />
+<a href="logout.aspx" target="_top"><%= pageWords[57] %></a><br />
+</body>
+</html>
