@@ -72,8 +72,7 @@ CREATE TABLE Lt_sys_config (id int IDENTITY(1,1) PRIMARY KEY, html int NOT NULL 
 GO
 CREATE TABLE Lt_upload_image (id int IDENTITY(1,1) PRIMARY KEY, imageid bigint NOT NULL DEFAULT 0, image_path nvarchar(255) NULL, confirmid int NOT NULL DEFAULT 0)
 GO
--- nothing sets confirmid here, and the readers want confirmid=1
-CREATE TABLE Lt_upphoto_image (id int IDENTITY(1,1) PRIMARY KEY, imageid bigint NOT NULL DEFAULT 0, image_text nvarchar(255) NULL, image_path nvarchar(255) NULL, confirmid int NOT NULL DEFAULT 1)
+CREATE TABLE Lt_upphoto_image (id int IDENTITY(1,1) PRIMARY KEY, imageid bigint NOT NULL DEFAULT 0, image_text nvarchar(255) NULL, image_path nvarchar(255) NULL, confirmid int NOT NULL DEFAULT 0)
 GO
 CREATE TABLE Lt_user_center (userid int IDENTITY(1,1) PRIMARY KEY, user_name nvarchar(100) NULL, user_password nvarchar(50) NULL, user_telephone nvarchar(100) NULL, user_email nvarchar(255) NULL, user_qq nvarchar(100) NULL, user_http nvarchar(255) NULL, user_remark ntext NULL, user_photo nvarchar(255) NULL, user_regtime datetime NULL, user_lastlogin datetime NULL)
 GO

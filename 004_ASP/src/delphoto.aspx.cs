@@ -45,7 +45,7 @@ public partial class admin_delphoto : System.Web.UI.Page
             Conn_class.执行sql语句("delete from Lt_photo_comments where photoid=" + photoid + "");              
            
             Thread.Sleep(500);//暂停0.5秒
-            Response.Redirect("photo_list.aspx?ptyoeid=" + ptypeid + "");
+            Response.Redirect("photo_list.aspx?ptypeid=" + ptypeid + "");
         }
     }
     //删除图片资源

@@ -59,7 +59,7 @@ public partial class admin_photo_modify : System.Web.UI.Page
                     photo_url.Text = sql数据读取Reader_["photo_url"].ToString().Trim();
                     photo_from.Text = sql数据读取Reader_["photo_from"].ToString().Trim();
 
-                    Lt_content.Value = System.Web.HttpContext.Current.Server.HtmlDecode(sql数据读取Reader_["photo_content"].ToString().Trim());
+                    Lt_content.Value = sql数据读取Reader_["photo_content"].ToString().Trim();
                     photo_image1_.Value = sql数据读取Reader_["photo_image1"].ToString().Trim();
                     photo_image2_.Value = sql数据读取Reader_["photo_image2"].ToString().Trim();
                     imageid = sql数据读取Reader_["imageid"].ToString().Trim();
@@ -88,7 +88,7 @@ public partial class admin_photo_modify : System.Web.UI.Page
         string photo_url_ = System_object.我要替换字符串内容(photo_url.Text);
         string photo_from_ = System_object.我要替换字符串内容(photo_from.Text);
 
-        string photo_content_ = System.Web.HttpContext.Current.Server.HtmlEncode(System_object.我要替换字符串内容(Lt_content.Value));
+        string photo_content_ = System_object.我要替换字符串内容(Lt_content.Value);
         string photo_image1_1 = photo_image1_.Value;
         string photo_image2_2 = photo_image2_.Value;
 
@@ -189,7 +189,7 @@ public partial class admin_photo_modify : System.Web.UI.Page
         sql = sql + "photo_image2='" + photo_image2_name_ + "',imageid=" + imageid + " where photoid=" + Hiddenid_ + "";
         if (Conn_class.执行sql语句(sql) == true)
         {
-            System_object.执行sql语句("update Lt_upload_image set confirmid=1 where imageid=" + imageid + "");
+            System_object.执行sql语句("update Lt_upphoto_image set confirmid=1 where imageid=" + imageid + "");
             //写入成功这里开始生成静态页面
             if (Conn_class.getColum_value("select html from Lt_sys_config") == "0")
             {

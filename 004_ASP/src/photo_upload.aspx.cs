@@ -176,7 +176,7 @@ public partial class admin_photo_upload : System.Web.UI.Page
 		{
 			Thread.Sleep(500);
 			//确认此图片已被使用
-			System_object.执行sql语句("update Lt_upload_image set confirmid=1 where imageid="+imageid+"");
+			System_object.执行sql语句("update Lt_upphoto_image set confirmid=1 where imageid="+imageid+"");
 			//显示成功信息
 			ShowLabel.Text="<font color=\"#0000ff\">"+pageWords[15]+"</font>";
 		}
