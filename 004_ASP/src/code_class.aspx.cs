@@ -64,7 +64,7 @@ public partial class admin_code_class : System.Web.UI.Page
                 {
                     int cdValue;
                     int.TryParse(Request.QueryString["cd"].ToString().Trim(), out cdValue);
-                    if(System_object.执行sql语句("delete from Lt_code_class where ptypeid=" + cdValue + "") && System_object.执行sql语句("update Lt_products set ptypeid=0 where ptypeid=" + cdValue + ""))
+                    if(System_object.执行sql语句("delete from Lt_code_class where ptypeid=" + cdValue + "") && System_object.执行sql语句("update Lt_source_data set tech_lang='0' where tech_lang='" + cdValue + "'"))
                     {
                         ShowLabel.Text = "<font color=\"#0000cc\">" + pageWords[7] + "</font>";
                         showDefault();

@@ -257,9 +257,9 @@ public string sourceid;
 
             //---------优先判断是不是上传了新缩略图-----------//
 
-            if (img_name.Trim().IndexOf(".") != -1 && !System_object.StrIndexOf(source_image1, "source_demo.gif"))
+            if (img_name.Trim().IndexOf(".") != -1)
             {
-                System_object.DeleteFile(Server.MapPath("~/") + source_image1);
+                if (!System_object.StrIndexOf(source_image1, "source_demo.gif")) System_object.DeleteFile(Server.MapPath("~/") + source_image1);
                 source_image1 = folderroot + img_name;
             }
 

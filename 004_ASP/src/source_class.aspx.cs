@@ -154,7 +154,7 @@ public partial class admin_source_class : System.Web.UI.Page
                 hasImgSql = ",class_ico=@class_ico";
             }
             sql = "update Lt_source_class set parentid=@parentid,class_name=@class_name,class_order=@class_order,";
-            sql += "page_title=@page_title,page_keywords=@page_keywords,page_description=@page_description";
+            sql += "page_title=@page_title,page_keywords=@page_keywords,page_description=@page_description,class_remark=@class_remark";
             sql += hasImgSql; 
             sql += " where classid=@classid";
             System.Data.SqlClient.SqlCommand updateCommand = new System.Data.SqlClient.SqlCommand(sql);
@@ -164,6 +164,7 @@ public partial class admin_source_class : System.Web.UI.Page
             updateCommand.Parameters.AddWithValue("@page_title", page_title1 ?? "");
             updateCommand.Parameters.AddWithValue("@page_keywords", page_keywords1 ?? "");
             updateCommand.Parameters.AddWithValue("@page_description", page_description1 ?? "");
+            updateCommand.Parameters.AddWithValue("@class_remark", class_remark1 ?? "");
             if (hasImgSql != null)
             {
                 updateCommand.Parameters.AddWithValue("@class_ico", class_ico1 ?? "");
@@ -310,7 +311,7 @@ public partial class admin_source_class : System.Web.UI.Page
             System_object.DeleteFile(Server.MapPath("~/") + source_image1);
             string source_image2 = sql数据读取Reader_["source_image2"].ToString().Trim();
             System_object.DeleteFile(Server.MapPath("~/") + source_image2);
-            delimageList(sql数据读取Reader_["source_image2"].ToString().Trim());
+            delimageList(sql数据读取Reader_["imageid"].ToString().Trim());
         }
         sql数据读取Reader_.Close();
         Lt_SqlCommand_.Dispose();

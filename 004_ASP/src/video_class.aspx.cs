@@ -143,7 +143,7 @@ public partial class admin_video_class : System.Web.UI.Page
                 new_image = ",class_ico=@class_ico ";
             }
             Insert_or_update_sql = "update Lt_video_class set parentid=@parentid,class_name=@class_name,class_order=@class_order," + "" +
-            "page_title=@page_title,page_keywords=@page_keywords,page_description=@page_description " + "" +
+            "page_title=@page_title,page_keywords=@page_keywords,page_description=@page_description,class_remark=@class_remark " + "" +
             "" + new_image + "where classid=@classid";
             SqlCommand updateCommand = new SqlCommand(Insert_or_update_sql);
             updateCommand.Parameters.AddWithValue("@parentid", parentid_ ?? "");
@@ -152,6 +152,7 @@ public partial class admin_video_class : System.Web.UI.Page
             updateCommand.Parameters.AddWithValue("@page_title", page_title_ ?? "");
             updateCommand.Parameters.AddWithValue("@page_keywords", page_keywords_ ?? "");
             updateCommand.Parameters.AddWithValue("@page_description", page_description_ ?? "");
+            updateCommand.Parameters.AddWithValue("@class_remark", class_remark_ ?? "");
             if (new_image != null)
             {
                 updateCommand.Parameters.AddWithValue("@class_ico", class_ico ?? "");

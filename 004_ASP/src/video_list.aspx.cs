@@ -64,7 +64,7 @@ public partial class admin_video_list : System.Web.UI.Page, System.Web.SessionSt
 				Conn.Close();
 				Conn = null;
 			}else{
-				Response.Redirect("source_cls.aspx");
+				Response.Redirect("video_cls.aspx");
 			}
 			
 		}
