@@ -36,7 +36,7 @@ CREATE TABLE Lt_operation_class (systemid int NOT NULL PRIMARY KEY, system_typeo
 GO
 CREATE TABLE Lt_orders_data (orderid int IDENTITY(1,1) PRIMARY KEY, sessionid bigint NOT NULL DEFAULT 0, total_price float NOT NULL DEFAULT 0, userid int NOT NULL DEFAULT 0, user_name nvarchar(100) NULL, user_telephone nvarchar(100) NULL, user_address nvarchar(255) NULL, user_zipcode nvarchar(50) NULL, user_email nvarchar(255) NULL, user_remark ntext NULL, order_time datetime NULL DEFAULT GETDATE(), delid int NOT NULL DEFAULT 0)
 GO
-CREATE TABLE Lt_orders_list (id int IDENTITY(1,1) PRIMARY KEY, sessionid bigint NOT NULL DEFAULT 0, price float NOT NULL DEFAULT 0, amount int NOT NULL DEFAULT 0, subtotal float NOT NULL DEFAULT 0, confirmid int NOT NULL DEFAULT 0)
+CREATE TABLE Lt_orders_list (id int IDENTITY(1,1) PRIMARY KEY, sessionid bigint NOT NULL DEFAULT 0, productid int NOT NULL DEFAULT 0, product_name nvarchar(255) NULL, price float NOT NULL DEFAULT 0, amount int NOT NULL DEFAULT 0, subtotal float NOT NULL DEFAULT 0, confirmid int NOT NULL DEFAULT 0)
 GO
 CREATE TABLE Lt_page_advs (advid int IDENTITY(1,1) PRIMARY KEY, adv_page nvarchar(255) NULL, adv_words nvarchar(255) NULL, adv_link nvarchar(255) NULL, adv_file nvarchar(255) NULL, adv_code ntext NULL)
 GO

@@ -206,10 +206,9 @@ public partial class _class : System.Web.UI.Page {
                         sqlpice = "/product/images/product_demo.gif";
                     }
                     //简介
-                    if (dr["product_remark"].ToString().Length > lenth)
+                    sqlremark = Regex.Replace(dr["product_remark"].ToString(), @"<[^>]*>", "");
+                    if (sqlremark.Length > lenth)
                     {
-                        // Tags are removed before the cut, so the cut never ends inside a tag.
-                        sqlremark = Regex.Replace(dr["product_remark"].ToString(), @"<[^>]*>", "");
                         sqlremark = sqlremark.Substring(0, lenth);
                     }
 

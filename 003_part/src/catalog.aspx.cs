@@ -79,7 +79,8 @@ public class catalog : System.Web.UI.Page
         //读取总记录
         Conn = new SqlConnection(Conn_class.Return_Conn());
         Conn.Open();
-        SqlCommand Lt_SqlCommand1 = new SqlCommand("select count(productid) as totalNo from Lt_products", Conn); 
+        SqlCommand Lt_SqlCommand1 = new SqlCommand("select count(productid) as totalNo from Lt_products_view where catalogid=@catalogid", Conn);
+        Lt_SqlCommand1.Parameters.AddWithValue("@catalogid", catalogid);
         SqlDataReader Thesqldr = Lt_SqlCommand1.ExecuteReader();
         if (Thesqldr.Read())
         {

@@ -118,7 +118,7 @@ public partial class feedback : System.Web.UI.Page
                 uploadFiles = HttpContext.Current.Request.Files;
 
                 FileSize = 2000000;  //修改文件大小
-                rootDir = "/public/upload/"; //修改文件路径
+                rootDir = "/public/files/"; //修改文件路径
                
                 try
                 {

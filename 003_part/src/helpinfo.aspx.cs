@@ -38,31 +38,31 @@ public partial class helpinfo : System.Web.UI.Page
                 PageDatas = Conn_class.Return_Array("select * from Lt_article_data_view where articleid=" + articleid + "", 15);
                 if (PageDatas != null)
                 {
-                    if (PageDatas[3].Trim() != "")
+                    if (PageDatas[4].Trim() != "")
                     {
                         WebPageKeyWords[0] = PageDatas[4].Trim();
                     }
                     else
                     {
-                        WebPageKeyWords[0] = PageDatas[3].Trim();
+                        WebPageKeyWords[0] = PageDatas[2].Trim();
                     }
 
-                    if (PageDatas[4].Trim() != "")
+                    if (PageDatas[5].Trim() != "")
                     {
                         WebPageKeyWords[4] = PageDatas[5].Trim();
                     }
                     else
                     {
-                        WebPageKeyWords[4] = PageDatas[3].Trim();
+                        WebPageKeyWords[4] = PageDatas[2].Trim();
                     }
 
-                    if (PageDatas[5].Trim() != "")
+                    if (PageDatas[6].Trim() != "")
                     {
                         WebPageKeyWords[3] = PageDatas[6].Trim();
                     }
                     else
                     {
-                        WebPageKeyWords[3] = PageDatas[3].Trim();
+                        WebPageKeyWords[3] = PageDatas[2].Trim();
                     }                   
                     
                     EfectImagesData.Text = EfectImages(PageDatas[12].ToString());

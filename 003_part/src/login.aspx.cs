@@ -71,7 +71,7 @@ public partial class login : System.Web.UI.Page
                 string p_Userpassword;
 
                 p_Username = System_object.我要替换字符串内容(user_name.Text);
-                p_Userpassword = System_object.我要替换字符串内容(user_password.Text);
+                p_Userpassword = System_object.Pwd_Replace(user_password.Text);
 
 
                 if (p_Userpassword != "")

@@ -253,7 +253,7 @@ public partial class newtitle : System.Web.UI.Page
                                 string path_Add;
 
                                 url_http = "http://" + Request.ServerVariables["SERVER_NAME"];
-                                url_address = "/publish/bbs.aspx?id=" + sql数据读取Reader["bbsid"].ToString().Trim() + "";
+                                url_address = "/publish/title.aspx?id=" + sql数据读取Reader["bbsid"].ToString().Trim() + "";
 
                                 path_Add = Server.MapPath("~/html/");
                                 path_Add = path_Add + "title_" + sql数据读取Reader["bbsid"].ToString().Trim() + ".html";

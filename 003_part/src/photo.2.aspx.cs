@@ -102,7 +102,7 @@ public partial class photos : System.Web.UI.Page
         string StrList = null;
         StrList = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
         //绑定分页导航
-        ProductsPageLink.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "photo_class.aspx?", "Pre", "Next");
+        ProductsPageLink.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "photos.aspx?", "Pre", "Next");
         Conn.Close();
         Conn = null;
         return StrList;
@@ -153,10 +153,9 @@ public partial class photos : System.Web.UI.Page
                     //图片
                     sqlpice = dr["photo_image1"].ToString().Trim();
                     //简介
-                    if (dr["photo_content"].ToString().Length > lenth)
+                    sqlremark = Regex.Replace(dr["photo_content"].ToString(), @"<[^>]*>", "");
+                    if (sqlremark.Length > lenth)
                     {
-                        // Tags are removed before the cut, so the cut never ends inside a tag.
-                        sqlremark = Regex.Replace(dr["photo_content"].ToString(), @"<[^>]*>", "");
                         sqlremark = sqlremark.Substring(0, lenth);
                     }
 

@@ -365,11 +365,11 @@ public partial class searched : System.Web.UI.Page
                 Art_Num = Art_Num + 1;
                 if (htmlid == "1")
                 {
-                    outprint = outprint + buffr.Replace("$_item1", "<a href=\"source.aspx?id=" + sql数据读取Reader["sourceid"].ToString().Trim() + "\" title=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\">" + sql数据读取Reader["source_title"].ToString().Trim() + "</a>");
+                    outprint = outprint + buffr.Replace("$_item1", "<a href=\"video.aspx?id=" + sql数据读取Reader["sourceid"].ToString().Trim() + "\" title=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\">" + sql数据读取Reader["source_title"].ToString().Trim() + "</a>");
                 }
                 else
                 {
-                    outprint = outprint + buffr.Replace("$_item1", "<a href=\"/html/source_" + sql数据读取Reader["sourceid"].ToString().Trim() + ".html\" title=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\">" + sql数据读取Reader["source_title"].ToString().Trim() + "</a>");
+                    outprint = outprint + buffr.Replace("$_item1", "<a href=\"/html/video_" + sql数据读取Reader["sourceid"].ToString().Trim() + ".html\" title=\"" + sql数据读取Reader["source_title"].ToString().Trim() + "\">" + sql数据读取Reader["source_title"].ToString().Trim() + "</a>");
                 }
                 if (Art_Num >= itemsBr && (Art_Num % itemsBr == 0 && StrBr != ""))
                 {

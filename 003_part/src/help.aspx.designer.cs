@@ -1,0 +1,4 @@
+public partial class HelpPage
+{
+    protected global::System.Web.UI.WebControls.Literal WebCopyRight;
+}

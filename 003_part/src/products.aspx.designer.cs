@@ -1,0 +1,5 @@
+public partial class products
+{
+    protected global::System.Web.UI.WebControls.Literal WebCopyRight;
+    protected global::System.Web.UI.WebControls.Literal ProductsPageLink;
+}

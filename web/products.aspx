@@ -1,0 +1,15 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="products" %>
+<%@ Register TagPrefix="uc" TagName="webtop" Src="~/publish/webtop.ascx" %>
+<html>
+<head><title><%= WebPageKeyWords[0] %></title>
+<meta name="keywords" content="<%= WebPageKeyWords[4] %>" />
+<meta name="description" content="<%= WebPageKeyWords[3] %>" /></head>
+<body>
+<uc:webtop ID="Pager1" runat="server" />
+<div><%= ProductClass(5, "<br />") %></div>
+<div><%= ProductList1(100, 120, 90) %></div>
+<p><asp:Literal ID="ProductsPageLink" runat="server" /></p>
+<div><%= NewsPro1Col("", "", 10, 100) %></div>
+<p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+</body>
+</html>

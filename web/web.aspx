@@ -1,0 +1,14 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="publish_web" %>
+<%@ Register TagPrefix="uc" TagName="webtop" Src="~/publish/webtop.ascx" %>
+<html>
+<head><title><%= WebPageKeyWords[0] %></title>
+<meta name="keywords" content="<%= WebPageKeyWords[4] %>" />
+<meta name="description" content="<%= WebPageKeyWords[3] %>" />
+</head>
+<body>
+<uc:webtop ID="Pager1" runat="server" />
+<h1><asp:Literal ID="WebTitle" runat="server" /></h1>
+<div><asp:Literal ID="WebContent" runat="server" /></div>
+<div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+</body>
+</html>
