@@ -162,7 +162,7 @@ public partial class admin_classlist : System.Web.UI.Page, System.Web.SessionSta
 		{
 			end = max - 1;
 		}
-		string linkFormat = "<a href='classlist.aspx?classid="+pid+"&page={1}'>{2}</a>&nbsp;&nbsp;";
+		string linkFormat = "<a href='classlist.aspx?catalogid="+Server.UrlEncode(catalogid)+"&classid="+pid+"&page={1}'>{2}</a>&nbsp;&nbsp;";
 		StringBuilder builder = new StringBuilder("");
 		if (currentPage != start)
 		{

@@ -55,6 +55,8 @@ public class admin_proupload : System.Web.UI.Page, System.Web.SessionState.IRequ
             CheckBox1.Text = pageWords[2];
 
             // product types
+            if (!IsPostBack)
+            {
             ptypeid.Items.Clear();
             Conn = new SqlConnection(Conn_class.Return_Conn());
             Conn.Open();
@@ -68,6 +70,7 @@ public class admin_proupload : System.Web.UI.Page, System.Web.SessionState.IRequ
             Lt_SqlCommand.Dispose();
             Conn.Close();
             Conn = null;
+            }
 
             // first upload row
             Literal rowLabel = new Literal();

@@ -504,6 +504,13 @@ public partial class admin_webcatalog : System.Web.UI.Page
     }
     protected void del_ProductDedails(string productid)
     {
+        Conn = new SqlConnection(Conn_class.Return_Conn());
+        Conn.Open();
+        Lt_SqlCommand = new SqlCommand("delete from Lt_productslist where productid in (select productid from Lt_products where classid in (select classid from Lt_catalog_class where catalogid=@catalogid));delete from Lt_products where classid in (select classid from Lt_catalog_class where catalogid=@catalogid)", Conn);
+        Lt_SqlCommand.Parameters.AddWithValue("@catalogid", productid);
+        Lt_SqlCommand.ExecuteNonQuery();
+        Lt_SqlCommand.Dispose();
+        Conn.Close(); Conn = null;
     }
 
     protected void showwebcatalog()

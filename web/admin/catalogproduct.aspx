@@ -1,0 +1,9 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="admin_catalogproduct" %>
+<html>
+<body>
+<form id="form1" runat="server">
+<asp:Label ID="Class_Label" runat="server" />
+<p><asp:Label ID="Copy_right_html" runat="server" /></p>
+</form>
+</body>
+</html>
