@@ -82,7 +82,7 @@ public partial class admin_doinfo : System.Web.UI.Page
                         System_object.DeleteFile(Server.MapPath("~/") + querydata);
                         Conn_class.执行sql语句("delete from Lt_bbs_comments where bbsid="+ queryid +"");
                         Conn_class.执行sql语句("delete from Lt_bbs_data where bbsid=" + queryid + "");
-                        Response.Redirect("bbs_list.aspx?id=" + classid + "");
+                        Response.Redirect("bbs_list.aspx?classid=" + classid + "");
                         break;
                     case "delbbsrply":
                         queryid = System_object.Check_Integer(Request.QueryString["id"].Trim());

@@ -65,7 +65,7 @@ public partial class admin_getcodes : System.Web.UI.Page
 
             //显示列表
             LiteralPageText.Text = Second_DataBind(current_view_page);
-            page_links.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "getcodes.aspx", "pre", "next");
+            page_links.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "getcodes.aspx?", "pre", "next");
 
             Conn.Close(); Conn = null;
         }

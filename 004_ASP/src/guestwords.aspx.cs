@@ -111,7 +111,7 @@ public partial class admin_guestwords : System.Web.UI.Page
 
 			//到此开始进行显示当前记录
 			LiteralPageText.Text=Second_DataBind(current_view_page);
-			page_links.Text=Conn_class.BuildPager(RecordCount,PageCount,current_view_page,PageSize,"guestwords.aspx","Pre","Next");
+			page_links.Text=Conn_class.BuildPager(RecordCount,PageCount,current_view_page,PageSize,"guestwords.aspx?","Pre","Next");
 			Conn.Close();
 			Conn=null;
 		}

@@ -65,7 +65,7 @@ public partial class admin_keylink : System.Web.UI.Page
                 {
                     int cdValue;
                     int.TryParse(Request.QueryString["cd"].ToString().Trim(), out cdValue);
-                    if(System_object.执行sql语句("delete from Lt_keylinks where keyid=" + cdValue + "") && System_object.执行sql语句("update Lt_products set ptypeid=0 where ptypeid=" + cdValue + ""))
+                    if(System_object.执行sql语句("delete from Lt_keylinks where keyid=" + cdValue + ""))
                     {
                         ShowLabel.Text = "<font color=\"#0000cc\">" + pageWords[6] + "</font>";
                         showDefault();

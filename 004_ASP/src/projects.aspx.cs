@@ -67,7 +67,7 @@ public partial class admin_projects : System.Web.UI.Page
 				Response.Redirect("right.aspx");
 			}
 			LiteralPageText.Text=Second_DataBind(current_view_page);
-			page_links.Text=Conn_class.BuildPager(RecordCount,PageCount,current_view_page,PageSize,"projects.aspx","pre","next");
+			page_links.Text=Conn_class.BuildPager(RecordCount,PageCount,current_view_page,PageSize,"projects.aspx?","pre","next");
 			Conn.Close();
 			Conn=null;
 		}

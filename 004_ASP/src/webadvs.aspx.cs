@@ -29,7 +29,7 @@ public partial class admin_webadvs : System.Web.UI.Page
         }
         Server.ScriptTimeout = 18000;   //修改上传服务器的超时设置
         
-        pageWords = System_object.PageWords(12, "webadvs.aspx", Server.MapPath("~/admin/xml/webadvs.xml"));
+        pageWords = System_object.PageWords(15, "webadvs.aspx", Server.MapPath("~/admin/xml/webadvs.xml"));
         if (pageWords == null)
         {
             Response.Redirect("message.aspx?err=pagecfg");
@@ -71,6 +71,8 @@ public partial class admin_webadvs : System.Web.UI.Page
             links_title.Text = sql数据读取Reader_["links_title"].ToString().Trim();
             links_order.Text = sql数据读取Reader_["links_order"].ToString().Trim();
             links_url.Text = sql数据读取Reader_["links_url"].ToString().Trim();
+            links_width.Text = sql数据读取Reader_["links_width"].ToString().Trim();
+            links_height.Text = sql数据读取Reader_["links_height"].ToString().Trim();
 
             HiddenField1.Value = sql数据读取Reader_["links_file"].ToString().Trim();
         }

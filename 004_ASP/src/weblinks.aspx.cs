@@ -27,7 +27,7 @@ public partial class admin_weblinks : System.Web.UI.Page
 
         Server.ScriptTimeout = 18000;
 
-         pageWords = System_object.PageWords(12, "weblinks.aspx", Server.MapPath("~/admin/xml/weblinks.xml"));
+         pageWords = System_object.PageWords(15, "weblinks.aspx", Server.MapPath("~/admin/xml/weblinks.xml"));
          if (pageWords == null)
          {
              Response.Redirect("message.aspx?err=pagecfg");

@@ -69,13 +69,14 @@ namespace ASP {
         protected void Page_Load(object sender, System.EventArgs e) {
             if ((this.checkedUlogin() == false)) {Response.Redirect("login.aspx");}
             Server.ScriptTimeout = 18000;
-            pageWords = System_object.PageWords(12, "floatadv.aspx", Server.MapPath("~/admin/xml/floatadv.xml"));
+            pageWords = System_object.PageWords(15, "floatadv.aspx", Server.MapPath("~/admin/xml/floatadv.xml"));
             if ((pageWords == null)) {Response.Redirect("message.aspx?err=pagecfg");}
             if ((this.Page.IsPostBack == false)) {
                 if (((Request.QueryString["action"] != "") 
                             && (Request.QueryString["action"] != null))) {
                     if ((Request.QueryString["action"].ToString() == "del")) {
                         linkid = Request.QueryString["id"].ToString();
+                        dellinkinfo(linkid);
                         System.Threading.Thread.Sleep(500);
                         Response.Redirect("floatadv.aspx");
                     }
@@ -230,6 +231,7 @@ namespace ASP {
                     }
                     links_html = (links_html + "</td>");
                     links_html = (links_html + ("<td align=\"center\">&nbsp;<a href=\"floatadv.aspx?id=" + (sql数据读取Reader["linkid"].ToString().Trim() + ("&action=mdy\">" + (pageWords[10] + "</a></td>")))));
+                    links_html = (links_html + ("<td align=\"center\">&nbsp;<a href=\"floatadv.aspx?id=" + (sql数据读取Reader["linkid"].ToString().Trim() + ("&action=del\">" + (pageWords[11] + "</a></td>")))));
                     links_html = (links_html + "</tr>");
                 }
                 sql数据读取Reader.Close();

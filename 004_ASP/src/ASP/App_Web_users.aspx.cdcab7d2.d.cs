@@ -80,7 +80,7 @@ namespace ASP {
                 }
                 if ((PageCount < current_view_page)) {Response.Redirect("right.aspx");}
                 LiteralPageText.Text = Second_DataBind(current_view_page);
-                page_links.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "users.aspx", "Pre", "Next");
+                page_links.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "users.aspx?", "Pre", "Next");
                 Conn.Close();
                 Conn = null;
             }

@@ -1,0 +1,4 @@
+public partial class admin_makewebpage
+{
+    protected global::System.Web.UI.WebControls.Literal Literal1;
+}

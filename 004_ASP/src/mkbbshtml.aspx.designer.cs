@@ -1,0 +1,4 @@
+public partial class admin_mkbbshtml
+{
+    protected global::System.Web.UI.WebControls.Literal Literal1;
+}

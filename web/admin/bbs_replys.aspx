@@ -1,0 +1,6 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="admin_bbs_replys" %>
+<html>
+<body>
+<asp:Literal ID="Class_Label" runat="server" />
+</body>
+</html>

@@ -1,0 +1,6 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="admin_doinfo" %>
+<html>
+<body>
+<p><%= errMsg %></p>
+</body>
+</html>

@@ -1,0 +1,8 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="admin_guestwords" %>
+<html>
+<head><title><%= pageWords[6] %></title></head>
+<body>
+<asp:Label ID="LiteralPageText" runat="server" />
+<p><asp:Label ID="page_links" runat="server" /></p>
+</body>
+</html>
