@@ -39,6 +39,7 @@ public partial class admin_article_mkhtml : System.Web.UI.Page
             while (sql数据读取Reader_.Read())
             {
                 rowsInc++;
+                System_object.MakeHtmlFile(baseUrl + "/publish/article.aspx?id=" + sql数据读取Reader_["articleid"].ToString().Trim(), Server.MapPath("~/html/") + "article_" + sql数据读取Reader_["articleid"].ToString().Trim() + ".html");
                 //处理资大数据的时候 需要暂停 否则服务器会卡死
                 if (rowsInc % 20 == 0)
                 {

@@ -62,6 +62,7 @@ public partial class admin_login : System.Web.UI.Page
                 if (sql数据读取Reader.Read())
                 {
                     Session["Adm_EvvobexLoginID"] = sql数据读取Reader["userid"].ToString().Trim();
+                    Session["Adm_LantLoginID"] = Session["Adm_EvvobexLoginID"];
                     Session["Adm_EvvobexLoginName"] = sql数据读取Reader["user_account"].ToString().Trim();
                     Response.Redirect("default.aspx");
                 }

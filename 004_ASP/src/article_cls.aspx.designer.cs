@@ -1,0 +1,3 @@
+public partial class admin_article_cls {
+    protected global::System.Web.UI.WebControls.Label Class_Label;
+}

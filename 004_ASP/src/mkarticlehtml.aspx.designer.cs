@@ -1,0 +1,3 @@
+public partial class admin_mkarticlehtml {
+    protected global::System.Web.UI.WebControls.Literal Literal1;
+}

@@ -1,0 +1,6 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="admin_uplist" %>
+<html>
+<body>
+<asp:Literal ID="Literal1" runat="server" />
+</body>
+</html>
