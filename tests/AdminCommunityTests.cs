@@ -230,7 +230,7 @@ public class AdminCommunityTests
         string k = "Kp" + U();
         Db.Exec("insert into Lt_keylinks(keywords,keylink) values(@p0,'x')", k);
         int id = int.Parse(Db.Scalar("select keyid from Lt_keylinks where keywords=@p0", k));
-        Db.Exec("insert into Lt_products(productid,ptypeid,product_name) select coalesce(max(productid),0)+1,@p0,@p1 from Lt_products", id, k);
+        Db.Exec("insert into Lt_products(productid,ptypeid,product_name,product_pices) select coalesce(max(productid),0)+1,@p0,@p1,'|' from Lt_products", id, k);
         web.Get("admin/keylink.aspx?cd=" + id + "&action=del");
         Assert.Equal(id.ToString(), Db.Scalar("select ptypeid from Lt_products where product_name=@p0", k));
     }

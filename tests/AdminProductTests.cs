@@ -49,7 +49,7 @@ public class AdminProductTests
     static string AddProduct(string classid, string name)
     {
         string id = Db.Scalar("select coalesce(max(productid),0)+1 from Lt_products");
-        Db.Exec("insert into Lt_products(productid,classid,product_name,product_pices,product_images) values(@p0,@p1,@p2,'','')", int.Parse(id), int.Parse(classid), name);
+        Db.Exec("insert into Lt_products(productid,classid,product_name,product_pices,product_images) values(@p0,@p1,@p2,'|','')", int.Parse(id), int.Parse(classid), name);
         return id;
     }
 

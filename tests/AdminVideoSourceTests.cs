@@ -88,6 +88,7 @@ public class AdminVideoSourceTests
             string done = web.Postback("admin/video_upload.aspx", form, Fields("classid", classId, "source_title", title, "source_url", "http://example.com/", "Lt_content", title + " text", "ftppath", ""),
                 "Button1", new() { ["FileUpload1"] = ("p.gif", Gif) });
             Assert.Contains("Saved.", done);
+            System.Threading.Thread.Sleep(1100); // file names are per second
         }
         string idA = Db.Scalar("select sourceid from Lt_video_data where source_title=@p0", a);
         string idB = Db.Scalar("select sourceid from Lt_video_data where source_title=@p0", b);
@@ -225,7 +226,7 @@ public class AdminVideoSourceTests
             string column = table == "Lt_code_class" ? "tech_lang" : "operation_os";
             Db.Exec($"insert into Lt_source_data(classid,source_title,{column},imageid) values(0,@p0,@p1,0)", download, id2);
             int productId = 900000000 + Random.Shared.Next(99999999);
-            Db.Exec("insert into Lt_products(productid,ptypeid,product_name) values(@p0,@p1,@p2)", productId, id2, download);
+            Db.Exec("insert into Lt_products(productid,ptypeid,product_name,product_pices) values(@p0,@p1,@p2,'|')", productId, id2, download);
             Assert.Contains("Saved.", web.Get(url + "?cd=" + id2 + "&action=del"));
             Assert.Equal("0", Db.Scalar($"select count(*) from {table} where {key}=@p0", id2));
             Assert.Equal("0", Db.Scalar($"select {column} from Lt_source_data where source_title=@p0", download));
@@ -271,6 +272,7 @@ public class AdminVideoSourceTests
                 CheckBoxName(form, "tech_lang", l1), l1, CheckBoxName(form, "tech_lang", l2), l2, CheckBoxName(form, "operation_os", o1), o1),
                 "Button1", new() { ["FileUpload1"] = ("p.gif", Gif), ["FileUpload2"] = ("f.zip", zip) });
             Assert.Contains("Saved.", done);
+            System.Threading.Thread.Sleep(1100); // file names are per second
         }
         string idA = Db.Scalar("select sourceid from Lt_source_data where source_title=@p0", a);
         string idB = Db.Scalar("select sourceid from Lt_source_data where source_title=@p0", b);
@@ -293,7 +295,7 @@ public class AdminVideoSourceTests
         web.Get("admin/source_delete.aspx?id=" + idB);
         Assert.Equal("source_list.aspx?classid=" + cls, web.Location.Replace("/admin/", ""));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_data where sourceid=@p0", idB));
-        if (fileB != fileA) Assert.False(File.Exists(WebRoot + fileB) || File.Exists(WebRoot + pictureB)); // names are per second
+        Assert.False(File.Exists(WebRoot + fileB) || File.Exists(WebRoot + pictureB));
 
         // needs the publish pages of #6 and /downfile.aspx of #7
         Assert.Contains(a + "x", web.Get("publish/source.aspx?id=" + idA));
