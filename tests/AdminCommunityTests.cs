@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Web;
 
 // Admin forum, guestbook, members, requests, links, ads and the static-page generators (issue 12).
 public class AdminCommunityTests
@@ -11,28 +12,12 @@ public class AdminCommunityTests
     static readonly string WebRoot = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../web"));
     static readonly byte[] Gif = { 0x47, 0x49, 0x46, 0x38, 0x39, 0x61, 1, 0, 1, 0, 0, 0, 0, 0x3B };
 
-    static string U() => Guid.NewGuid().ToString("N")[..8];
-
-    static Web Admin()
-    {
-        var web = new Web();
-        web.AdminLogin();
-        return web;
-    }
-
     // The first link on the page whose address contains the given text, as the browser would follow it.
     static string Href(string html, string part)
     {
         var m = Regex.Match(html, "href=[\"']([^\"']*" + Regex.Escape(part) + "[^\"']*)[\"']");
         Assert.True(m.Success, "no link with " + part);
         return "admin/" + WebUtility.HtmlDecode(m.Groups[1].Value);
-    }
-
-    static Dictionary<string, string> F(params string[] kv)
-    {
-        var d = new Dictionary<string, string>();
-        for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-        return d;
     }
 
     // The page's form as the browser posts it: its text boxes as shown, with the given changes.
@@ -52,7 +37,7 @@ public class AdminCommunityTests
     public void AdminAddsForumClassesBrowsesThemAndDeletesOne()
     {
         var web = Admin();
-        string top = "Forum" + U(), sub = "Sub" + U();
+        string top = "Forum" + Unique(), sub = "Sub" + Unique();
         string page = web.Get("admin/bbs_class.aspx");
         string answer = web.Postback("admin/bbs_class.aspx", page, F("parentid", "0", "class_name", top, "class_order", "2", "Lt_content", "about"), "Button1");
         Assert.Contains("Saved.", answer);
@@ -76,7 +61,7 @@ public class AdminCommunityTests
     public void AdminListsTopicsAndRepliesAndDeletesThem()
     {
         var web = Admin();
-        string name = "Forum" + U();
+        string name = "Forum" + Unique();
         Db.Exec("insert into Lt_bbs_class(class_name) values(@p0)", name);
         int cls = int.Parse(Db.Scalar("select classid from Lt_bbs_class where class_name=@p0", name));
         Db.Exec("insert into Lt_bbs_data(classid,bbs_title,user_name,bbs_file) values(@p0,@p1,'ann',''),(@p0,@p2,'bob','')", cls, "First" + name, "Second" + name);
@@ -104,7 +89,7 @@ public class AdminCommunityTests
     public void AdminPagesGuestbookReadsAMessageAndDeletesIt()
     {
         var web = Admin();
-        string u = U();
+        string u = Unique();
         File.WriteAllText(Path.Combine(WebRoot, "public/files", u + ".txt"), "x");
         Db.Exec("insert into Lt_user_say(say_title,say_user,say_file) values(@p0,'ann',@p1)", "Oldest" + u, u + ".txt");
         for (int i = 0; i < 15; i++) Db.Exec("insert into Lt_user_say(say_title,say_user) values(@p0,'bob')", "Say" + i + u);
@@ -133,7 +118,7 @@ public class AdminCommunityTests
     public void AdminPagesMembersOpensOneAndDeletesIt()
     {
         var web = Admin();
-        string u = U();
+        string u = Unique();
         Db.Exec("insert into Lt_user_center(user_name,user_email) values(@p0,@p1)", "Old" + u, u + "@example.com");
         for (int i = 0; i < 15; i++) Db.Exec("insert into Lt_user_center(user_name) values(@p0)", "M" + i + u);
         int old = int.Parse(Db.Scalar("select userid from Lt_user_center where user_name=@p0", "Old" + u));
@@ -168,7 +153,7 @@ public class AdminCommunityTests
     public void AdminPagesRequestsOpensOneMarksItDoneAndDeletesIt(string table, string list, string view, string cfg, string del)
     {
         var web = Admin();
-        string u = U();
+        string u = Unique();
         File.WriteAllText(Path.Combine(WebRoot, "public/files", u + ".zip"), "x");
         Db.Exec($"insert into {table}(code_title,user_name,code_file,code_exp) values(@p0,'ann',@p1,'details')", "Old" + u, "public/files/" + u + ".zip");
         for (int i = 0; i < 15; i++) Db.Exec($"insert into {table}(code_title) values(@p0)", "C" + i + u);
@@ -205,7 +190,7 @@ public class AdminCommunityTests
     public void AdminManagesKeywordLinks()
     {
         var web = Admin();
-        string a = "Ka" + U(), b = "Kb" + U();
+        string a = "Ka" + Unique(), b = "Kb" + Unique();
         string page = web.Get("admin/keylink.aspx");
         page = web.Postback("admin/keylink.aspx", page, F("keywords", a, "keyorder", "1", "keylink", "http://a.example/"), "Button1");
         Assert.Contains("Saved.", page);
@@ -227,7 +212,7 @@ public class AdminCommunityTests
     public void DeletingAKeywordLinkLeavesProductTypesAlone()
     {
         var web = Admin();
-        string k = "Kp" + U();
+        string k = "Kp" + Unique();
         Db.Exec("insert into Lt_keylinks(keywords,keylink) values(@p0,'x')", k);
         int id = int.Parse(Db.Scalar("select keyid from Lt_keylinks where keywords=@p0", k));
         Db.Exec("insert into Lt_products(productid,ptypeid,product_name,product_pices) select coalesce(max(productid),0)+1,@p0,@p1,'|' from Lt_products", id, k);
@@ -242,7 +227,7 @@ public class AdminCommunityTests
     public void AdminManagesLinksWithImages(string url, string table)
     {
         var web = Admin();
-        string a = "La" + U(), b = "Lb" + U();
+        string a = "La" + Unique(), b = "Lb" + Unique();
         string page = web.Get("admin/" + url);
         page = web.Postback("admin/" + url, page, F("links_title", a, "links_url", "http://a.example/", "links_order", "1", "links_width", "88", "links_height", "31"), "Button1", File1("logo.gif"));
         Assert.Contains("Saved.", page);
@@ -273,7 +258,7 @@ public class AdminCommunityTests
     public void AdminManagesPageAds(string url, string table)
     {
         var web = Admin();
-        string a = "Aa" + U(), b = "Ab" + U();
+        string a = "Aa" + Unique(), b = "Ab" + Unique();
         string page = web.Get("admin/" + url);
         var fields = F("adv_page", "bbs.aspx", "adv_words", a, "adv_link", "http://a.example/", "adv_code", "", "adv_width", "910", "adv_height", "85");
         page = web.Postback("admin/" + url, page, fields, "Button1", File1("banner.gif"));
@@ -296,7 +281,7 @@ public class AdminCommunityTests
     public void AdminManagesFloatingAdItemsAndPublishesThem()
     {
         var web = Admin();
-        string a = "Fa" + U(), b = "Fb" + U();
+        string a = "Fa" + Unique(), b = "Fb" + Unique();
         string page = web.Get("admin/floatadv.aspx");
         page = web.Postback("admin/floatadv.aspx", page, F("links_title", a, "links_url", "http://a.example/", "links_order", "1"), "Button1", File1("a.jpg"));
         Assert.Contains("Saved.", page);
@@ -322,7 +307,7 @@ public class AdminCommunityTests
     [Fact]
     public void HomePageShowsKeywordAndFriendLinks()
     {
-        string u = U();
+        string u = Unique();
         Db.Exec("insert into Lt_keylinks(keyorder,keywords,keylink) values(0,@p0,'http://k.example/')", "Key" + u);
         Db.Exec("insert into Lt_weblinks(links_title,links_url,links_file) values(@p0,@p1,''),(@p2,@p1,'/public/upload/x.gif')", "Text" + u, "http://" + u + ".example/", "Logo" + u);
         var web = new Web();
@@ -338,7 +323,7 @@ public class AdminCommunityTests
     public void AdminGeneratesHomeSectionAndListPages()
     {
         var web = Admin();
-        string u = U();
+        string u = Unique();
         Db.Exec("insert into Lt_website(class_name,file_name,file_name1,class_content) values(@p0,@p1,@p2,@p3)", "Sec" + u, "sec" + u + ".html", "html/sec" + u + ".html", "Body" + u);
         Assert.Contains("success.", web.Get("admin/makewebpage.aspx"));
         Assert.Contains("Body" + u, File.ReadAllText(Path.Combine(WebRoot, "html/sec" + u + ".html")));
@@ -352,7 +337,7 @@ public class AdminCommunityTests
     public void AdminGeneratesForumTopicPages()
     {
         var web = Admin();
-        string u = U();
+        string u = Unique();
         Db.Exec("insert into Lt_bbs_data(bbs_title,bbs_content) values(@p0,@p1),(@p2,@p1)", "Ta" + u, "Text" + u, "Tb" + u);
         string a = Db.Scalar("select bbsid from Lt_bbs_data where bbs_title=@p0", "Ta" + u);
         string b = Db.Scalar("select bbsid from Lt_bbs_data where bbs_title=@p0", "Tb" + u);

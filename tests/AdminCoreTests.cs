@@ -7,34 +7,12 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Xunit;
+using static Web;
 
 // Issue 5: the admin frame and menu, accounts, site switches, texts, menu items, logo and mail.
 public class AdminCoreTests
 {
     static readonly bool LicenceDay = DateTime.Now.Day % 10 == 0;
-    static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
-
-    static string WebRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "web", "Web.config"))) dir = dir.Parent;
-        return Path.Combine(dir.FullName, "web");
-    }
-
-    static Web Admin()
-    {
-        var web = new Web();
-        web.AdminLogin();
-        return web;
-    }
-
-    static Dictionary<string, string> F(params string[] kv)
-    {
-        var d = new Dictionary<string, string>();
-        for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-        return d;
-    }
-
     [Fact]
     public void AdminOpensTheFrameAndTheMenuThenSignsOut()
     {

@@ -3,27 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Web;
 
 public class AdminPhotoTests
 {
     // A 1x1 GIF.
     static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAP///wAAACH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
 
-    static Web Admin()
-    {
-        var web = new Web();
-        web.AdminLogin();
-        return web;
-    }
-
     // The site root web/ of the checkout these tests run from.
-    static string WebRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Site.csproj"))) dir = dir.Parent;
-        return Path.Combine(dir.FullName, "web");
-    }
-
     static string NewType(string name) =>
         Db.Scalar("insert into Lt_photo_type(ptypeid,photo_typeorder,photo_type) select coalesce(max(ptypeid),0)+1, 1, @p0 from Lt_photo_type; select max(ptypeid) from Lt_photo_type where photo_type=@p0", name);
 

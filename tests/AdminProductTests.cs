@@ -4,32 +4,18 @@ using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Web;
 
 // Issue 9: product catalogs, classes, fields, types, products, comments, orders and their static pages.
 public class AdminProductTests
 {
-    static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
     static readonly byte[] Jpeg = { 0xFF, 0xD8, 0xFF, 0xD9 };
-
-    static string WebRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "web", "Web.config"))) dir = dir.Parent;
-        return Path.Combine(dir.FullName, "web");
-    }
 
     static string SiteFile(string path) => Path.Combine(WebRoot(), path.TrimStart('/'));
 
     // One signed-in admin for the whole class (its tests run one after another): each sign-in reads a captcha.
     static readonly Lazy<Web> SignedIn = new Lazy<Web>(() => { var web = new Web(); web.AdminLogin(); return web; });
     static Web Admin() => SignedIn.Value;
-
-    static Dictionary<string, string> F(params string[] kv)
-    {
-        var d = new Dictionary<string, string>();
-        for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-        return d;
-    }
 
     // Adds a catalog through webcatalog.aspx (which also registers its 14 default product fields) and returns its id.
     static string AddCatalog(Web web, string name)

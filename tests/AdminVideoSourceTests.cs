@@ -2,25 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
+using static Web;
 
 // Issue #11: the admin's video and download pages.
 public class AdminVideoSourceTests
 {
-    static Web Admin()
-    {
-        var web = new Web();
-        web.AdminLogin();
-        return web;
-    }
-
     static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-
-    static Dictionary<string, string> Fields(params string[] pairs)
-    {
-        var d = new Dictionary<string, string>();
-        for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-        return d;
-    }
 
     // Job 1: classes and sub-classes added, edited (with the remark) and deleted; a class's videos browsed page by page.
     [Fact]
@@ -29,17 +16,17 @@ public class AdminVideoSourceTests
         var web = Admin();
         string top = Unique("vtop"), sub = Unique("vsub");
         string page = web.Get("admin/video_class.aspx");
-        page = web.Postback("admin/video_class.aspx", page, Fields("parentid", "0", "class_name", top, "class_order", "1", "Lt_content", "first"), "Button1");
+        page = web.Postback("admin/video_class.aspx", page, F("parentid", "0", "class_name", top, "class_order", "1", "Lt_content", "first"), "Button1");
         Assert.Contains("Saved.", page);
         string topId = Db.Scalar("select classid from Lt_video_class where class_name=@p0", top);
-        page = web.Postback("admin/video_class.aspx", page, Fields("parentid", topId, "class_name", sub, "class_order", "2", "Lt_content", ""), "Button1");
+        page = web.Postback("admin/video_class.aspx", page, F("parentid", topId, "class_name", sub, "class_order", "2", "Lt_content", ""), "Button1");
         Assert.Contains("Saved.", page);
         string subId = Db.Scalar("select classid from Lt_video_class where class_name=@p0 and parentid=@p1", sub, topId);
         Assert.NotNull(subId);
 
         page = web.Get("admin/video_class.aspx?id=" + subId);
         Assert.Contains("value=\"" + sub + "\"", page);
-        page = web.Postback("admin/video_class.aspx?id=" + subId, page, Fields("parentid", topId, "class_name", sub + "x", "class_order", "3", "Lt_content", "edited remark"), "Button1");
+        page = web.Postback("admin/video_class.aspx?id=" + subId, page, F("parentid", topId, "class_name", sub + "x", "class_order", "3", "Lt_content", "edited remark"), "Button1");
         Assert.Contains("Saved.", page);
         Assert.Equal("edited remark", Db.Scalar("select class_remark from Lt_video_class where classid=@p0", subId));
 
@@ -85,7 +72,7 @@ public class AdminVideoSourceTests
         foreach (string title in new[] { a, b })
         {
             string form = web.Get("admin/video_upload.aspx");
-            string done = web.Postback("admin/video_upload.aspx", form, Fields("classid", classId, "source_title", title, "source_url", "http://example.com/", "Lt_content", title + " text", "ftppath", ""),
+            string done = web.Postback("admin/video_upload.aspx", form, F("classid", classId, "source_title", title, "source_url", "http://example.com/", "Lt_content", title + " text", "ftppath", ""),
                 "Button1", new() { ["FileUpload1"] = ("p.gif", Gif) });
             Assert.Contains("Saved.", done);
             System.Threading.Thread.Sleep(1100); // file names are per second
@@ -98,7 +85,7 @@ public class AdminVideoSourceTests
 
         string page = web.Get("admin/video_modify.aspx?id=" + idA);
         Assert.Contains("value=\"" + a + "\"", page);
-        page = web.Postback("admin/video_modify.aspx?id=" + idA, page, Fields("classid", classId, "source_title", a + "x", "Lt_content", "new text", "ftppath", "/video/clip.swf", "CheckBox1", "on"), "Button1");
+        page = web.Postback("admin/video_modify.aspx?id=" + idA, page, F("classid", classId, "source_title", a + "x", "Lt_content", "new text", "ftppath", "/video/clip.swf", "CheckBox1", "on"), "Button1");
         Assert.Contains("Saved.", page);
         Assert.Equal(a + "x", Db.Scalar("select source_title from Lt_video_data where sourceid=@p0", idA));
         Assert.Equal("/video/clip.swf", Db.Scalar("select source_image2 from Lt_video_data where sourceid=@p0", idA));
@@ -119,7 +106,7 @@ public class AdminVideoSourceTests
         var web = Admin();
         string title = Unique("vnop");
         string form = web.Get("admin/video_upload.aspx");
-        Assert.Contains("Saved.", web.Postback("admin/video_upload.aspx", form, Fields("classid", "0", "source_title", title, "ftppath", ""), "Button1"));
+        Assert.Contains("Saved.", web.Postback("admin/video_upload.aspx", form, F("classid", "0", "source_title", title, "ftppath", ""), "Button1"));
         Assert.Equal("", Db.Scalar("select source_image1 from Lt_video_data where source_title=@p0", title));
         web.Get("admin/video_modify.aspx");
         Assert.Equal("/admin/video_upload.aspx", web.Location);
@@ -163,15 +150,15 @@ public class AdminVideoSourceTests
         var web = Admin();
         string top = Unique("stop"), sub = Unique("ssub");
         string page = web.Get("admin/source_class.aspx");
-        page = web.Postback("admin/source_class.aspx", page, Fields("parentid", "0", "class_name", top, "class_order", "1", "Lt_content", "first"), "Button1");
+        page = web.Postback("admin/source_class.aspx", page, F("parentid", "0", "class_name", top, "class_order", "1", "Lt_content", "first"), "Button1");
         Assert.Contains("Saved.", page);
         string topId = Db.Scalar("select classid from Lt_source_class where class_name=@p0", top);
-        page = web.Postback("admin/source_class.aspx", page, Fields("parentid", topId, "class_name", sub, "class_order", "2", "Lt_content", ""), "Button1");
+        page = web.Postback("admin/source_class.aspx", page, F("parentid", topId, "class_name", sub, "class_order", "2", "Lt_content", ""), "Button1");
         Assert.Contains("Saved.", page);
         string subId = Db.Scalar("select classid from Lt_source_class where class_name=@p0 and parentid=@p1", sub, topId);
 
         page = web.Get("admin/source_class.aspx?id=" + subId);
-        page = web.Postback("admin/source_class.aspx?id=" + subId, page, Fields("parentid", topId, "class_name", sub + "x", "class_order", "3", "Lt_content", "edited remark"), "Button1");
+        page = web.Postback("admin/source_class.aspx?id=" + subId, page, F("parentid", topId, "class_name", sub + "x", "class_order", "3", "Lt_content", "edited remark"), "Button1");
         Assert.Contains("Saved.", page);
         Assert.Equal("edited remark", Db.Scalar("select class_remark from Lt_source_class where classid=@p0", subId));
 
@@ -209,16 +196,16 @@ public class AdminVideoSourceTests
         {
             string one = Unique("n1"), two = Unique("n2");
             string page = web.Get(url);
-            page = web.Postback(url, page, Fields(name, one, order, "1"), "sub_button");
+            page = web.Postback(url, page, F(name, one, order, "1"), "sub_button");
             Assert.Contains("Saved.", page);
-            page = web.Postback(url, page, Fields(name, two, order, "2"), "sub_button");
+            page = web.Postback(url, page, F(name, two, order, "2"), "sub_button");
             Assert.Contains(two, page);
             string id1 = Db.Scalar($"select {key} from {table} where {nameCol}=@p0", one);
             string id2 = Db.Scalar($"select {key} from {table} where {nameCol}=@p0", two);
 
             page = web.Get(url + "?cd=" + id1 + "&action=mdy");
             Assert.Contains("value=\"" + one + "\"", page);
-            Assert.Contains("Saved.", web.Postback(url + "?cd=" + id1 + "&action=mdy", page, Fields(name, one + "x", order, "3"), "sub_button"));
+            Assert.Contains("Saved.", web.Postback(url + "?cd=" + id1 + "&action=mdy", page, F(name, one + "x", order, "3"), "sub_button"));
             Assert.Equal(one + "x", Db.Scalar($"select {nameCol} from {table} where {key}=@p0", id1));
             Assert.Contains(one + "x", web.Get("admin/source_upload.aspx"));
 
@@ -241,7 +228,7 @@ public class AdminVideoSourceTests
         var web = Admin();
         string name = Unique("os");
         string page = web.Get("admin/operation_system.aspx");
-        Assert.Contains("Not saved.", web.Postback("admin/operation_system.aspx", page, Fields("system_type", name, "system_typeorder", ""), "sub_button"));
+        Assert.Contains("Not saved.", web.Postback("admin/operation_system.aspx", page, F("system_type", name, "system_typeorder", ""), "sub_button"));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_operation_class where system_type=@p0", name));
     }
 
@@ -268,7 +255,7 @@ public class AdminVideoSourceTests
         foreach (string title in new[] { a, b })
         {
             string form = web.Get("admin/source_upload.aspx");
-            string done = web.Postback("admin/source_upload.aspx", form, Fields("classid", cls, "source_title", title, "Lt_content", title + " text", "ftppath", "",
+            string done = web.Postback("admin/source_upload.aspx", form, F("classid", cls, "source_title", title, "Lt_content", title + " text", "ftppath", "",
                 CheckBoxName(form, "tech_lang", l1), l1, CheckBoxName(form, "tech_lang", l2), l2, CheckBoxName(form, "operation_os", o1), o1),
                 "Button1", new() { ["FileUpload1"] = ("p.gif", Gif), ["FileUpload2"] = ("f.zip", zip) });
             Assert.Contains("Saved.", done);
@@ -284,7 +271,7 @@ public class AdminVideoSourceTests
 
         string page = web.Get("admin/source_modify.aspx?id=" + idA);
         Assert.Contains("checked=\"checked\"", page);
-        page = web.Postback("admin/source_modify.aspx?id=" + idA, page, Fields("classid", cls, "source_title", a + "x", "Lt_content", "new text", "ftppath", fileA,
+        page = web.Postback("admin/source_modify.aspx?id=" + idA, page, F("classid", cls, "source_title", a + "x", "Lt_content", "new text", "ftppath", fileA,
             CheckBoxName(page, "tech_lang", l1), l1, CheckBoxName(page, "operation_os", o1), o1), "Button1");
         Assert.Contains("Saved.", page);
         Assert.Equal(a + "x", Db.Scalar("select source_title from Lt_source_data where sourceid=@p0", idA));
@@ -309,12 +296,12 @@ public class AdminVideoSourceTests
         var web = Admin();
         string title = Unique("snop");
         string form = web.Get("admin/source_upload.aspx");
-        Assert.Contains("Saved.", web.Postback("admin/source_upload.aspx", form, Fields("classid", "0", "source_title", title, "ftppath", ""), "Button1"));
+        Assert.Contains("Saved.", web.Postback("admin/source_upload.aspx", form, F("classid", "0", "source_title", title, "ftppath", ""), "Button1"));
         string id = Db.Scalar("select sourceid from Lt_source_data where source_title=@p0", title);
         Assert.Equal("/source/ico/source_demo.gif", Db.Scalar("select source_image1 from Lt_source_data where sourceid=@p0", id));
 
         string page = web.Get("admin/source_modify.aspx?id=" + id);
-        page = web.Postback("admin/source_modify.aspx?id=" + id, page, Fields("classid", "0", "source_title", title, "ftppath", ""), "Button1",
+        page = web.Postback("admin/source_modify.aspx?id=" + id, page, F("classid", "0", "source_title", title, "ftppath", ""), "Button1",
             new() { ["FileUpload1"] = ("p.gif", Gif) });
         Assert.Contains("Saved.", page);
         Assert.Matches("^/source/folder[0-9]/[0-9]+0\\.gif$", Db.Scalar("select source_image1 from Lt_source_data where sourceid=@p0", id));

@@ -79,4 +79,26 @@ public class Web
     public string AdminLogin(string user = "admin", string password = "admin") =>
         PostWithCode("admin/login.aspx", new Dictionary<string, string> { ["user_name"] = user, ["user_password"] = password },
             "confirm_data", "Button1", w => w.Location != null && w.Location.Contains("action=non"));
+
+    // The admin, signed in.
+    public static Web Admin()
+    {
+        var web = new Web();
+        web.AdminLogin();
+        return web;
+    }
+
+    // The site root (web/) of the checkout the tests run from.
+    public static string WebRoot() => Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../web"));
+
+    // A short name no other test uses.
+    public static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+    // Form fields from name, value pairs.
+    public static Dictionary<string, string> F(params string[] kv)
+    {
+        var d = new Dictionary<string, string>();
+        for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+        return d;
+    }
 }
