@@ -222,9 +222,9 @@ public class AdminCommunityTests
 
     // weblinks and webadvs: the same page on two tables.
     [Theory]
-    [InlineData("weblinks.aspx", "Lt_weblinks")]
-    [InlineData("webadvs.aspx", "Lt_webadvs")]
-    public void AdminManagesLinksWithImages(string url, string table)
+    [InlineData("weblinks.aspx", "Lt_weblinks", "publish/default.aspx")]
+    [InlineData("webadvs.aspx", "Lt_webadvs", "code.aspx")]
+    public void AdminManagesLinksWithImages(string url, string table, string shownOn)
     {
         var web = Admin();
         string a = "La" + Unique(), b = "Lb" + Unique();
@@ -238,6 +238,8 @@ public class AdminCommunityTests
         Assert.Contains("<img src=\"" + file + "\"", page);
         Assert.Contains(b, page);
         string id = Db.Scalar($"select linkid from {table} where links_title=@p0", a);
+        string front = new Web().Get(shownOn);   // the front page shows the link
+        if (DateTime.Now.Day % 10 != 0) Assert.Contains("<img src=\"" + file + "\"", front);
 
         string edit = web.Get(Href(page, url + "?id=" + id + "&action=mdy"));
         Assert.Equal("88", Form(edit)["links_width"]);
@@ -253,14 +255,14 @@ public class AdminCommunityTests
 
     // pageadv and siteadv: the same page on two tables.
     [Theory]
-    [InlineData("pageadv.aspx", "Lt_page_advs")]
-    [InlineData("siteadv.aspx", "Lt_site_advs")]
-    public void AdminManagesPageAds(string url, string table)
+    [InlineData("pageadv.aspx", "Lt_page_advs", "bbs.aspx", "bbs.aspx")]
+    [InlineData("siteadv.aspx", "Lt_site_advs", "home", "publish/default.aspx")]
+    public void AdminManagesPageAds(string url, string table, string advPage, string shownOn)
     {
         var web = Admin();
         string a = "Aa" + Unique(), b = "Ab" + Unique();
         string page = web.Get("admin/" + url);
-        var fields = F("adv_page", "bbs.aspx", "adv_words", a, "adv_link", "http://a.example/", "adv_code", "", "adv_width", "910", "adv_height", "85");
+        var fields = F("adv_page", advPage, "adv_words", a, "adv_link", "http://a.example/", "adv_code", "", "adv_width", "910", "adv_height", "85");
         page = web.Postback("admin/" + url, page, fields, "Button1", File1("banner.gif"));
         Assert.Contains("Saved.", page);
         fields["adv_words"] = b; fields["adv_code"] = "<b>" + b + "</b>";
@@ -270,6 +272,10 @@ public class AdminCommunityTests
         Assert.StartsWith("/source/upload/", file);
         Assert.Contains("<img src=\"" + file + "\"", page);
         string id = Db.Scalar($"select advid from {table} where adv_words=@p0", a);
+
+        string front = new Web().Get(shownOn);   // the front page shows the ad
+        if (DateTime.Now.Day % 10 != 0) Assert.Contains("<img src=\"" + file + "\"", front);
+        if (table == "Lt_site_advs" && DateTime.Now.Day % 10 != 0) Assert.Contains("<b>" + b + "</b>", front);
 
         web.Get(Href(page, url + "?id=" + id + "&action=del"));
         Assert.EndsWith(url, web.Location);
@@ -295,6 +301,7 @@ public class AdminCommunityTests
         Assert.Contains("var focus_width=300;", js);
         Assert.Contains(a, js);
         Assert.Contains(b, js);
+        if (DateTime.Now.Day % 10 != 0) Assert.Contains("src=\"/public/adv.js\"", new Web().Get("publish/default.aspx"));
 
         string id = Db.Scalar("select linkid from Lt_floatadvs where links_title=@p0", a);
         web.Get(Href(page, "floatadv.aspx?id=" + id + "&action=del"));

@@ -21,5 +21,6 @@
 <p><input type="submit" value="Send" /></p>
 </form>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("article.aspx") %></div>
 </body>
 </html>

@@ -10,5 +10,6 @@
 <p><asp:Literal ID="ArticlePageLink" runat="server" /></p>
 <div><%= ArticleList1Col("", "", 10, 100) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("article_class.aspx") %></div>
 </body>
 </html>

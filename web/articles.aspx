@@ -9,5 +9,6 @@
 <div><%= ArticleClass("", 10, 1, "") %></div>
 <div><%= ArticleList1Col("", "", 10, 100) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("articles.aspx") %></div>
 </body>
 </html>

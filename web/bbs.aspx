@@ -10,5 +10,6 @@
 <div><%= bbsClass("", 10, 1, "") %></div>
 <div><%= bbsList1Col("", "", 10, 0) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("bbs.aspx") %></div>
 </body>
 </html>

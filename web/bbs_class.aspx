@@ -9,5 +9,6 @@
 <p><a href="newtitle.aspx">New topic</a></p>
 <div><%= bbsList1Col(Request.QueryString["id"], "", 0, 0) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("bbs_class.aspx") %></div>
 </body>
 </html>

@@ -11,5 +11,6 @@
 <p><asp:Literal ID="ProductsPgeLink" runat="server" /></p>
 <div><%= NewsPro1Col("", "", 10, 100) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("catalog.aspx") %></div>
 </body>
 </html>

@@ -24,5 +24,7 @@
 <p><asp:Literal ID="Literal1" runat="server" /><%= pageWords[15] %></p>
 </form>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("code.aspx") %></div>
+<div><%= WebAdvs1Col(5) %></div>
 </body>
 </html>

@@ -24,5 +24,7 @@
 <p><%= pageWords[16] %> <%= pageWords[17] %> <%= pageWords[19] %></p>
 </form>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("control.aspx") %></div>
+<div><%= WebAdvs1Col(5) %></div>
 </body>
 </html>

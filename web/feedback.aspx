@@ -20,5 +20,7 @@
 <p><%= pageWords[11] %></p>
 </form>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("feedback.aspx") %></div>
+<div><%= WebAdvs1Col(5) %></div>
 </body>
 </html>

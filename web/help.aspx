@@ -8,5 +8,6 @@
 <uc:webtop ID="Pager1" runat="server" />
 <div><%= HelpClass2Col(1, 1, "") %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("help.aspx") %></div>
 </body>
 </html>

@@ -10,5 +10,6 @@
 <div><%= articleContent %></div>
 <div><asp:Literal ID="EfectImagesData" runat="server" /></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("helpinfo.aspx") %></div>
 </body>
 </html>

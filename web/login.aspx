@@ -16,5 +16,6 @@
 <p><%= pageWords[7] %></p>
 </form>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("login.aspx") %></div>
 </body>
 </html>

@@ -9,5 +9,6 @@
 <h1><asp:Literal ID="WebTitle" runat="server" /></h1>
 <div><asp:Literal ID="WebContent" runat="server" /></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("map.aspx") %></div>
 </body>
 </html>

@@ -4,5 +4,6 @@
 <body>
 <p><asp:Literal ID="WebContent" runat="server" /></p>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("message.aspx") %></div>
 </body>
 </html>

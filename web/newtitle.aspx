@@ -23,5 +23,6 @@
 <div><%= pageWords[12] %> <%= bbsList1Col("", "", 10, 0) %></div>
 <div><%= pageWords[13] %> <%= WebAdvs1Col(5) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("newtitle.aspx") %></div>
 </body>
 </html>

@@ -22,5 +22,6 @@
 </form>
 <div><%= pageWords[4] %> <%= PhotoList1Col("", "", 10) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("photo.aspx") %></div>
 </body>
 </html>

@@ -11,5 +11,6 @@
 <p><asp:Literal ID="ProductsPageLink" runat="server" /></p>
 <div><%= NewsPro1Col("", "", 10, 100) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("photo_class.aspx") %></div>
 </body>
 </html>

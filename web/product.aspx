@@ -26,5 +26,6 @@
 <p><input type="submit" value="Send" /></p>
 </form>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("product.aspx") %></div>
 </body>
 </html>

@@ -25,5 +25,7 @@
 <p><%= pageWords[16] %></p>
 </form>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("project.aspx") %></div>
+<div><%= WebAdvs1Col(5) %></div>
 </body>
 </html>

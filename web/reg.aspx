@@ -22,5 +22,6 @@
 <p><%= pageWords[14] %></p>
 </form>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("reg.aspx") %></div>
 </body>
 </html>

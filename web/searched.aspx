@@ -9,5 +9,6 @@
 <form method="post" action="searched.aspx"><input name="keywords" value="<%= keywords %>" /> <input type="submit" value="Search" /></form>
 <div><%= Results2Col(1, "") %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("searched.aspx") %></div>
 </body>
 </html>

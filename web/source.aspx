@@ -24,5 +24,6 @@
 <p><input type="submit" value="Send" /></p>
 </form>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("source.aspx") %></div>
 </body>
 </html>

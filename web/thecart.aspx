@@ -29,5 +29,6 @@
 <p><%= pageWords[11] %></p>
 </form>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("thecart.aspx") %></div>
 </body>
 </html>

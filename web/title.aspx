@@ -24,5 +24,6 @@
 </form>
 <div><%= pageWords[6] %> <%= BbsList1Col("", "", 10) %></div>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("title.aspx") %></div>
 </body>
 </html>

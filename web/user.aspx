@@ -16,5 +16,7 @@
 <p><asp:Literal ID="Literal1" runat="server" /></p>
 <p><%= pageWords[7] %></p>
 <p><asp:Literal ID="WebCopyRight" runat="server" /></p>
+<div><%= getPageAdv("user.aspx") %></div>
+<div><%= WebAdvs1Col(5) %></div>
 </body>
 </html>

@@ -22,5 +22,6 @@
 <p><input type="submit" value="Send" /></p>
 </form>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("video.aspx") %></div>
 </body>
 </html>

@@ -968,7 +968,7 @@ public class ConnClass
             {
                 if (myreader["adv_code"].ToString().Trim() != "" && myreader["adv_code"].ToString().Trim() != null)
                 {
-                    mystr = myreader["adv_code"].ToString().Trim();
+                    mystr = mystr + myreader["adv_code"].ToString().Trim();
                 }
                 else if (StrIndexOf(myreader["adv_file"].ToString().Trim(), ".swf"))
                 {

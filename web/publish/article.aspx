@@ -13,5 +13,6 @@
 <h2><%= pageWords[3] %></h2>
 <div><asp:Literal ID="LiteralComments" runat="server" /></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("article.aspx") %></div>
 </body>
 </html>

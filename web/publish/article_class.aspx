@@ -9,5 +9,6 @@
 <div><asp:Literal ID="ArticlePageLink" runat="server" /></div>
 <div><%= ArticleList1Col("", "", 10, 120) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("article_class.aspx") %></div>
 </body>
 </html>

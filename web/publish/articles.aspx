@@ -10,5 +10,6 @@
 <div><%= ArticleClass("", 10, 10, "<br />") %></div>
 <div><%= ArticleList1Col("", "", 10, 120) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("articles.aspx") %></div>
 </body>
 </html>

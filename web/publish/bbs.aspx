@@ -8,5 +8,6 @@
 <div><%= bbsClass("", 10, 5, "<br />") %></div>
 <div><%= bbsList1Col("", "", 20, 0) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("bbs.aspx") %></div>
 </body>
 </html>

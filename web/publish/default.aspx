@@ -15,5 +15,8 @@
 <div><%= bbsList2Col("", "", 10, 5, "<br />") %></div>
 <div><%= YQLinks(88, 31, 0, "", "") %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("default.aspx") %></div>
+<div><%= getAdv("home") %></div>
+<%= FloatFlash() %>
 </body>
 </html>

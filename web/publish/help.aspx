@@ -8,5 +8,6 @@
 <div><%= HelpClass2Col(1, 10, "<br />") %></div>
 <div><%= ArticleList1Col("", "", 10, 120) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("help.aspx") %></div>
 </body>
 </html>

@@ -11,5 +11,6 @@
 <div><%= articleContent %></div>
 <div><asp:Literal ID="EfectImagesData" runat="server" /></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("helpinfo.aspx") %></div>
 </body>
 </html>

@@ -16,5 +16,6 @@
 <h2><%= pageWords[5] %></h2>
 <div><%= ArticleList1Col("", "", 10, 120) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("photo.aspx") %></div>
 </body>
 </html>

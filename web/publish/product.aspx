@@ -18,5 +18,6 @@
 <h2><%= pageWords[6] %></h2>
 <div><%= NewsList1Col("", "", 10, 120) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("product.aspx") %></div>
 </body>
 </html>

@@ -16,5 +16,6 @@
 <h2><%= pageWords[4] %></h2>
 <div><asp:Literal ID="LiteralComments" runat="server" /></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("source.aspx") %></div>
 </body>
 </html>

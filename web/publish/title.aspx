@@ -16,5 +16,6 @@
 <h2><%= pageWords[7] %></h2>
 <div><%= ArticleList1Col("", "", 10, 120) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("title.aspx") %></div>
 </body>
 </html>

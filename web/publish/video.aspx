@@ -14,5 +14,6 @@
 <h2><%= pageWords[4] %></h2>
 <div><%= VideoPicText("", "", 120, 90, 4, 10, 4, "<br />") %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("video.aspx") %></div>
 </body>
 </html>

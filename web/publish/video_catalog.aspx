@@ -10,5 +10,6 @@
 <div><asp:Literal ID="ProductsPageLink" runat="server" /></div>
 <div><%= NewsPro1Col("", "", 10, 120) %></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("video_catalog.aspx") %></div>
 </body>
 </html>

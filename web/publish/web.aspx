@@ -10,5 +10,6 @@
 <h1><asp:Literal ID="WebTitle" runat="server" /></h1>
 <div><asp:Literal ID="WebContent" runat="server" /></div>
 <div><asp:Literal ID="WebCopyRight" runat="server" /></div>
+<div><%= getPageAdv("web.aspx") %></div>
 </body>
 </html>
