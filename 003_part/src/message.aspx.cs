@@ -41,6 +41,7 @@ public partial class message : System.Web.UI.Page
                     case "prorply":
                         this.errMsg = pageWords[3];
                         break;
+                    case "project":
                     case "code":
                         errMsg = pageWords[4];
                         break;
