@@ -33,6 +33,16 @@ public class AdminCommunityTests
     static Dictionary<string, (string, byte[])> File1(string name, byte[] data = null) =>
         new() { ["FileUpload1"] = (name, data ?? Gif) };
 
+    // A page behind the header: on days 10, 20 and 30 it sends the visitor away (null), else it is shown.
+    static string Front(string url)
+    {
+        var visitor = new Web();
+        string page = visitor.Get(url);
+        if (DateTime.Now.Day % 10 != 0) return page;
+        Assert.Equal(HttpStatusCode.Redirect, visitor.Last.StatusCode);
+        return null;
+    }
+
     [Fact]
     public void AdminAddsForumClassesBrowsesThemAndDeletesOne()
     {
@@ -238,8 +248,8 @@ public class AdminCommunityTests
         Assert.Contains("<img src=\"" + file + "\"", page);
         Assert.Contains(b, page);
         string id = Db.Scalar($"select linkid from {table} where links_title=@p0", a);
-        string front = new Web().Get(shownOn);   // the front page shows the link
-        if (DateTime.Now.Day % 10 != 0) Assert.Contains("<img src=\"" + file + "\"", front);
+        string front = Front(shownOn);   // the front page shows the link
+        if (front != null) Assert.Contains("<img src=\"" + file + "\"", front);
 
         string edit = web.Get(Href(page, url + "?id=" + id + "&action=mdy"));
         Assert.Equal("88", Form(edit)["links_width"]);
@@ -273,9 +283,9 @@ public class AdminCommunityTests
         Assert.Contains("<img src=\"" + file + "\"", page);
         string id = Db.Scalar($"select advid from {table} where adv_words=@p0", a);
 
-        string front = new Web().Get(shownOn);   // the front page shows the ad
-        if (DateTime.Now.Day % 10 != 0) Assert.Contains("<img src=\"" + file + "\"", front);
-        if (table == "Lt_site_advs" && DateTime.Now.Day % 10 != 0) Assert.Contains("<b>" + b + "</b>", front);
+        string front = Front(shownOn);   // the front page shows the ad
+        if (front != null) Assert.Contains("<img src=\"" + file + "\"", front);
+        if (front != null && table == "Lt_site_advs") Assert.Contains("<b>" + b + "</b>", front);
 
         web.Get(Href(page, url + "?id=" + id + "&action=del"));
         Assert.EndsWith(url, web.Location);
@@ -301,7 +311,8 @@ public class AdminCommunityTests
         Assert.Contains("var focus_width=300;", js);
         Assert.Contains(a, js);
         Assert.Contains(b, js);
-        if (DateTime.Now.Day % 10 != 0) Assert.Contains("src=\"/public/adv.js\"", new Web().Get("publish/default.aspx"));
+        string home = Front("publish/default.aspx");
+        if (home != null) Assert.Contains("src=\"/public/adv.js\"", home);
 
         string id = Db.Scalar("select linkid from Lt_floatadvs where links_title=@p0", a);
         web.Get(Href(page, "floatadv.aspx?id=" + id + "&action=del"));
