@@ -110,7 +110,7 @@ public class AdminPhotoTests
 
         // the public page; its header sends visitors away on days 10, 20 and 30
         string pub = web.Get("publish/photo.aspx?id=" + photo);
-        if (DateTime.Now.Day % 10 == 0) Assert.Contains("vendor-site", web.Location);
+        if (SentAway("publish/photo.aspx")) Assert.Contains("vendor-site", web.Location);
         else foreach (string shown in new[] { name + "-edited", "<b>edited</b>", name + "-c1", image2 }) Assert.Contains(shown, pub);
 
         web.Get("admin/delphoto.aspx?id=" + photo + "&ptypeid=" + type);
@@ -156,17 +156,16 @@ public class AdminPhotoTests
         string p1 = NewPhoto(type, name + "-one"), p2 = NewPhoto(type, name + "-two");
         string html = Path.Combine(WebRoot(), "html");
         string Read(string file) => File.Exists(Path.Combine(html, file)) ? File.ReadAllText(Path.Combine(html, file)) : "";
-        // the pages fetched carry the header, which sends visitors away on days 10, 20 and 30
-        bool written = DateTime.Now.Day % 10 != 0;
         var web = Admin();
 
         Assert.Contains("success.", web.Get("admin/mkphotohtml.aspx"));
-        Assert.Equal(written, Read("photo_" + p1 + ".html").Contains(name + "-one"));
-        Assert.Equal(written, Read("photo_" + p2 + ".html").Contains(name + "-two"));
+        Assert.Contains(name + "-one", Read("photo_" + p1 + ".html"));
+        Assert.Contains(name + "-two", Read("photo_" + p2 + ".html"));
 
         Assert.Contains("success.", web.Get("admin/mkphotopage.aspx"));
-        Assert.Equal(written, Read("photos_1.html").Contains(name + "-two"));
+        Assert.Contains(name + "-two", Read("photos_1.html"));
         string typePage = Read("photo_class_" + type + "_1.html");
-        Assert.Equal(written, typePage.Contains(name + "-one") && typePage.Contains(name + "-two"));
+        Assert.Contains(name + "-one", typePage);
+        Assert.Contains(name + "-two", typePage);
     }
 }

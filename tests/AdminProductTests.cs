@@ -307,8 +307,8 @@ public class AdminProductTests
 
         Assert.Contains("success", web.Get("admin/mkproduct.aspx"));
         Assert.Contains("success", web.Get("admin/mkproductpage.aspx"));
-        foreach (string f in new[] { $"html/product_{id}.html", "html/products_1.html", $"html/catalog_{catalogid}_1.html", $"html/class_{classid}_1.html" })
-            Assert.True(File.Exists(SiteFile(f)), f);
+        foreach (var (f, from) in new[] { ($"html/product_{id}.html", "product"), ("html/products_1.html", "products"), ($"html/catalog_{catalogid}_1.html", "catalog"), ($"html/class_{classid}_1.html", "class") })
+            Assert.True(File.Exists(SiteFile(f)) != SentAway("publish/" + from + ".aspx"), f);
     }
 
     [Fact]

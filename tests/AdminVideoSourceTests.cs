@@ -1,3 +1,4 @@
+using System.Net;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -126,8 +127,8 @@ public class AdminVideoSourceTests
 
         Assert.Contains("success.", web.Get("admin/video_mkhtml.aspx"));
         Assert.Contains("success.", web.Get("admin/mkvideopage.aspx"));
-        foreach (string file in new[] { "video_" + id, "videos_1", "video_catalog_" + topId + "_1", "video_class_" + subId + "_1" })
-            Assert.Contains(sub + "-2", web.Get("html/" + file + ".html"));
+        foreach (var (file, from) in new[] { ("video_" + id, "video"), ("videos_1", "videos"), ("video_catalog_" + topId + "_1", "video_catalog"), ("video_class_" + subId + "_1", "video_class") })
+            Assert.True(web.Get("html/" + file + ".html").Contains(sub + "-2") != SentAway("publish/" + from + ".aspx"), file);
     }
 
     static string WebRoot
@@ -285,7 +286,9 @@ public class AdminVideoSourceTests
         Assert.False(File.Exists(WebRoot + fileB) || File.Exists(WebRoot + pictureB));
 
         // needs the publish pages of #6 and /downfile.aspx of #7
-        Assert.Contains(a + "x", web.Get("publish/source.aspx?id=" + idA));
+        string shown = web.Get("publish/source.aspx?id=" + idA);
+        if (SentAway("publish/source.aspx")) Assert.Equal(HttpStatusCode.Redirect, web.Last.StatusCode);
+        else Assert.Contains(a + "x", shown);
         Assert.Equal(zip, web.GetBytes("downfile.aspx?fp=" + Uri.EscapeDataString(fileA)));
     }
 
@@ -322,7 +325,7 @@ public class AdminVideoSourceTests
 
         Assert.Contains("success.", web.Get("admin/mksourcehtml.aspx"));
         Assert.Contains("success.", web.Get("admin/mksourcepage.aspx"));
-        foreach (string file in new[] { "source_" + id, "sources_1", "source_catalog_" + topId + "_1", "source_class_" + subId + "_1" })
-            Assert.Contains(sub + "-2", web.Get("html/" + file + ".html"));
+        foreach (var (file, from) in new[] { ("source_" + id, "source"), ("sources_1", "sources"), ("source_catalog_" + topId + "_1", "source_catalog"), ("source_class_" + subId + "_1", "source_class") })
+            Assert.True(web.Get("html/" + file + ".html").Contains(sub + "-2") != SentAway("publish/" + from + ".aspx"), file);
     }
 }

@@ -91,6 +91,10 @@ public class Web
     // The site root (web/) of the checkout the tests run from.
     public static string WebRoot() => Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../web"));
 
+    // A page that carries the header control, which sends every visitor away on days 10, 20 and 30.
+    public static bool SentAway(string page) =>
+        DateTime.Now.Day % 10 == 0 && File.ReadAllText(Path.Combine(WebRoot(), page.Split('?')[0])).Contains("webtop.ascx");
+
     // A short name no other test uses.
     public static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
 
