@@ -67,9 +67,9 @@ public class AdminCoreTests
         string url = "admin/adminuser.aspx?userid=" + id;
         string edit = web.Get(url);
         Assert.Contains("value=\"" + a + "\"", edit);
-        web.Postback(url, edit, F("user_account", a, "user_password", "pw2"), "Button1");
+        web.Postback(url, edit, F("user_account", a, "user_password", "p+w=2"), "Button1");
         var other = new Web();
-        other.AdminLogin(a, "pw2");
+        other.AdminLogin(a, "p+w=2");   // account pages and login clean a password the same way
         Assert.EndsWith("default.aspx", other.Location);
 
         web.Get(url + "&action=del");

@@ -45,8 +45,8 @@ public partial class admin_login : System.Web.UI.Page
         
         if (Convert.ToString(Session["ConfirmImageNumber"]) != "" && Convert.ToString(Session["ConfirmImageNumber"]) == validationCode)
         {
-            string my_account = System_object.我要替换字符串内容(user_name.Text);
-            string my_password = System_object.我要替换字符串内容(user_password.Text);
+            string my_account = System_object.Pwd_Replace(user_name.Text);
+            string my_password = System_object.Pwd_Replace(user_password.Text);
 
             if (my_password != "")
             {
