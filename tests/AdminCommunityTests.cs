@@ -272,6 +272,7 @@ public class AdminCommunityTests
         var web = Admin();
         string a = "Aa" + Unique(), b = "Ab" + Unique();
         string page = web.Get("admin/" + url);
+        Db.Exec($"delete from {table} where adv_page=@p0", advPage);   // the front page shows the first ad of its page
         var fields = F("adv_page", advPage, "adv_words", a, "adv_link", "http://a.example/", "adv_code", "", "adv_width", "910", "adv_height", "85");
         page = web.Postback("admin/" + url, page, fields, "Button1", File1("banner.gif"));
         Assert.Contains("Saved.", page);
@@ -291,6 +292,9 @@ public class AdminCommunityTests
         Assert.EndsWith(url, web.Location);
         Assert.Equal("0", Db.Scalar($"select count(*) from {table} where advid=@p0", int.Parse(id)));
         Assert.False(File.Exists(WebRoot + file));
+        string codeAd = Db.Scalar($"select advid from {table} where adv_words=@p0", b);   // an ad with code and no file
+        web.Get("admin/" + url + "?id=" + codeAd + "&action=del");
+        Assert.Equal("0", Db.Scalar($"select count(*) from {table} where advid=@p0", int.Parse(codeAd)));
     }
 
     [Fact]

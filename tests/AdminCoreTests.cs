@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -31,6 +32,14 @@ public class AdminCoreTests
             Assert.Equal(HttpStatusCode.OK, web.Last.StatusCode);
             Assert.Contains("<a href=\"adminuser.aspx\" target=\"right\">Administrators</a>", menu);
             Assert.Contains("<a href=\"logout.aspx\" target=\"_top\">Sign out</a>", menu);
+            // every page of the menu opens for the signed-in admin (the generators run when opened: left out)
+            var pages = Regex.Matches(menu, "<a href=\"(\\w+\\.aspx)\" target=\"right\">\\w").Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(56, pages.Count);
+            foreach (string page in pages.Where(p => !p.StartsWith("mk") && !p.StartsWith("make") && !p.Contains("mkhtml")))
+            {
+                web.Get("admin/" + page);
+                Assert.True(web.Last.StatusCode == HttpStatusCode.OK || !web.Location.EndsWith("login.aspx"), page);
+            }
         }
         web.Get("admin/right.aspx");
         Assert.Equal(HttpStatusCode.OK, web.Last.StatusCode);
@@ -61,7 +70,9 @@ public class AdminCoreTests
         string list = web.Get("admin/adminuser.aspx");
         Assert.Contains(a, list);
         Assert.Contains(b, list);
-        new Web().AdminLogin(a, "pw1");
+        var first = new Web();
+        first.AdminLogin(a, "pw1");
+        Assert.EndsWith("default.aspx", first.Location);
 
         string id = Db.Scalar("select userid from Lt_administrator where user_account=@p0", a);
         string url = "admin/adminuser.aspx?userid=" + id;

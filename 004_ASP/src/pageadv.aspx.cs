@@ -175,7 +175,7 @@ public partial class admin_pageadv : System.Web.UI.Page
         Conn.Open();
         Lt_SqlCommand = new SqlCommand("select * from Lt_page_advs where advid=" + advid1 + "", Conn);
         sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
-        if (sql数据读取Reader.Read() && sql数据读取Reader["adv_file"].ToString().Trim() != "" && sql数据读取Reader["adv_page"].ToString().Trim() != "default.aspx")
+        if (sql数据读取Reader.Read() && sql数据读取Reader["adv_page"].ToString().Trim() != "default.aspx")
         {
             System_object.DeleteFile(Server.MapPath("~/") + sql数据读取Reader["adv_file"].ToString().Trim());
             Conn_class.执行sql语句("delete from Lt_page_advs where advid=" + advid1 + "");

@@ -1,8 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="admin_left" %>
 <html>
 <body>
-<p><%= pageWords[1] %></p>
-<a href="right.aspx" target="right"><%= pageWords[2] %></a><br />
+<a href="catalogproduct.aspx" target="right"><%= pageWords[1] %></a><br />
+<a href="setcolum.aspx" target="right"><%= pageWords[2] %></a><br />
 <a href="sysconfig.aspx" target="right"><%= pageWords[3] %></a><br />
 <a href="adminuser.aspx" target="right"><%= pageWords[4] %></a><br />
 <a href="website.aspx" target="right"><%= pageWords[5] %></a><br />

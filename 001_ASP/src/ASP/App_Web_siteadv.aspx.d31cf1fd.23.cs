@@ -235,7 +235,7 @@ namespace ASP {
             this.Lt_SqlCommand = new System.Data.SqlClient.SqlCommand(("select * from Lt_site_advs where advid="+advid1+""), this.Conn);
             this.sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
             if (sql数据读取Reader.Read()) {
-                if (sql数据读取Reader["adv_file"].ToString().Trim()!="" && sql数据读取Reader["adv_page"].ToString().Trim()!="default.aspx") {
+                if (sql数据读取Reader["adv_page"].ToString().Trim()!="default.aspx") {
                     System_object.DeleteFile(this.Server.MapPath("~/") + sql数据读取Reader["adv_file"].ToString().Trim());
                     Conn_class.执行sql语句("delete from Lt_site_advs where advid="+advid1+"");
                 }
