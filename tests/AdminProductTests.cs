@@ -246,27 +246,15 @@ public class AdminProductTests
         Assert.False(File.Exists(SiteFile(small)));
         small = Db.Scalar("select product_pices from Lt_products where productid=@p0", int.Parse(id));
         Assert.True(File.Exists(SiteFile(small)), small);
+        string shown = new Web().Get("publish/product.aspx?id=" + id);   // its public page
+        Assert.Contains(name + "b", shown);
+        Assert.Contains("blue", shown);
 
         web.Get($"admin/delproduct.aspx?id={id}&catalogid={catalogid}&classid={classid}");
         Assert.Equal($"/admin/classlist.aspx?catalogid={catalogid}&classid={classid}", web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_products where productid=@p0", int.Parse(id)));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_productslist where productid=@p0", int.Parse(id)));
         Assert.False(File.Exists(SiteFile(small)));
-    }
-
-    // Needs the public product page of issue 6 (/publish/product.aspx).
-    [Fact]
-    public void ProductShowsOnItsPublicPage()
-    {
-        var web = Admin();
-        string catalogid = AddCatalog(web, "cat" + Unique());
-        string classid = AddClass(catalogid, "cls" + Unique());
-        string name = "pro" + Unique();
-        string id = AddProduct(classid, name);
-        var visitor = new Web();
-        string page = visitor.Get("publish/product.aspx?id=" + id);
-        Assert.Equal(HttpStatusCode.OK, visitor.Last.StatusCode);
-        Assert.Contains(name, page);
     }
 
     [Fact]
@@ -300,7 +288,8 @@ public class AdminProductTests
         var web = Admin();
         string catalogid = AddCatalog(web, "cat" + Unique());
         string classid = AddClass(catalogid, "cls" + Unique());
-        string id = AddProduct(classid, "pro" + Unique());
+        string name = "pro" + Unique();
+        string id = AddProduct(classid, name);
         AddProduct(classid, "pro" + Unique());
         foreach (string f in new[] { $"html/product_{id}.html", "html/products_1.html", $"html/catalog_{catalogid}_1.html", $"html/class_{classid}_1.html" })
             File.Delete(SiteFile(f));
@@ -308,7 +297,7 @@ public class AdminProductTests
         Assert.Contains("success", web.Get("admin/mkproduct.aspx"));
         Assert.Contains("success", web.Get("admin/mkproductpage.aspx"));
         foreach (var (f, from) in new[] { ($"html/product_{id}.html", "product"), ("html/products_1.html", "products"), ($"html/catalog_{catalogid}_1.html", "catalog"), ($"html/class_{classid}_1.html", "class") })
-            Assert.True(File.Exists(SiteFile(f)) != SentAway("publish/" + from + ".aspx"), f);
+            Assert.True((File.Exists(SiteFile(f)) && File.ReadAllText(SiteFile(f)).Contains(name)) != SentAway("publish/" + from + ".aspx"), f);
     }
 
     [Fact]
