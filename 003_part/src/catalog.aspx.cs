@@ -80,7 +80,7 @@ public class catalog : System.Web.UI.Page
         Conn = new SqlConnection(Conn_class.Return_Conn());
         Conn.Open();
         SqlCommand Lt_SqlCommand1 = new SqlCommand("select count(productid) as totalNo from Lt_products_view where catalogid=@catalogid", Conn);
-        Lt_SqlCommand1.Parameters.AddWithValue("@catalogid", catalogid);
+        Lt_SqlCommand1.Parameters.AddWithValue("@catalogid", catalogid ?? "");
         SqlDataReader Thesqldr = Lt_SqlCommand1.ExecuteReader();
         if (Thesqldr.Read())
         {

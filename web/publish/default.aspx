@@ -7,6 +7,7 @@
 </head>
 <body>
 <uc:webtop ID="Pager1" runat="server" />
+<form method="post" action="/searched.aspx"><input name="keywords" /> <input type="submit" value="Search" /></form>
 <div><%= NewsPicText("", "", 120, 90, 4, 10, 4, "<br />") %></div>
 <div><%= NewsList1Col("", "", 10, 120) %></div>
 <div><%= AriticleList2Col("", "", 10, 5, "<br />") %></div>
