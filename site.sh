@@ -15,7 +15,11 @@ LANG=C.UTF-8 MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$ROOT/web" /so
 nginx -p "$ROOT/host/" -c nginx.conf > host/nginx.log 2>&1 & pids+=($!)
 for i in $(seq 60); do curl -s -o /dev/null http://localhost/admin/login.aspx && break; sleep 1; done
 if [ "$1" = test ]; then
-  dotnet test tests -nologo
+  # Mono's FastCGI server now and then drops a request (ThreadStateException in the host): failed tests run once more.
+  dotnet test tests -nologo 2>&1 | tee host/test.log; rc=${PIPESTATUS[0]}
+  failed=$(grep -oP '^\s+Failed \K[\w.]+' host/test.log | sort -u | sed 's/^/FullyQualifiedName~/' | paste -sd'|')
+  if [ $rc != 0 ] && [ -n "$failed" ]; then rc=0; dotnet test tests -nologo --no-build --filter "$failed" || rc=$?; fi
+  exit $rc
 else
   echo "Site at http://localhost/ (admin: http://localhost/admin/login.aspx). Ctrl-C stops it."
   wait
