@@ -12,9 +12,6 @@ public class AdminArticleTests
     readonly Web web = new Web();
     readonly string u = Guid.NewGuid().ToString("N")[..8];
 
-    // The site root (web/) of the worktree the tests run from.
-    static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../web"));
-
     // A 1x1 GIF.
     static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
 
@@ -25,8 +22,6 @@ public class AdminArticleTests
         Db.Exec($"insert into {table} ({cols}) values ({string.Join(",", values.Select((_, i) => "@p" + i))})", values);
         return Db.Scalar($"select max({id}) from {table} where {cols.Split(',')[0]}=@p0", values[0]);
     }
-
-    static string File_(string virtualPath) => Path.Combine(Root, virtualPath.TrimStart('/'));
 
     string Page(string url)
     {
@@ -50,7 +45,7 @@ public class AdminArticleTests
         string top = Db.Scalar("select classid from Lt_article_class where class_name=@p0", "top" + u);
         string icon = Db.Scalar("select class_ico from Lt_article_class where classid=@p0", top);
         Assert.Matches("^/source/ico/\\d+0\\.gif$", icon);
-        Assert.True(File.Exists(File_(icon)));
+        Assert.True(File.Exists(Web.SiteFile(icon)));
         Assert.Contains($"<img src=\"{icon}\" />", page);
 
         // a sub-class, without an icon
@@ -74,7 +69,7 @@ public class AdminArticleTests
         Assert.EndsWith("article_class.aspx", web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_article_class where classid in (@p0,@p1)", int.Parse(top), int.Parse(sub)));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_article_data where articleid=@p0", int.Parse(article)));
-        Assert.False(File.Exists(File_(icon)));
+        Assert.False(File.Exists(Web.SiteFile(icon)));
     }
 
     [Fact]
@@ -137,7 +132,7 @@ public class AdminArticleTests
         string removed = Db.Scalar("select image_path from Lt_upload_image where id=@p0", int.Parse(od));
         web.Get($"admin/uplist.aspx?id={imageid}&od={od}");
         Assert.EndsWith($"uplist.aspx?id={imageid}", web.Location);
-        Assert.False(File.Exists(File_(removed)));
+        Assert.False(File.Exists(Web.SiteFile(removed)));
         string kept = images.Single(p => p != removed);
         Assert.DoesNotContain(removed, Page($"admin/uplist.aspx?id={imageid}"));
 
@@ -152,7 +147,7 @@ public class AdminArticleTests
         string thumb2 = Db.Scalar("select article_image2 from Lt_article_data where articleid=@p0", int.Parse(id));
         Assert.Matches("^/public/images\\d/\\d+0\\.gif$", thumb1);
         Assert.Matches("^/public/images\\d/\\d+1\\.jpg$", thumb2);
-        Assert.True(File.Exists(File_(thumb1)) && File.Exists(File_(thumb2)) && File.Exists(File_(kept)));
+        Assert.True(File.Exists(Web.SiteFile(thumb1)) && File.Exists(Web.SiteFile(thumb2)) && File.Exists(Web.SiteFile(kept)));
         Assert.Equal("1", Db.Scalar("select min(confirmid) from Lt_upload_image where imageid=@p0", long.Parse(imageid)));
 
         try
@@ -167,7 +162,7 @@ public class AdminArticleTests
         }
         finally
         {
-            foreach (string f in new[] { thumb1, thumb2, kept }) File.Delete(File_(f));
+            foreach (string f in new[] { thumb1, thumb2, kept }) File.Delete(Web.SiteFile(f));
         }
     }
 
@@ -188,7 +183,7 @@ public class AdminArticleTests
     {
         string cls = Add("Lt_article_class", "classid", "class_name,parentid", "cls" + u, 0);
         string id = Add("Lt_article_data", "articleid", "article_title,classid,article_content,imageid", "old" + u, int.Parse(cls), "&lt;p&gt;old&lt;/p&gt;", 0);
-        string html = File_($"html/article_{id}.html");
+        string html = Web.SiteFile($"html/article_{id}.html");
         string mode = Db.Scalar("select html from Lt_sys_config");
         Db.Exec("update Lt_sys_config set html=0");
         try
@@ -220,18 +215,18 @@ public class AdminArticleTests
         string cls = Add("Lt_article_class", "classid", "class_name,parentid", "cls" + u, 0);
         long imageid = long.Parse(Db.Scalar("select coalesce(max(imageid),0)+1000 from Lt_upload_image"));
         string[] files = { $"/public/images1/{u}a.gif", $"/public/images2/{u}b.gif", $"/public/folder3/{u}c.gif" };
-        foreach (string f in files) File.WriteAllBytes(File_(f), Gif);
+        foreach (string f in files) File.WriteAllBytes(Web.SiteFile(f), Gif);
         Db.Exec("insert into Lt_upload_image (imageid,image_path,confirmid) values (@p0,@p1,1)", imageid, files[2]);
         string id = Add("Lt_article_data", "articleid", "article_title,classid,article_image1,article_image2,imageid", "del" + u, int.Parse(cls), files[0], files[1], imageid);
         string other = Add("Lt_article_data", "articleid", "article_title,classid", "stay" + u, int.Parse(cls));
-        string html = File_($"html/article_{id}.html");
+        string html = Web.SiteFile($"html/article_{id}.html");
         File.WriteAllText(html, "static");
 
         web.Get($"admin/article_delete.aspx?id={id}");
         Assert.EndsWith($"article_list.aspx?classid={cls}", web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_article_data where articleid=@p0", int.Parse(id)));
         Assert.Equal("1", Db.Scalar("select count(*) from Lt_article_data where articleid=@p0", int.Parse(other)));
-        Assert.All(files, f => Assert.False(File.Exists(File_(f))));
+        Assert.All(files, f => Assert.False(File.Exists(Web.SiteFile(f))));
         Assert.False(File.Exists(html));
     }
 
@@ -240,8 +235,8 @@ public class AdminArticleTests
     {
         string cls = Add("Lt_article_class", "classid", "class_name,parentid", "cls" + u, 0);
         string[] ids = new[] { "one", "two" }.Select(t => Add("Lt_article_data", "articleid", "article_title,classid,article_content,article_time", t + u, int.Parse(cls), $"&lt;i&gt;{t}{u}&lt;/i&gt;", DateTime.Now)).ToArray();
-        string[] pages = ids.Select(id => File_($"html/article_{id}.html")).ToArray();
-        string list = File_($"html/article_class_{cls}_1.html");
+        string[] pages = ids.Select(id => Web.SiteFile($"html/article_{id}.html")).ToArray();
+        string list = Web.SiteFile($"html/article_class_{cls}_1.html");
         try
         {
             foreach (string url in new[] { "admin/mkarticlehtml.aspx", "admin/article_mkhtml.aspx" })
@@ -258,7 +253,7 @@ public class AdminArticleTests
             string written = File.ReadAllText(list);
             Assert.Contains("one" + u, written);
             Assert.Contains("two" + u, written);
-            Assert.True(File.Exists(File_("html/articles.html")));
+            Assert.True(File.Exists(Web.SiteFile("html/articles.html")));
         }
         finally
         {

@@ -9,7 +9,6 @@ using static Web;
 // Admin forum, guestbook, members, requests, links, ads and the static-page generators (issue 12).
 public class AdminCommunityTests
 {
-    static readonly string WebRoot = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../web"));
     static readonly byte[] Gif = { 0x47, 0x49, 0x46, 0x38, 0x39, 0x61, 1, 0, 1, 0, 0, 0, 0, 0x3B };
 
     // The first link on the page whose address contains the given text, as the browser would follow it.
@@ -100,7 +99,7 @@ public class AdminCommunityTests
     {
         var web = Admin();
         string u = Unique();
-        File.WriteAllText(Path.Combine(WebRoot, "public/files", u + ".txt"), "x");
+        File.WriteAllText(SiteFile("public/files/" + u + ".txt"), "x");
         Db.Exec("insert into Lt_user_say(say_title,say_user,say_file) values(@p0,'ann',@p1)", "Oldest" + u, u + ".txt");
         for (int i = 0; i < 15; i++) Db.Exec("insert into Lt_user_say(say_title,say_user) values(@p0,'bob')", "Say" + i + u);
         int oldest = int.Parse(Db.Scalar("select id from Lt_user_say where say_title=@p0", "Oldest" + u));
@@ -117,7 +116,7 @@ public class AdminCommunityTests
         web.Postback("admin/wordview.aspx?id=" + oldest, view, F(), "Button1");
         Assert.EndsWith("guestwords.aspx", web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_user_say where id=@p0", oldest));
-        Assert.False(File.Exists(Path.Combine(WebRoot, "public/files", u + ".txt")));
+        Assert.False(File.Exists(SiteFile("public/files/" + u + ".txt")));
 
         web.Get(Href(web.Get("admin/guestwords.aspx"), "action=del"));
         Assert.EndsWith("guestwords.aspx", web.Location);
@@ -164,7 +163,7 @@ public class AdminCommunityTests
     {
         var web = Admin();
         string u = Unique();
-        File.WriteAllText(Path.Combine(WebRoot, "public/files", u + ".zip"), "x");
+        File.WriteAllText(SiteFile("public/files/" + u + ".zip"), "x");
         Db.Exec($"insert into {table}(code_title,user_name,code_file,code_exp) values(@p0,'ann',@p1,'details')", "Old" + u, "public/files/" + u + ".zip");
         for (int i = 0; i < 15; i++) Db.Exec($"insert into {table}(code_title) values(@p0)", "C" + i + u);
         string id = Db.Scalar($"select codeid from {table} where code_title=@p0", "Old" + u);
@@ -185,7 +184,7 @@ public class AdminCommunityTests
         web.Get(Href(web.Get(Href(first, "page=2")), "doinfo.aspx?id=" + id + "&action=" + del));
         Assert.EndsWith("/" + list, web.Location);
         Assert.Equal("0", Db.Scalar($"select count(*) from {table} where codeid=@p0", int.Parse(id)));
-        Assert.False(File.Exists(Path.Combine(WebRoot, "public/files", u + ".zip")));
+        Assert.False(File.Exists(SiteFile("public/files/" + u + ".zip")));
     }
 
     [Fact]
@@ -244,7 +243,7 @@ public class AdminCommunityTests
         page = web.Postback("admin/" + url, page, F("links_title", b, "links_url", "http://b.example/", "links_order", "2", "links_width", "", "links_height", ""), "Button1");
         string file = Db.Scalar($"select links_file from {table} where links_title=@p0", a);
         Assert.StartsWith("/public/upload/", file);
-        Assert.True(File.Exists(WebRoot + file));
+        Assert.True(File.Exists(SiteFile(file)));
         Assert.Contains("<img src=\"" + file + "\"", page);
         Assert.Contains(b, page);
         string id = Db.Scalar($"select linkid from {table} where links_title=@p0", a);
@@ -260,7 +259,7 @@ public class AdminCommunityTests
         web.Get(Href(page, url + "?id=" + id + "&action=del"));
         Assert.EndsWith(url, web.Location);
         Assert.Equal("0", Db.Scalar($"select count(*) from {table} where linkid=@p0", int.Parse(id)));
-        Assert.False(File.Exists(WebRoot + file));
+        Assert.False(File.Exists(SiteFile(file)));
     }
 
     // pageadv and siteadv: the same page on two tables.
@@ -291,7 +290,7 @@ public class AdminCommunityTests
         web.Get(Href(page, url + "?id=" + id + "&action=del"));
         Assert.EndsWith(url, web.Location);
         Assert.Equal("0", Db.Scalar($"select count(*) from {table} where advid=@p0", int.Parse(id)));
-        Assert.False(File.Exists(WebRoot + file));
+        Assert.False(File.Exists(SiteFile(file)));
         string codeAd = Db.Scalar($"select advid from {table} where adv_words=@p0", b);   // an ad with code and no file
         web.Get("admin/" + url + "?id=" + codeAd + "&action=del");
         Assert.Equal("0", Db.Scalar($"select count(*) from {table} where advid=@p0", int.Parse(codeAd)));
@@ -311,7 +310,7 @@ public class AdminCommunityTests
 
         page = web.Postback("admin/floatadv.aspx", page, F("float_Width", "300", "float_Height", "200", "text_Height", "20"), "Button2");
         Assert.Contains("Saved.", page);
-        string js = File.ReadAllText(Path.Combine(WebRoot, "public/adv.js"));
+        string js = File.ReadAllText(SiteFile("public/adv.js"));
         Assert.Contains("var focus_width=300;", js);
         Assert.Contains(a, js);
         Assert.Contains(b, js);
@@ -322,7 +321,7 @@ public class AdminCommunityTests
         web.Get(Href(page, "floatadv.aspx?id=" + id + "&action=del"));
         Assert.EndsWith("floatadv.aspx", web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_floatadvs where linkid=@p0", int.Parse(id)));
-        Assert.False(File.Exists(WebRoot + file));
+        Assert.False(File.Exists(SiteFile(file)));
     }
 
     // Needs /publish/default.aspx and its header control of issue 6.
@@ -349,10 +348,10 @@ public class AdminCommunityTests
         Db.Exec("insert into Lt_website(class_name,file_name,file_name1,class_content) values(@p0,@p1,@p2,@p3)", "Sec" + u, "sec" + u + ".html", "html/sec" + u + ".html", "Body" + u);
         Assert.Contains("success.", web.Get("admin/makewebpage.aspx"));
         if (DateTime.Now.Day % 10 == 0) return;   // the pages' header sends the generator away on days 10, 20, 30
-        Assert.Contains("Body" + u, File.ReadAllText(Path.Combine(WebRoot, "html/sec" + u + ".html")));
-        Assert.Equal(File.ReadAllText(Path.Combine(WebRoot, "default.html")), new Web().Get(""));   // the site's home page
+        Assert.Contains("Body" + u, File.ReadAllText(SiteFile("html/sec" + u + ".html")));
+        Assert.Equal(File.ReadAllText(SiteFile("default.html")), new Web().Get(""));   // the site's home page
         foreach (string f in new[] { "products_1", "videos_1", "articles", "photos_1", "help", "sources_1" })
-            Assert.True(File.Exists(Path.Combine(WebRoot, "html", f + ".html")), f);
+            Assert.True(File.Exists(SiteFile("html/" + f + ".html")), f);
     }
 
     // Needs /publish/title.aspx of issue 6.
@@ -365,8 +364,8 @@ public class AdminCommunityTests
         string a = Db.Scalar("select bbsid from Lt_bbs_data where bbs_title=@p0", "Ta" + u);
         string b = Db.Scalar("select bbsid from Lt_bbs_data where bbs_title=@p0", "Tb" + u);
         Assert.Contains("success.", web.Get("admin/mkbbshtml.aspx"));
-        Assert.Contains("Ta" + u, File.ReadAllText(Path.Combine(WebRoot, "html/title_" + a + ".html")));
-        Assert.Contains("Tb" + u, File.ReadAllText(Path.Combine(WebRoot, "html/title_" + b + ".html")));
+        Assert.Contains("Ta" + u, File.ReadAllText(SiteFile("html/title_" + a + ".html")));
+        Assert.Contains("Tb" + u, File.ReadAllText(SiteFile("html/title_" + b + ".html")));
     }
 
     // Needs /publish/help.aspx of issue 6.
@@ -374,7 +373,7 @@ public class AdminCommunityTests
     public void AdminGeneratesTheHelpPage()
     {
         var web = Admin();
-        string help = Path.Combine(WebRoot, "html/help.html");
+        string help = SiteFile("html/help.html");
         File.Delete(help);
         Assert.Contains("success.", web.Get("admin/mkhelphtml.aspx"));
         Assert.True(File.Exists(help));

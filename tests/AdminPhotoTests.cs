@@ -95,7 +95,7 @@ public class AdminPhotoTests
         Assert.Equal("2", Db.Scalar("select count(*) from Lt_upphoto_image where imageid=@p0 and confirmid=1", long.Parse(imageid)));
         string image2 = Db.Scalar("select photo_image2 from Lt_photo_data where photoid=@p0", int.Parse(photo));
         Assert.StartsWith("/public/images", image2);
-        Assert.True(File.Exists(WebRoot() + image2));
+        Assert.True(File.Exists(SiteFile(image2)));
 
         // one picture of the group is taken out again
         string od = Db.Scalar("select id from Lt_upphoto_image where image_text=@p0", name + "-c2");
@@ -116,7 +116,7 @@ public class AdminPhotoTests
         web.Get("admin/delphoto.aspx?id=" + photo + "&ptypeid=" + type);
         Assert.Equal("photo_list.aspx?ptypeid=" + type, web.Location?.Split('/')[^1]);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_photo_data where photoid=@p0", int.Parse(photo)));
-        Assert.False(File.Exists(WebRoot() + image2));
+        Assert.False(File.Exists(SiteFile(image2)));
     }
 
     [Fact]

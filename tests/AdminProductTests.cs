@@ -11,7 +11,6 @@ public class AdminProductTests
 {
     static readonly byte[] Jpeg = { 0xFF, 0xD8, 0xFF, 0xD9 };
 
-    static string SiteFile(string path) => Path.Combine(WebRoot(), path.TrimStart('/'));
 
     // One signed-in admin for the whole class (its tests run one after another): each sign-in reads a captcha.
     static readonly Lazy<Web> SignedIn = new Lazy<Web>(() => { var web = new Web(); web.AdminLogin(); return web; });

@@ -8,14 +8,12 @@ using static Web;
 // Issue #11: the admin's video and download pages.
 public class AdminVideoSourceTests
 {
-    static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-
     // Job 1: classes and sub-classes added, edited (with the remark) and deleted; a class's videos browsed page by page.
     [Fact]
     public void AdminManagesVideoClassesAndBrowsesAClassPaged()
     {
         var web = Admin();
-        string top = Unique("vtop"), sub = Unique("vsub");
+        string top = "vtop" + Unique(), sub = "vsub" + Unique();
         string page = web.Get("admin/video_class.aspx");
         page = web.Postback("admin/video_class.aspx", page, F("parentid", "0", "class_name", top, "class_order", "1", "Lt_content", "first"), "Button1");
         Assert.Contains("Saved.", page);
@@ -68,7 +66,7 @@ public class AdminVideoSourceTests
     public void AdminAddsEditsAndDeletesVideos()
     {
         var web = Admin();
-        string cls = Unique("vcls"), a = Unique("va"), b = Unique("vb");
+        string cls = "vcls" + Unique(), a = "va" + Unique(), b = "vb" + Unique();
         string classId = NewVideoClass(cls);
         foreach (string title in new[] { a, b })
         {
@@ -105,7 +103,7 @@ public class AdminVideoSourceTests
     public void VideoWithoutPictureIsStoredAndEditWithoutIdGoesToUpload()
     {
         var web = Admin();
-        string title = Unique("vnop");
+        string title = "vnop" + Unique();
         string form = web.Get("admin/video_upload.aspx");
         Assert.Contains("Saved.", web.Postback("admin/video_upload.aspx", form, F("classid", "0", "source_title", title, "ftppath", ""), "Button1"));
         Assert.Equal("", Db.Scalar("select source_image1 from Lt_video_data where source_title=@p0", title));
@@ -118,7 +116,7 @@ public class AdminVideoSourceTests
     public void AdminGeneratesTheStaticVideoPages()
     {
         var web = Admin();
-        string top = Unique("vgt"), sub = Unique("vgs");
+        string top = "vgt" + Unique(), sub = "vgs" + Unique();
         string topId = NewVideoClass(top);
         string subId = Db.Scalar("insert into Lt_video_class(parentid,class_name,class_order,class_ico) values(@p0,@p1,1,''); select classid from Lt_video_class where class_name=@p1", topId, sub);
         foreach (string t in new[] { sub + "-1", sub + "-2" })
@@ -131,15 +129,6 @@ public class AdminVideoSourceTests
             Assert.True(web.Get("html/" + file + ".html").Contains(sub + "-2") != SentAway("publish/" + from + ".aspx"), file);
     }
 
-    static string WebRoot
-    {
-        get
-        {
-            var d = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(d.FullName, "web", "admin"))) d = d.Parent;
-            return Path.Combine(d.FullName, "web");
-        }
-    }
 
     static string NewSourceClass(string name, string parent = "0") =>
         Db.Scalar("insert into Lt_source_class(parentid,class_name,class_order,class_ico) values(@p0,@p1,1,''); select classid from Lt_source_class where class_name=@p1", parent, name);
@@ -149,7 +138,7 @@ public class AdminVideoSourceTests
     public void AdminManagesDownloadClassesAndBrowsesAClassPaged()
     {
         var web = Admin();
-        string top = Unique("stop"), sub = Unique("ssub");
+        string top = "stop" + Unique(), sub = "ssub" + Unique();
         string page = web.Get("admin/source_class.aspx");
         page = web.Postback("admin/source_class.aspx", page, F("parentid", "0", "class_name", top, "class_order", "1", "Lt_content", "first"), "Button1");
         Assert.Contains("Saved.", page);
@@ -175,15 +164,15 @@ public class AdminVideoSourceTests
         Assert.Contains(sub + "-d1<", web.Get("admin/source_list.aspx?classid=" + subId + "&page=2"));
 
         long imageId = 900000000 + Random.Shared.Next(99999999);
-        string groupImage = "/source/upload/" + Unique("g") + ".gif";
-        File.WriteAllBytes(WebRoot + groupImage, Gif);
+        string groupImage = "/source/upload/" + "g" + Unique() + ".gif";
+        File.WriteAllBytes(SiteFile(groupImage), Gif);
         Db.Exec("insert into Lt_upload_image(imageid,image_path,confirmid) values(@p0,@p1,1)", imageId, groupImage);
         Db.Exec("update Lt_source_data set imageid=@p0 where source_title=@p1", imageId, sub + "-d1");
 
         web.Get("admin/source_class.aspx?id=" + topId + "&action=del");
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_class where classid in (@p0,@p1)", topId, subId));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_data where classid=@p0", subId));
-        Assert.False(File.Exists(WebRoot + groupImage));
+        Assert.False(File.Exists(SiteFile(groupImage)));
     }
 
     // Job 5: the operating systems and languages that downloads pick from; deleting a language resets the downloads that had it.
@@ -195,7 +184,7 @@ public class AdminVideoSourceTests
             ("admin/operation_system.aspx", "system_type", "system_typeorder", "Lt_operation_class", "systemid", "system_type"),
             ("admin/code_class.aspx", "product_type", "product_typeorder", "Lt_code_class", "ptypeid", "product_type") })
         {
-            string one = Unique("n1"), two = Unique("n2");
+            string one = "n1" + Unique(), two = "n2" + Unique();
             string page = web.Get(url);
             page = web.Postback(url, page, F(name, one, order, "1"), "sub_button");
             Assert.Contains("Saved.", page);
@@ -210,7 +199,7 @@ public class AdminVideoSourceTests
             Assert.Equal(one + "x", Db.Scalar($"select {nameCol} from {table} where {key}=@p0", id1));
             Assert.Contains(one + "x", web.Get("admin/source_upload.aspx"));
 
-            string download = Unique("d");
+            string download = "d" + Unique();
             string column = table == "Lt_code_class" ? "tech_lang" : "operation_os";
             Db.Exec($"insert into Lt_source_data(classid,source_title,{column},imageid) values(0,@p0,@p1,0)", download, id2);
             int productId = 900000000 + Random.Shared.Next(99999999);
@@ -227,7 +216,7 @@ public class AdminVideoSourceTests
     public void OperatingSystemWithoutOrderIsNotSaved()
     {
         var web = Admin();
-        string name = Unique("os");
+        string name = "os" + Unique();
         string page = web.Get("admin/operation_system.aspx");
         Assert.Contains("Not saved.", web.Postback("admin/operation_system.aspx", page, F("system_type", name, "system_typeorder", ""), "sub_button"));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_operation_class where system_type=@p0", name));
@@ -242,8 +231,8 @@ public class AdminVideoSourceTests
     public void AdminAddsEditsAndDeletesDownloads()
     {
         var web = Admin();
-        string cls = NewSourceClass(Unique("scls"));
-        string lang1 = Unique("l"), lang2 = Unique("l"), os = Unique("o");
+        string cls = NewSourceClass("scls" + Unique());
+        string lang1 = "l" + Unique(), lang2 = "l" + Unique(), os = "o" + Unique();
         Db.Exec("insert into Lt_code_class(ptypeid,product_typeorder,product_type) select isnull(max(ptypeid),0)+1,0,@p0 from Lt_code_class", lang1);
         Db.Exec("insert into Lt_code_class(ptypeid,product_typeorder,product_type) select isnull(max(ptypeid),0)+1,0,@p0 from Lt_code_class", lang2);
         Db.Exec("insert into Lt_operation_class(systemid,system_typeorder,system_type) select isnull(max(systemid),0)+1,0,@p0 from Lt_operation_class", os);
@@ -252,7 +241,7 @@ public class AdminVideoSourceTests
         string o1 = Db.Scalar("select systemid from Lt_operation_class where system_type=@p0", os);
         byte[] zip = System.Text.Encoding.ASCII.GetBytes("PK zip " + lang1);
 
-        string a = Unique("sa"), b = Unique("sb");
+        string a = "sa" + Unique(), b = "sb" + Unique();
         foreach (string title in new[] { a, b })
         {
             string form = web.Get("admin/source_upload.aspx");
@@ -283,7 +272,7 @@ public class AdminVideoSourceTests
         web.Get("admin/source_delete.aspx?id=" + idB);
         Assert.Equal("source_list.aspx?classid=" + cls, web.Location.Replace("/admin/", ""));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_data where sourceid=@p0", idB));
-        Assert.False(File.Exists(WebRoot + fileB) || File.Exists(WebRoot + pictureB));
+        Assert.False(File.Exists(SiteFile(fileB)) || File.Exists(SiteFile(pictureB)));
 
         // needs the publish pages of #6 and /downfile.aspx of #7
         string shown = web.Get("publish/source.aspx?id=" + idA);
@@ -297,7 +286,7 @@ public class AdminVideoSourceTests
     public void DownloadWithoutPictureGetsTheDemoPictureUntilAnEditGivesOne()
     {
         var web = Admin();
-        string title = Unique("snop");
+        string title = "snop" + Unique();
         string form = web.Get("admin/source_upload.aspx");
         Assert.Contains("Saved.", web.Postback("admin/source_upload.aspx", form, F("classid", "0", "source_title", title, "ftppath", ""), "Button1"));
         string id = Db.Scalar("select sourceid from Lt_source_data where source_title=@p0", title);
@@ -308,7 +297,7 @@ public class AdminVideoSourceTests
             new() { ["FileUpload1"] = ("p.gif", Gif) });
         Assert.Contains("Saved.", page);
         Assert.Matches("^/source/folder[0-9]/[0-9]+0\\.gif$", Db.Scalar("select source_image1 from Lt_source_data where sourceid=@p0", id));
-        Assert.True(File.Exists(WebRoot + "/source/ico/source_demo.gif"));
+        Assert.True(File.Exists(SiteFile("/source/ico/source_demo.gif")));
     }
 
     // Job 7: the static download pages and list pages are written under web/html/ (needs the publish pages of #6).
@@ -316,7 +305,7 @@ public class AdminVideoSourceTests
     public void AdminGeneratesTheStaticDownloadPages()
     {
         var web = Admin();
-        string top = Unique("sgt"), sub = Unique("sgs");
+        string top = "sgt" + Unique(), sub = "sgs" + Unique();
         string topId = NewSourceClass(top);
         string subId = NewSourceClass(sub, topId);
         foreach (string t in new[] { sub + "-1", sub + "-2" })

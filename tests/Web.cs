@@ -95,6 +95,9 @@ public class Web
     public static bool SentAway(string page) =>
         DateTime.Now.Day % 10 == 0 && File.ReadAllText(Path.Combine(WebRoot(), page.Split('?')[0])).Contains("webtop.ascx");
 
+    // The file behind a site path such as /public/upload/a.gif.
+    public static string SiteFile(string path) => Path.Combine(WebRoot(), path.TrimStart('/'));
+
     // A short name no other test uses.
     public static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
 
