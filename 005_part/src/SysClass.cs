@@ -402,6 +402,7 @@ public class SysClass
                 File.Delete(@"" + FileMapPath);
             }
             string sTemp = myStreamReader.ReadToEnd();
+            myWebResponse.Close();
             FileInfo file = new FileInfo(FileMapPath);
             using (FileStream myFile = file.OpenWrite())
             {
