@@ -142,7 +142,6 @@ public partial class admin_website : System.Web.UI.Page
     protected void delwebclass(String classid)
     {
         String class_image1 = "";
-        String Delparentid = "";
         
         Conn_ = new SqlConnection(Conn_class.Return_Conn());
         Conn_.Open();
@@ -150,8 +149,6 @@ public partial class admin_website : System.Web.UI.Page
         sql数据读取Reader_ = Lt_SqlCommand_.ExecuteReader();
         if (sql数据读取Reader_.Read())
         {
-            Delparentid = sql数据读取Reader_["parentid"].ToString().Trim();
-
             class_image1 = sql数据读取Reader_["class_image1"].ToString().Trim();
             System_object.DeleteFile(Server.MapPath("~/public/upload/") + class_image1);
         }
@@ -161,27 +158,6 @@ public partial class admin_website : System.Web.UI.Page
         Conn_ = null;
         Conn_class.执行sql语句("delete from Lt_website where classid=" + classid + "");
         showInfoClass();
-    }
-    protected void delwebclassChild(String parentid_)
-    {
-
-        String class_image1 = "";
-        Conn_ = new SqlConnection(Conn_class.Return_Conn());
-        Conn_.Open();
-        Lt_SqlCommand_ = new SqlCommand("select * from Lt_website where parentid=" + parentid_ + "", Conn_);
-        sql数据读取Reader_ = Lt_SqlCommand_.ExecuteReader();
-        while (sql数据读取Reader_.Read())
-        {
-
-            class_image1 = sql数据读取Reader_["class_image1"].ToString().Trim();
-            System_object.DeleteFile(Server.MapPath("~/public/upload/") + class_image1);
-            Conn_class.执行sql语句("delete from Lt_website where classid=" + sql数据读取Reader_["classid"].ToString().Trim() + "");
-        }
-        sql数据读取Reader_.Close();
-        Lt_SqlCommand_.Dispose();
-        Conn_.Close();
-        Conn_ = null;
-
     }
     protected bool checkedUlogin()
     {
