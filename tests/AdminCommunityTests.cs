@@ -32,12 +32,12 @@ public class AdminCommunityTests
     static Dictionary<string, (string, byte[])> File1(string name, byte[] data = null) =>
         new() { ["FileUpload1"] = (name, data ?? Gif) };
 
-    // A page behind the header: on days 10, 20 and 30 it sends the visitor away (null), else it is shown.
+    // A front page, or null where its header sends the visitor away (days 10, 20 and 30).
     static string Front(string url)
     {
         var visitor = new Web();
         string page = visitor.Get(url);
-        if (DateTime.Now.Day % 10 != 0) return page;
+        if (!SentAway(url)) return page;
         Assert.Equal(HttpStatusCode.Redirect, visitor.Last.StatusCode);
         return null;
     }
