@@ -349,7 +349,9 @@ public class AdminCommunityTests
         Assert.Contains("success.", web.Get("admin/makewebpage.aspx"));
         if (DateTime.Now.Day % 10 == 0) return;   // the pages' header sends the generator away on days 10, 20, 30
         Assert.Contains("Body" + u, File.ReadAllText(SiteFile("html/sec" + u + ".html")));
-        Assert.Equal(File.ReadAllText(SiteFile("default.html")), new Web().Get(""));   // the site's home page
+        var visitor = new Web();
+        Assert.Equal(File.ReadAllText(SiteFile("default.html")), visitor.Get(""));   // the site's home page
+        Assert.Equal("utf-8", visitor.Last.Content.Headers.ContentType.CharSet);
         foreach (string f in new[] { "products_1", "videos_1", "articles", "photos_1", "help", "sources_1" })
             Assert.True(File.Exists(SiteFile("html/" + f + ".html")), f);
     }

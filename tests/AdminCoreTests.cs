@@ -32,6 +32,7 @@ public class AdminCoreTests
             Assert.Equal(HttpStatusCode.OK, web.Last.StatusCode);
             Assert.Contains("<a href=\"adminuser.aspx\" target=\"right\">Administrators</a>", menu);
             Assert.Contains("<a href=\"logout.aspx\" target=\"_top\">Sign out</a>", menu);
+            Assert.Contains("<a href=\"catalogproduct.aspx\" target=\"right\">Add product</a>", menu);   // where the product's class is picked
             // every page of the menu opens for the signed-in admin (the generators run when opened: left out)
             var pages = Regex.Matches(menu, "<a href=\"(\\w+\\.aspx)\" target=\"right\">\\w").Select(m => m.Groups[1].Value).ToList();
             Assert.Equal(56, pages.Count);
@@ -253,6 +254,7 @@ public class AdminCoreTests
             web.Postback("admin/uplogo.aspx", form, F(), "Button1", new Dictionary<string, (string, byte[])> { ["logo"] = ("new.gif", gif) });
             Assert.EndsWith("uplogo.aspx", web.Location);
             Assert.Equal(gif, File.ReadAllBytes(logo));
+            if (!SentAway("login.aspx")) Assert.Contains("<img src=\"/images/logo.gif\"", web.Get("login.aspx"));   // the header shows it
         }
         finally { File.WriteAllBytes(logo, old); }
     }

@@ -206,11 +206,18 @@ public class AdminProductTests
             Db.Exec("insert into Lt_product_type(ptypeid,product_typeorder,product_type) values(@p0,@p1,@p2)", int.Parse(types[i]), -100 + i, "type" + Unique());
         }
 
-        // the picture popup saves the large picture and hands its path back
-        string popup = web.Get("admin/upload_image.aspx");
-        string answer = web.Postback("admin/upload_image.aspx", popup, F(), "Up_button", new Dictionary<string, (string, byte[])> { ["image"] = ("big.jpg", Jpeg) });
-        string large = Regex.Match(answer, @"var p = '(/product/folder\d/\d+\.jpg)'").Groups[1].Value;
-        Assert.True(File.Exists(SiteFile(large)), large);
+        // the picture popup saves each large picture and hands its path back; the admin unticks the last one
+        string answer = null;
+        var large = new List<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            if (i > 0) System.Threading.Thread.Sleep(1100); // picture names are stamped to the second
+            string popup = web.Get("admin/upload_image.aspx");
+            answer = web.Postback("admin/upload_image.aspx", popup, F(), "Up_button", new Dictionary<string, (string, byte[])> { ["image"] = ("big.jpg", Jpeg) });
+            large.Add(Regex.Match(answer, @"var p = '(/product/folder\d/\d+\.jpg)'").Groups[1].Value);
+            Assert.True(File.Exists(SiteFile(large[i])), large[i]);
+        }
+        string kept = large[0] + "," + large[1];
 
         string url = $"admin/proupload.aspx?catalogid={catalogid}&cd={classid}";
         string page = web.Get(url);
@@ -219,12 +226,13 @@ public class AdminProductTests
         string name = "pro" + Unique();
         answer = web.Postback(url, page, F("ptypeid", types[1], "product_name", name, "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
             "product_price1", "12", "product_price2", "10", "product_order", "1", field, "red", "Lt_content", "about",
-            "product_last_large", large + ",", "product_large", large + ","), "sub_button",
+            "product_last_large", kept + "," + large[2] + ",", "product_large", kept + ","), "sub_button",
             new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("small.jpg", Jpeg)});
         Assert.Contains("Product added", answer);
         string id = Db.Scalar("select productid from Lt_products where product_name=@p0", name);
         Assert.Equal(types[1], Db.Scalar("select ptypeid from Lt_products where productid=@p0", int.Parse(id)));
-        Assert.Equal(large, Db.Scalar("select product_images from Lt_products where productid=@p0", int.Parse(id)));
+        Assert.Equal(kept, Db.Scalar("select product_images from Lt_products where productid=@p0", int.Parse(id)));
+        Assert.False(File.Exists(SiteFile(large[2])));
         string small = Db.Scalar("select product_pices from Lt_products where productid=@p0", int.Parse(id)).Split('|')[0];
         Assert.True(File.Exists(SiteFile(small)), small);
         Assert.Equal("red", Db.Scalar("select colum_data from Lt_productslist where productid=@p0 and colum_name=@p1", int.Parse(id), field));
@@ -254,6 +262,7 @@ public class AdminProductTests
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_products where productid=@p0", int.Parse(id)));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_productslist where productid=@p0", int.Parse(id)));
         Assert.False(File.Exists(SiteFile(small)));
+        Assert.False(File.Exists(SiteFile(large[0])) || File.Exists(SiteFile(large[1])));
     }
 
     [Fact]
@@ -309,7 +318,7 @@ public class AdminProductTests
         string id = Db.Scalar("select orderid from Lt_orders_data where user_name=@p0", first);
 
         string page = web.Get("admin/orderslist.aspx");
-        Assert.Contains(first, page);
+        Assert.Contains($"<a href=\"user.aspx?id=0\">{first}</a>", page);   // the customer's member page
         Assert.Contains(second, page);
 
         page = web.Get("admin/orderview.aspx?id=" + id);

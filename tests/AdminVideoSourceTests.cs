@@ -157,7 +157,7 @@ public class AdminVideoSourceTests
         Assert.Contains("source_list.aspx?classid=" + subId, page);
 
         for (int i = 1; i <= 16; i++)
-            Db.Exec("insert into Lt_source_data(classid,source_title,source_image1,source_image2,imageid) values(@p0,@p1,'','',0)", subId, sub + "-d" + i);
+            Db.Exec("insert into Lt_source_data(classid,source_title,source_image1,source_image2,imageid) values(@p0,@p1,'/source/ico/source_demo.gif','',0)", subId, sub + "-d" + i);
         page = web.Get("admin/source_list.aspx?classid=" + subId);
         Assert.Contains(sub + "-d16<", page);
         Assert.Contains("source_list.aspx?classid=" + subId + "&page=2", page);
@@ -173,6 +173,7 @@ public class AdminVideoSourceTests
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_class where classid in (@p0,@p1)", topId, subId));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_data where classid=@p0", subId));
         Assert.False(File.Exists(SiteFile(groupImage)));
+        Assert.True(File.Exists(SiteFile("/source/ico/source_demo.gif")));   // the demo picture the other downloads share
     }
 
     // Job 5: the operating systems and languages that downloads pick from; deleting a language resets the downloads that had it.
@@ -281,7 +282,8 @@ public class AdminVideoSourceTests
         Assert.Equal(zip, web.GetBytes("downfile.aspx?fp=" + Uri.EscapeDataString(fileA)));
     }
 
-    // A download added without a picture gets the demo picture; an edit with a picture replaces it and keeps the demo file.
+    // A download added without a picture gets the demo picture; an edit with a picture replaces it, and a delete of one
+    // that has it, keep the demo file.
     [Fact]
     public void DownloadWithoutPictureGetsTheDemoPictureUntilAnEditGivesOne()
     {
@@ -297,6 +299,9 @@ public class AdminVideoSourceTests
             new() { ["FileUpload1"] = ("p.gif", Gif) });
         Assert.Contains("Saved.", page);
         Assert.Matches("^/source/folder[0-9]/[0-9]+0\\.gif$", Db.Scalar("select source_image1 from Lt_source_data where sourceid=@p0", id));
+        Assert.Contains("Saved.", web.Postback("admin/source_upload.aspx", form, F("classid", "0", "source_title", title + "b", "ftppath", ""), "Button1"));
+        web.Get("admin/source_delete.aspx?id=" + Db.Scalar("select sourceid from Lt_source_data where source_title=@p0", title + "b"));
+        Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_data where source_title=@p0", title + "b"));
         Assert.True(File.Exists(SiteFile("/source/ico/source_demo.gif")));
     }
 

@@ -13,6 +13,7 @@ public class LoginTests
         foreach (string field in new[] { "user_name", "user_password", "confirm_data", "Button1", "src=\"image.aspx\"" })
             Assert.Contains(field, page);
         Assert.Contains("Administrator sign in", page);
+        Assert.Equal("utf-8", web.Last.Content.Headers.ContentType.CharSet);
     }
 
     [Fact]

@@ -66,7 +66,7 @@ public class PublishTests
     public void ProductListsPageAndTheDetailShowsFieldsPicturesAndComments()
     {
         int cat = Next("Lt_catalog", "catalogid");
-        Db.Exec("insert into Lt_catalog (catalogid,catalog_name) values (@p0,@p1)", cat, "cat" + u);
+        Db.Exec("insert into Lt_catalog (catalogid,catalog_name,catalog_keywords,catalog_description) values (@p0,@p1,@p2,@p3)", cat, "cat" + u, "kw" + u, "desc" + u);
         string cls = Add("Lt_catalog_class", "classid", "class_name,catalogid,parentid", "cls" + u, cat, 0);
         int first = Next("Lt_products", "productid");
         for (int i = 0; i < 11; i++)
@@ -80,7 +80,9 @@ public class PublishTests
         Db.Exec("insert into Lt_product_comments (productid,username,comments,comments_time) values (@p0,'ann',@p1,@p2)", last, "nice" + u, DateTime.Now);
 
         Assert.Contains($">p10{u}</a>", Page("publish/products.aspx"));
-        Assert.Contains($">p0{u}</a>", Page($"publish/catalog.aspx?id={cat}&page=2"));
+        string catalog = Page($"publish/catalog.aspx?id={cat}&page=2");
+        Assert.Contains($">p0{u}</a>", catalog);
+        Assert.Contains($"<meta name=\"keywords\" content=\"kw{u}\" />\n<meta name=\"description\" content=\"desc{u}\" />", catalog);
         web.Get($"publish/catalog.aspx?id={cat}&page=3");          // the catalog has 2 pages, not one per 10 products of the site
         Assert.Equal("/", web.Location);
         string cl = Top($"publish/class.aspx?id={cls}");
@@ -187,6 +189,8 @@ public class PublishTests
         Assert.Contains("src=\"/video/folder1/v.flv\"", video);
         Assert.Contains("cool" + u, video);
         Assert.Contains($"href=\"http://example.com/v{u}\" title=\"v10{u}\"", video);   // picture block links source_url
+        Db.Exec("update Lt_video_data set source_image1='' where len(source_image1)>10");
+        Assert.Contains($"/html/video_{id}.html\" title=\"v10{u}\"", Page($"publish/video.aspx?id={id}"));   // more videos, when none has a picture
         web.Get("publish/video.aspx?id=999999999");
         Assert.Equal("/message.aspx?action=iderr", web.Location);
     }
@@ -244,7 +248,8 @@ public class PublishTests
     [Fact]
     public void SectionPageAndHeaderMenusNoticesAndKeywordLinks()
     {
-        string id = Add("Lt_website", "classid", "class_name,parentid,file_name1,class_content", "about" + u, 0, $"/html/{u}.html", "content" + u);
+        string id = Add("Lt_website", "classid", "class_name,parentid,file_name1,class_content,page_keywords,page_description,class_image1",
+            "about" + u, 0, $"/html/{u}.html", "content" + u, "kw" + u, "desc" + u, u + ".gif");
         Add("Lt_website", "classid", "class_name,parentid,file_name1", "sub" + u, id, $"/html/sub{u}.html");
         Add("Lt_keylinks", "keyid", "keywords,keylink,keyorder", "key" + u, "http://example.com/k" + u, 0);
         Db.Exec("insert into Lt_webnotice (webnotice) values (@p0)", "notice" + u);
@@ -254,6 +259,8 @@ public class PublishTests
         if (html == null) return;
         Assert.Contains($"<h1>about{u}</h1>", html);
         Assert.Contains("content" + u, html);
+        Assert.Contains($"<meta name=\"keywords\" content=\"kw{u}\" />\n<meta name=\"description\" content=\"desc{u}\" />", html);
+        Assert.Contains($"<img src=\"/public/upload/{u}.gif\"", html);   // the cover picture website.aspx saves
         Assert.Contains($"<a href=\"/html/{u}.html\" title=\"about{u}\">", html);
         Assert.Contains($"<a href=\"/html/sub{u}.html\" title=\"sub{u}\">", html);
         Assert.Contains($"<a href=\"http://example.com/k{u}\" title=\"key{u}\">key{u}</a>", html);

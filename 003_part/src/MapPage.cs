@@ -73,7 +73,7 @@ public class MapPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSess
                     {
                         // An image is placed above the content only when class_image1 is
                         // non-empty.
-                        class_content = "<p align=\"left\"><img src=\"" + class_image + "\" alt=\"\" border=\"0\" /></p>" + class_content;
+                        class_content = "<p align=\"left\"><img src=\"/public/upload/" + class_image + "\" alt=\"\" border=\"0\" /></p>" + class_content;
                     }
                     // The content is stored as HTML and goes into the Literal unchanged. If no row
                     // matches, both Literals keep their markup defaults.

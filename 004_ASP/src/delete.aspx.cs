@@ -50,7 +50,7 @@ public partial class admin_source_delete : System.Web.UI.Page
                     classid = sql数据读取Reader_["classid"].ToString().Trim();
                     //删除资源表中改资源数据保存路径下的图片
                     string source_image1 = sql数据读取Reader_["source_image1"].ToString().Trim();
-                    System_object.DeleteFile(Server.MapPath("~/") + source_image1);
+                    if (!System_object.StrIndexOf(source_image1, "source_demo.gif")) System_object.DeleteFile(Server.MapPath("~/") + source_image1);
                     string source_image2 = sql数据读取Reader_["source_image2"].ToString().Trim();
                     System_object.DeleteFile(Server.MapPath("~/") + source_image2);
                     //从匹配到的这个资源ID行记录里存储得到图片库ID

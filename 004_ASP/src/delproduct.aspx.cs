@@ -50,7 +50,7 @@ public partial class admin_delproduct : System.Web.UI.Page
             }
             if (old_imagelist[1].Trim().Length > 2)
             {
-                string[] old_imagelist1 = old_imagelist[1].Trim().Split('|');
+                string[] old_imagelist1 = old_imagelist[1].Trim().Split(',');
                 for (int i = 0; i < old_imagelist1.Length; i++)
                 {
                     System_object.DeleteFile(Server.MapPath("~/") + old_imagelist1[i]);

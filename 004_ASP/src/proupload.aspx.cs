@@ -183,7 +183,7 @@ public class admin_proupload : System.Web.UI.Page, System.Web.SessionState.IRequ
         }
 
         int errorCount = 0;
-        string productImages = lastLarge.Trim();
+        string productImages = keptLarge.TrimEnd(',');
         string productType = ptypeid.Text.Trim();
         string productId = System_object.Add_MaxID("select max(productid) as a from Lt_products").ToString();
         if (!Conn_class.执行sql语句("delete from Lt_productslist where productid=" + productId))

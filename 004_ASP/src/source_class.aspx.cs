@@ -308,7 +308,7 @@ public partial class admin_source_class : System.Web.UI.Page
         {
             classid = sql数据读取Reader_["classid"].ToString().Trim();
             string source_image1 = sql数据读取Reader_["source_image1"].ToString().Trim();
-            System_object.DeleteFile(Server.MapPath("~/") + source_image1);
+            if (!System_object.StrIndexOf(source_image1, "source_demo.gif")) System_object.DeleteFile(Server.MapPath("~/") + source_image1);
             string source_image2 = sql数据读取Reader_["source_image2"].ToString().Trim();
             System_object.DeleteFile(Server.MapPath("~/") + source_image2);
             delimageList(sql数据读取Reader_["imageid"].ToString().Trim());

@@ -267,10 +267,7 @@ public partial class publish_video : System.Web.UI.Page
             sql数据读取Reader.Close();
             Lt_SqlCommand.Dispose();
             ClassTemp = null;
-            if (lastSourceid != "0,")
-            {
-                lastSourceid = lastSourceid + "0";
-            }
+            lastSourceid = lastSourceid + "0";
 
 
             if (RightItem > 0)

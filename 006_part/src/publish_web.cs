@@ -83,7 +83,7 @@ public class publish_web : System.Web.UI.Page, System.Web.SessionState.IRequires
                     // the page content.
                     if (WebPagePicture != "" && WebPagePicture != null)
                     {
-                        WebContentstr = "<p align=\"left\"><img src=\"" + WebPagePicture + "\" alt=\"\" border=\"0\" /></p>" + WebContentstr;
+                        WebContentstr = "<p align=\"left\"><img src=\"/public/upload/" + WebPagePicture + "\" alt=\"\" border=\"0\" /></p>" + WebContentstr;
                     }
                     WebContent.Text = WebContentstr;
                 }

@@ -25,7 +25,7 @@
 <a href="webcatalog.aspx" target="right"><%= pageWords[22] %></a><br />
 <a href="catalogclass.aspx" target="right"><%= pageWords[23] %></a><br />
 <a href="setptype.aspx" target="right"><%= pageWords[24] %></a><br />
-<a href="proupload.aspx" target="right"><%= pageWords[25] %></a><br />
+<a href="catalogproduct.aspx" target="right"><%= pageWords[25] %></a><br />
 <a href="phototype.aspx" target="right"><%= pageWords[26] %></a><br />
 <a href="photo_upload.aspx" target="right"><%= pageWords[27] %></a><br />
 <a href="photo_cls.aspx" target="right"><%= pageWords[28] %></a><br />

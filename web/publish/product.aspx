@@ -1,8 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="publish_product" %>
 <html>
 <head><title><%= WebPageKeyWords[0] %></title>
-<meta name="keywords" content="<%= WebPageKeyWords[4] %>" />
-<meta name="description" content="<%= WebPageKeyWords[3] %>" />
+<meta name="keywords" content="<%= WebPageKeyWords[3] %>" />
+<meta name="description" content="<%= WebPageKeyWords[4] %>" />
 </head>
 <body>
 <script type="text/javascript">function changeico(src) { document.getElementById("icofocus").src = src; }</script>

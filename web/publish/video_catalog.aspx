@@ -2,7 +2,7 @@
 <html>
 <head><title><%= WebPageKeyWords[0] %></title>
 <meta name="keywords" content="<%= WebPageKeyWords[4] %>" />
-<meta name="description" content="<%= WebPageKeyWords[3] %>" />
+<meta name="description" content="<%= WebPageKeyWords[5] %>" />
 </head>
 <body>
 <div><%= VideoClass(5, "<br />") %></div>

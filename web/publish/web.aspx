@@ -2,8 +2,8 @@
 <%@ Register TagPrefix="uc" TagName="webtop" Src="~/publish/webtop.ascx" %>
 <html>
 <head><title><%= WebPageKeyWords[0] %></title>
-<meta name="keywords" content="<%= WebPageKeyWords[4] %>" />
-<meta name="description" content="<%= WebPageKeyWords[3] %>" />
+<meta name="keywords" content="<%= WebPageKeyWords[3] %>" />
+<meta name="description" content="<%= WebPageKeyWords[4] %>" />
 </head>
 <body>
 <uc:webtop ID="Pager1" runat="server" />
