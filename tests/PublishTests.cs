@@ -82,7 +82,7 @@ public class PublishTests
         Assert.Contains($">p10{u}</a>", Page("publish/products.aspx"));
         string catalog = Page($"publish/catalog.aspx?id={cat}&page=2");
         Assert.Contains($">p0{u}</a>", catalog);
-        Assert.Contains($"<meta name=\"keywords\" content=\"kw{u}\" />\n<meta name=\"description\" content=\"desc{u}\" />", catalog);
+        Assert.Contains(Web.MetaTags("kw" + u, "desc" + u), catalog);
         web.Get($"publish/catalog.aspx?id={cat}&page=3");          // the catalog has 2 pages, not one per 10 products of the site
         Assert.Equal("/", web.Location);
         string cl = Top($"publish/class.aspx?id={cls}");
@@ -259,7 +259,7 @@ public class PublishTests
         if (html == null) return;
         Assert.Contains($"<h1>about{u}</h1>", html);
         Assert.Contains("content" + u, html);
-        Assert.Contains($"<meta name=\"keywords\" content=\"kw{u}\" />\n<meta name=\"description\" content=\"desc{u}\" />", html);
+        Assert.Contains(Web.MetaTags("kw" + u, "desc" + u), html);
         Assert.Contains($"<img src=\"/public/upload/{u}.gif\"", html);   // the cover picture website.aspx saves
         Assert.Contains($"<a href=\"/html/{u}.html\" title=\"about{u}\">", html);
         Assert.Contains($"<a href=\"/html/sub{u}.html\" title=\"sub{u}\">", html);

@@ -98,6 +98,10 @@ public class Web
     // The file behind a site path such as /public/upload/a.gif.
     public static string SiteFile(string path) => Path.Combine(WebRoot(), path.TrimStart('/'));
 
+    // The keywords and description meta tags of a page's head.
+    public static string MetaTags(string keywords, string description) =>
+        $"<meta name=\"keywords\" content=\"{keywords}\" />\n<meta name=\"description\" content=\"{description}\" />";
+
     // A short name no other test uses.
     public static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
 
