@@ -206,10 +206,11 @@ public class AdminProductTests
             Db.Exec("insert into Lt_product_type(ptypeid,product_typeorder,product_type) values(@p0,@p1,@p2)", int.Parse(types[i]), -100 + i, "type" + Unique());
         }
 
-        // the picture popup saves each large picture and hands its path back; the admin unticks the last one
+        // the picture popup saves each large picture and hands its path back: three go with the new product, two with its edit,
+        // and each time the admin unticks the last one
         string answer = null;
         var large = new List<string>();
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 5; i++)
         {
             if (i > 0) System.Threading.Thread.Sleep(1100); // picture names are stamped to the second
             string popup = web.Get("admin/upload_image.aspx");
@@ -244,12 +245,15 @@ public class AdminProductTests
         uploads = Regex.Matches(page, "type=\"file\" name=\"([^\"]+)\"");
         System.Threading.Thread.Sleep(1100); // picture names are stamped to the second
         answer = web.Postback(url, page, F("ptypeid", types[0], "product_name", name + "b", "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
-            "product_price1", "12", "product_price2", "9", "product_order", "1", field, "blue", "Lt_content", "about", "product_last_large", ""), "sub_button",
+            "product_price1", "12", "product_price2", "9", "product_order", "1", field, "blue", "Lt_content", "about",
+            "product_last_large", large[3] + "," + large[4] + ",", "product_large", large[3] + ","), "sub_button",
             new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("new.jpg", Jpeg) });
         Assert.Contains("Product saved", answer);
         Assert.Equal(name + "b", Db.Scalar("select product_name from Lt_products where productid=@p0", int.Parse(id)));
         Assert.Equal(types[0], Db.Scalar("select ptypeid from Lt_products where productid=@p0", int.Parse(id)));
         Assert.Equal("blue", Db.Scalar("select colum_data from Lt_productslist where productid=@p0 and colum_name=@p1", int.Parse(id), field));
+        Assert.Equal(large[3], Db.Scalar("select product_images from Lt_products where productid=@p0", int.Parse(id)));   // the unticked one is not stored
+        Assert.False(File.Exists(SiteFile(large[0])) || File.Exists(SiteFile(large[1])));
         Assert.False(File.Exists(SiteFile(small)));
         small = Db.Scalar("select product_pices from Lt_products where productid=@p0", int.Parse(id));
         Assert.True(File.Exists(SiteFile(small)), small);
@@ -262,7 +266,7 @@ public class AdminProductTests
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_products where productid=@p0", int.Parse(id)));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_productslist where productid=@p0", int.Parse(id)));
         Assert.False(File.Exists(SiteFile(small)));
-        Assert.False(File.Exists(SiteFile(large[0])) || File.Exists(SiteFile(large[1])));
+        Assert.False(File.Exists(SiteFile(large[3])));
     }
 
     [Fact]

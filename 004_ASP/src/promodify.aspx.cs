@@ -269,7 +269,7 @@ public partial class admin_promodify : System.Web.UI.Page
 		            System_object.DeleteFile(siteFile);
 		        }
 		   }
-		   Sql_ProductImagesData=product_last_large;
+		   Sql_ProductImagesData=ProductLargeDataModify;
 		 }
 		 else
 		 {
@@ -285,7 +285,7 @@ public partial class admin_promodify : System.Web.UI.Page
 		       //删除URL文件
 		        System_object.DeleteFile(""+array2[kk]);
 		   }
-		   Sql_ProductImagesData=product_last_large;
+		   Sql_ProductImagesData=ProductLargeDataModify;
 		 }
 		 else
 		 {
