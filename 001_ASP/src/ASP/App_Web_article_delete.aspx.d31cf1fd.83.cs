@@ -51,6 +51,7 @@ namespace ASP {
                     sql数据读取Reader_.Close();
                     Lt_SqlCommand_.Dispose();
                     
+                    if (!string.IsNullOrEmpty(imageid)) {
                     Lt_SqlCommand_ = new System.Data.SqlClient.SqlCommand(("select * from Lt_upload_image where imageid="+imageid+""), this.Conn_);
                     sql数据读取Reader_ = Lt_SqlCommand_.ExecuteReader();
                     while (sql数据读取Reader_.Read()){
@@ -58,6 +59,7 @@ namespace ASP {
                     }
                     sql数据读取Reader_.Close();
                     Lt_SqlCommand_.Dispose();
+                    }
                     
                     
                     Conn_.Close();
