@@ -133,11 +133,11 @@ namespace ASP {
                         if ((Extension.ToLower() == ".gif" || Extension.ToLower() == ".jpg"))
                         {
                             fileName = tempfilename + "0" + Extension;
+                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(upload_folder) + fileName);
                             if (fileName.Trim().IndexOf(".") != -1)
                             {
                                 filename1 = fileName;
                             }
-                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(upload_folder) + fileName);
                         }
                     }
                     if (iFile == 1 && fileSize<MaxBytes)
@@ -145,11 +145,11 @@ namespace ASP {
                         if ((Extension.ToLower() == ".gif" || Extension.ToLower() == ".jpg"))
                         {
                             fileName = tempfilename + "1" + Extension;
+                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(upload_folder) + fileName);
                             if (fileName.Trim().IndexOf(".") != -1)
                             {
                                 filename2 = fileName;
                             }
-                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(upload_folder) + fileName);
                         }
                     }
                 }
