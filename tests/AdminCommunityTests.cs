@@ -175,7 +175,7 @@ public class AdminCommunityTests
 
         string one = web.Get(Href(second, view + "?id=" + id));
         Assert.Contains("details", one);
-        Assert.Contains("/downfile.aspx?fp=public/files/" + u + ".zip", one);
+        Assert.Contains("/downfile.aspx?fp=public%2ffiles%2f" + u + ".zip", one);
 
         web.Get(Href(second, "doinfo.aspx?id=" + id + "&cfg=1&action=" + cfg));
         Assert.EndsWith("/" + list, web.Location);
