@@ -199,7 +199,7 @@ public partial class _class : System.Web.UI.Page {
                         // product_pices holds image paths separated by "|", and only the part
                         // before the first "|" is shown. Values of two characters or fewer get the
                         // demo image instead.
-                        sqlpice = sqlpice.Substring(0, sqlpice.IndexOf("|"));
+                        if (sqlpice.IndexOf("|") >= 0) sqlpice = sqlpice.Substring(0, sqlpice.IndexOf("|"));
                     }
                     else
                     {
