@@ -241,6 +241,8 @@ public class article_class : System.Web.UI.Page, System.Web.SessionState.IRequir
         // 0, so even page 1 redirects there.
         if(PageCount<current_view_page)
         {
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
         // Second_DataBind opens its own connections. Conn stays open until the pager is built.
