@@ -178,7 +178,7 @@ public class articles : System.Web.UI.Page
               myCommand1.Dispose(); 
               Conn1.Close();
               Conn1 = null;
-              tablelist = tablelist.Replace("<!--<1-->", "");
+              tablelist = (tablelist ?? "").Replace("<!--<1-->", "");
               tablelist = tablelist.Replace("<!--1>-->", "");
               tablelist = tablelist.Replace("\r\n", "");
 
