@@ -145,7 +145,7 @@ public partial class BbsPage : System.Web.UI.Page
     {
         string noclass = null;
         string c_print = null;
-        string outprint = null;
+        string outprint = "";
         string buf_print = null;
         string buffr = null;
 
