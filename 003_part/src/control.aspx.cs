@@ -142,7 +142,14 @@ public class control : System.Web.UI.Page
         //上传图像变量设置
         string my_user_image_;
         my_user_image_=null;
-        string my_user_image_max_ = Convert.ToString(HiddenField1.Value);
+        string my_user_image_max_ = "";
+        using(SqlConnection PhotoConn = new SqlConnection(Conn_class.Return_Conn()))
+        using(SqlCommand PhotoCommand = new SqlCommand("select user_photo from Lt_user_center where userid=@userid",PhotoConn))
+        {
+            PhotoCommand.Parameters.AddWithValue("@userid",useridData ?? "");
+            PhotoConn.Open();
+            my_user_image_max_ = Convert.ToString(PhotoCommand.ExecuteScalar()).Trim();
+        }
         int long_photo;
         string show_photo;
         DateTime NowTime = DateTime.Now;
