@@ -68,7 +68,7 @@ public partial class getinfo : System.Web.UI.Page
                                         System.Threading.Thread.Sleep(200);
                                         string webpath = "http://" + Request.ServerVariables["SERVER_NAME"];
                                         string newspage = "/publish/product.aspx?id=" + productid + "";
-                                        string htmlfile = Server.MapPath("~/html/") + "product_" + productid + ".html";
+                                        string htmlfile = Server.MapPath("~/html/") + "product_" + System.IO.Path.GetFileName(productid) + ".html";
                                         System_object.MakeHtmlFile(webpath + newspage, htmlfile);
                                         System.Threading.Thread.Sleep(200);
                                     }
@@ -104,7 +104,7 @@ public partial class getinfo : System.Web.UI.Page
                                         System.Threading.Thread.Sleep(200);
                                         string webpath = "http://" + Request.ServerVariables["SERVER_NAME"];
                                         string newspage = "/publish/article.aspx?id=" + articleid + "";
-                                        string htmlfile = Server.MapPath("~/html/") + "article_" + articleid + ".html";
+                                        string htmlfile = Server.MapPath("~/html/") + "article_" + System.IO.Path.GetFileName(articleid) + ".html";
                                         System_object.MakeHtmlFile(webpath + newspage, htmlfile);
                                         System.Threading.Thread.Sleep(200);
                                     }
@@ -140,7 +140,7 @@ public partial class getinfo : System.Web.UI.Page
                                         System.Threading.Thread.Sleep(200);
                                         string webpath = "http://" + Request.ServerVariables["SERVER_NAME"];
                                         string newspage = "/publish/video.aspx?id=" + sourceid + "";
-                                        string htmlfile = Server.MapPath("~/html/") + "video_" + sourceid + ".html";
+                                        string htmlfile = Server.MapPath("~/html/") + "video_" + System.IO.Path.GetFileName(sourceid) + ".html";
                                         System_object.MakeHtmlFile(webpath + newspage, htmlfile);
                                         System.Threading.Thread.Sleep(200);
                                     }
@@ -176,7 +176,7 @@ public partial class getinfo : System.Web.UI.Page
                                         System.Threading.Thread.Sleep(200);
                                         string webpath = "http://" + Request.ServerVariables["SERVER_NAME"];
                                         string newspage = "/publish/photo.aspx?id=" + photoid + "";
-                                        string htmlfile = Server.MapPath("~/html/") + "photo_" + photoid + ".html";
+                                        string htmlfile = Server.MapPath("~/html/") + "photo_" + System.IO.Path.GetFileName(photoid) + ".html";
                                         System_object.MakeHtmlFile(webpath + newspage, htmlfile);
                                         System.Threading.Thread.Sleep(200);
                                     }
@@ -212,7 +212,7 @@ public partial class getinfo : System.Web.UI.Page
                                         System.Threading.Thread.Sleep(200);
                                         string webpath = "http://" + Request.ServerVariables["SERVER_NAME"];
                                         string newspage = "/publish/source.aspx?id=" + tsourceid + "";
-                                        string htmlfile = Server.MapPath("~/html/") + "source_" + tsourceid + ".html";
+                                        string htmlfile = Server.MapPath("~/html/") + "source_" + System.IO.Path.GetFileName(tsourceid) + ".html";
                                         System_object.MakeHtmlFile(webpath + newspage, htmlfile);
                                         System.Threading.Thread.Sleep(200);
                                     }
@@ -291,6 +291,7 @@ public partial class getinfo : System.Web.UI.Page
     {
         if (Convert.ToString(Session["ConfirmImageNumber"]) != "" && Convert.ToString(Session["ConfirmImageNumber"]) == checkData)
         {
+            Session.Remove("ConfirmImageNumber");
             return true;
         }
         return false;
