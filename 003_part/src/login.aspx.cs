@@ -61,9 +61,11 @@ public partial class login : System.Web.UI.Page
         string s_text;
 
         s_text = System_object.我要替换字符串内容(confirm_data.Text);
-        if (Convert.ToString(Session["ConfirmImageNumber"]) != "")
+        string confirmNumber = Convert.ToString(Session["ConfirmImageNumber"]);
+        Session["ConfirmImageNumber"] = "";
+        if (confirmNumber != "")
         {
-            if (Convert.ToString(Session["ConfirmImageNumber"]) == s_text)
+            if (confirmNumber == s_text)
             {
 
 
@@ -94,11 +96,11 @@ public partial class login : System.Web.UI.Page
                                 new SqlParameter("@user_name", p_Username),
                                 new SqlParameter("@user_password", p_Userpassword));
 
-                            Response.Redirect("control.aspx");
+                            Response.Redirect("control.aspx", false);
                         }
                         else
                         {
-                            Response.Redirect("message.aspx?action=nouser");
+                            Response.Redirect("message.aspx?action=nouser", false);
                         }
 
                         sql数据读取Reader.Close();
