@@ -146,6 +146,7 @@ public partial class newtitle : System.Web.UI.Page
         {
             if (Convert.ToString(Session["ConfirmImageNumber"]) == f_text)
             {
+                Session.Remove("ConfirmImageNumber");
 
                 int i;
                 int FileSize;
@@ -199,6 +200,7 @@ public partial class newtitle : System.Web.UI.Page
                 }
                 catch (Exception)
                 {
+                    s_path = "";
                 }
 
                     //===========构建的sql语句开始
@@ -243,7 +245,10 @@ public partial class newtitle : System.Web.UI.Page
 
                             Conn = new SqlConnection(Conn_class.Return_Conn());
                             Conn.Open();
-                            Lt_SqlCommand = new SqlCommand("select top 1 bbsid,classid from Lt_bbs_data order by bbsid desc", Conn);
+                            Lt_SqlCommand = new SqlCommand("select top 1 bbsid,classid from Lt_bbs_data where userid=@userid and bbs_title=@bbs_title and bbs_time=@bbs_time order by bbsid desc", Conn);
+                            Lt_SqlCommand.Parameters.AddWithValue("@userid", myuser);
+                            Lt_SqlCommand.Parameters.AddWithValue("@bbs_title", f_bbs_title ?? "");
+                            Lt_SqlCommand.Parameters.AddWithValue("@bbs_time", s_time);
                             sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
                             if (sql数据读取Reader.Read())
                             {
