@@ -357,7 +357,7 @@ public class photo : System.Web.UI.Page {
                 output_str=output_str.Replace("$_item2",reader["username"].ToString().Trim());
                 output_str=output_str.Replace("$_item3",reader["contact"].ToString().Trim());
                 output_str=output_str.Replace("$_item5",reader["comments_time"].ToString().Trim());
-                output_str=output_str.Replace("$_item6",HttpContext.Current.Server.HtmlDecode(reader["comments"].ToString().Trim()));
+                output_str=output_str.Replace("$_item6",HttpContext.Current.Server.HtmlEncode(HttpContext.Current.Server.HtmlDecode(reader["comments"].ToString().Trim())));
                 output_str=output_str.Replace("$_item1",pageWords[8].ToString());
                 output_str=output_str.Replace("$_item4",pageWords[9].ToString());
                 item_str=item_str+output_str+"\r";
@@ -367,7 +367,7 @@ public class photo : System.Web.UI.Page {
             Conn2.Close();
             Conn2=null;
 
-            item_str=item_str.Replace("<!--<1-->","");
+            item_str=(item_str ?? "").Replace("<!--<1-->","");
             item_str=item_str.Replace("<!--1>-->","");
             item_str=item_str.Replace("\r\n","");
             
