@@ -108,6 +108,7 @@ public class photo_class : System.Web.UI.Page, System.Web.SessionState.IRequires
      // redirects as well.
      if (PageCount < current_view_page)
      {
+         Conn.Close();
          Response.Redirect("/");
      }
         string strphoto = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
