@@ -150,6 +150,7 @@ public partial class project : System.Web.UI.Page
         // it must equal the stored value after that call.
         if(Convert.ToString(Session["ConfirmImageNumber"])!="" && Convert.ToString(Session["ConfirmImageNumber"])==confirm_data_txt)
         {
+            Session["ConfirmImageNumber"]="";
             string Update_file = null;
             string files="";
             HttpFileCollection uploadFiles = System.Web.HttpContext.Current.Request.Files;
@@ -354,8 +355,8 @@ public partial class project : System.Web.UI.Page
       }//try
       catch (Exception e)
       {
-        // On any failure the exception text is returned in place of the list markup.
-        htm1 = e.ToString();
+        // On any failure an empty string is returned in place of the list markup.
+        htm1 = "";
       }
       return htm1;
     }
