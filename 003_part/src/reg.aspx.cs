@@ -76,6 +76,7 @@ public class reg : System.Web.UI.Page
         string confirm_data_ = System_object.我要替换字符串内容(confirm_data.Text);
         if ((System.Convert.ToString(Session["ConfirmImageNumber"]) != "") && (System.Convert.ToString(Session["ConfirmImageNumber"]) == confirm_data_))
         {
+            Session.Remove("ConfirmImageNumber");
             string userphoto = "";
             HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;
 
