@@ -40,7 +40,7 @@ public partial class searched : System.Web.UI.Page
             WebPageKeyWords = Conn_class.WebPageKeyWords();
             WebCopyRight.Text = Conn_class.getWebCopyRight();
 
-            keywords = System_object.我要替换字符串内容(Request.Form["keywords"].ToString());
+            keywords = System_object.我要替换字符串内容((Request.Form["keywords"] ?? "").ToString());
             htmlid = Conn_class.getColum_value("select html from Lt_sys_config");
         }
     }
