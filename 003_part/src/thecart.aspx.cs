@@ -117,7 +117,7 @@ public class thecart : System.Web.UI.Page
             else
             {
                 int amount;
-                if (int.TryParse(textbox_1, out amount))
+                if (int.TryParse(textbox_1, out amount) && amount >= 0)
                 {
                     Conn_class.执行sql语句("update Lt_orders_list set amount=" + amount + ",subtotal=price*" + amount + " where id=" + p_id + "");
                 }
