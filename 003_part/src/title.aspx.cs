@@ -78,22 +78,22 @@ public partial class title : System.Web.UI.Page
                     {
                         if (System_object.StrIndexOf(this.sql数据读取Reader["bbs_file"].ToString().Trim(), ".gif") || System_object.StrIndexOf(this.sql数据读取Reader["bbs_file"].ToString().Trim(), ".jpg") || System_object.StrIndexOf(this.sql数据读取Reader["bbs_file"].ToString().Trim(), ".bmp"))
                         {
-                            FileLink.Text = "<img src=\"" + this.sql数据读取Reader["bbs_file"].ToString().Trim() + "\" border=\"0\" alt=\"" + this.sql数据读取Reader["bbs_title"].ToString().Trim() + "\" />";
+                            FileLink.Text = "<img src=\"" + Server.HtmlEncode(this.sql数据读取Reader["bbs_file"].ToString().Trim()) + "\" border=\"0\" alt=\"" + Server.HtmlEncode(this.sql数据读取Reader["bbs_title"].ToString().Trim()) + "\" />";
                         }
                         else
                         {
                             string sfile = this.sql数据读取Reader["bbs_file"].ToString().Trim();
-                            FileLink.Text = "<img src=\"/images/down.gif\" />&nbsp;<a href=\"downfile.aspx?fp=" + sfile + "\" target=\"_blank\"><strong>" + this.sql数据读取Reader["bbs_file"].ToString().Trim() + "</strong></a>";
+                            FileLink.Text = "<img src=\"/images/down.gif\" />&nbsp;<a href=\"downfile.aspx?fp=" + Server.UrlEncode(sfile) + "\" target=\"_blank\"><strong>" + Server.HtmlEncode(this.sql数据读取Reader["bbs_file"].ToString().Trim()) + "</strong></a>";
                         }
                     }
 
                     if (this.sql数据读取Reader["userid"].ToString().Trim() != "0")
                     {
-                        BbsUser.Text = "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span><a href=\"user.aspx?id=" + this.sql数据读取Reader["userid"].ToString().Trim() + "\" target=\"_blank\"><font color=\"#ff0000\">" + this.sql数据读取Reader["user_name"].ToString().Trim() + "</font></a>&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + this.sql数据读取Reader["user_qq"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + this.sql数据读取Reader["user_email"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + this.sql数据读取Reader["user_telephone"].ToString().Trim() + "&nbsp;[" + this.sql数据读取Reader["bbs_time"].ToString().Trim() + "]";
+                        BbsUser.Text = "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span><a href=\"user.aspx?id=" + Server.UrlEncode(this.sql数据读取Reader["userid"].ToString().Trim()) + "\" target=\"_blank\"><font color=\"#ff0000\">" + Server.HtmlEncode(this.sql数据读取Reader["user_name"].ToString().Trim()) + "</font></a>&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_qq"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_email"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_telephone"].ToString().Trim()) + "&nbsp;[" + this.sql数据读取Reader["bbs_time"].ToString().Trim() + "]";
                     }
                     else
                     {
-                        BbsUser.Text = "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span>" + this.sql数据读取Reader["user_name"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + this.sql数据读取Reader["user_qq"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + this.sql数据读取Reader["user_email"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + this.sql数据读取Reader["user_telephone"].ToString().Trim() + "&nbsp;[" + this.sql数据读取Reader["bbs_time"].ToString().Trim() + "]";
+                        BbsUser.Text = "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_name"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_qq"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_email"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_telephone"].ToString().Trim()) + "&nbsp;[" + this.sql数据读取Reader["bbs_time"].ToString().Trim() + "]";
                     }
 
                     BbsText.Text = System.Web.HttpContext.Current.Server.HtmlDecode(this.sql数据读取Reader["bbs_content"].ToString());
@@ -136,15 +136,15 @@ public partial class title : System.Web.UI.Page
                 comments_line = strItem;
                 if (mySdReader["userid"].ToString().Trim() == "0")
                 {
-                    comments_line = comments_line.Replace("$_item0", "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span>" + mySdReader["user_name"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + mySdReader["user_qq"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + mySdReader["user_email"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + mySdReader["user_telephone"].ToString().Trim() + "&nbsp;[" + mySdReader["comments_time"].ToString().Trim() + "]");
+                    comments_line = comments_line.Replace("$_item0", "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span>" + Server.HtmlEncode(mySdReader["user_name"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + Server.HtmlEncode(mySdReader["user_qq"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + Server.HtmlEncode(mySdReader["user_email"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + Server.HtmlEncode(mySdReader["user_telephone"].ToString().Trim()) + "&nbsp;[" + mySdReader["comments_time"].ToString().Trim() + "]");
                 }
                 else
                 {
-                    comments_line = comments_line.Replace("$_item0", "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span><a href=\"user.aspx?id=" + mySdReader["userid"].ToString().Trim() + "\" target=\"_blank\"><font color=\"#ff0000\">" + mySdReader["user_name"].ToString().Trim() + "</font></a>&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + mySdReader["user_qq"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + mySdReader["user_email"].ToString().Trim() + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + mySdReader["user_telephone"].ToString().Trim() + "&nbsp;[" + mySdReader["comments_time"].ToString().Trim() + "]");
+                    comments_line = comments_line.Replace("$_item0", "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span><a href=\"user.aspx?id=" + Server.UrlEncode(mySdReader["userid"].ToString().Trim()) + "\" target=\"_blank\"><font color=\"#ff0000\">" + Server.HtmlEncode(mySdReader["user_name"].ToString().Trim()) + "</font></a>&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + Server.HtmlEncode(mySdReader["user_qq"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + Server.HtmlEncode(mySdReader["user_email"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + Server.HtmlEncode(mySdReader["user_telephone"].ToString().Trim()) + "&nbsp;[" + mySdReader["comments_time"].ToString().Trim() + "]");
                }
                 
                 //HttpContext.Current.Server.HtmlDecode()是将特殊的HTML字符实体转换回相对应的通用
-                comments_line = comments_line.Replace("$_item1", HttpContext.Current.Server.HtmlDecode(mySdReader["comments"].ToString().Trim()));
+                comments_line = comments_line.Replace("$_item1", HttpContext.Current.Server.HtmlEncode(HttpContext.Current.Server.HtmlDecode(mySdReader["comments"].ToString().Trim())));
                 comments_all = comments_all + comments_line + "\r";
             }
 
@@ -154,7 +154,7 @@ public partial class title : System.Web.UI.Page
             myConn = null;
 
 
-            comments_all = comments_all.Replace("<!--<1-->", "");
+            comments_all = (comments_all ?? "").Replace("<!--<1-->", "");
             comments_all = comments_all.Replace("<!--1>-->", "");
             comments_all = comments_all.Replace("\r\n", "");
             strReturn = begin_item + comments_all + end_item;
