@@ -57,16 +57,16 @@ public partial class user : System.Web.UI.Page
                 sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
                 if (sql数据读取Reader.Read())
                 {
-                    user_name.Text = sql数据读取Reader["user_name"].ToString().Trim();
-                    user_telephone.Text = sql数据读取Reader["user_telephone"].ToString().Trim();
-                    user_email.Text = sql数据读取Reader["user_email"].ToString().Trim();
-                    user_qq.Text = sql数据读取Reader["user_qq"].ToString().Trim();
-                    user_http.Text = sql数据读取Reader["user_http"].ToString().Trim();
-                    user_remark.Text = HttpContext.Current.Server.HtmlDecode(sql数据读取Reader["user_remark"].ToString().Trim());
+                    user_name.Text = HttpUtility.HtmlEncode(sql数据读取Reader["user_name"].ToString().Trim());
+                    user_telephone.Text = HttpUtility.HtmlEncode(sql数据读取Reader["user_telephone"].ToString().Trim());
+                    user_email.Text = HttpUtility.HtmlEncode(sql数据读取Reader["user_email"].ToString().Trim());
+                    user_qq.Text = HttpUtility.HtmlEncode(sql数据读取Reader["user_qq"].ToString().Trim());
+                    user_http.Text = HttpUtility.HtmlEncode(sql数据读取Reader["user_http"].ToString().Trim());
+                    user_remark.Text = HttpUtility.HtmlEncode(HttpContext.Current.Server.HtmlDecode(sql数据读取Reader["user_remark"].ToString().Trim()));
                     string user_photo = sql数据读取Reader["user_photo"].ToString().Trim();
                     if (user_photo != "")
                     {
-                        userPhotoData.Text = "<img src=\"" + user_photo + "\" width=\"120\" />";
+                        userPhotoData.Text = "<img src=\"" + HttpUtility.HtmlAttributeEncode(user_photo) + "\" width=\"120\" />";
                     }
                     Literal1.Text = "" + pageWords[8] + "：<font color=\"#ff0000\">" + sql数据读取Reader["user_lastlogin"].ToString().Trim() + "</font>";
                 }
