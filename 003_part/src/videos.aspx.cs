@@ -70,6 +70,7 @@ public class videos : System.Web.UI.Page
         }
         if (PageCount < current_view_page)
         {
+            Conn.Close();
             Response.Redirect("/");
         }
         string ProductList = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
@@ -234,10 +235,9 @@ public class videos : System.Web.UI.Page
 
             return aa;
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            string a = err.ToString();
-            return a;
+            return string.Empty;
         }
 
     }
