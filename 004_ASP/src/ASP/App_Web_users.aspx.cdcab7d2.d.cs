@@ -64,6 +64,7 @@ namespace ASP {
                 PageSize = 15;
                 current_view_page = 1;
                 Conn = new System.Data.SqlClient.SqlConnection(Conn_class.Return_Conn());
+                try {
                 Conn.Open();
                 System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(("select count(userid) as totalNo from Lt_user_center"), Conn);
                 System.Data.SqlClient.SqlDataReader reader = cmd.ExecuteReader();
@@ -81,8 +82,10 @@ namespace ASP {
                 if ((PageCount < current_view_page)) {Response.Redirect("right.aspx");}
                 LiteralPageText.Text = Second_DataBind(current_view_page);
                 page_links.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "users.aspx?", "Pre", "Next");
+                } finally {
                 Conn.Close();
                 Conn = null;
+                }
             }
         }
         
@@ -115,8 +118,8 @@ namespace ASP {
                         Insert_html = (Insert_html + "<tr bgcolor=\"#E8F1FF\">\r");
                         Insert_html = (Insert_html + ((("<td width=\"16%\" height=\"30\"><div align=\"center\"><a href=\"user.aspx?id=" +
                                         (dr["userid"].ToString().Trim() + "\">")) +
-                                        (dr["user_name"].ToString().Trim() + ("</a></div></td>\r" + "<td width=\"16%\"><div align=\"center\">")))));
-                        Insert_html = (Insert_html + (dr["user_telephone"].ToString().Trim() + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (dr["user_email"].ToString().Trim() + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (dr["user_qq"].ToString().Trim() + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (dr["user_regtime"].ToString().Trim() + ("</div></td>\r" + "<td width=\"16%\"><div align=\"center\"><a href=\"doinfo.aspx?id="))))))))))));
+                                        (Server.HtmlEncode(dr["user_name"].ToString().Trim()) + ("</a></div></td>\r" + "<td width=\"16%\"><div align=\"center\">")))));
+                        Insert_html = (Insert_html + (Server.HtmlEncode(dr["user_telephone"].ToString().Trim()) + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (Server.HtmlEncode(dr["user_email"].ToString().Trim()) + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (Server.HtmlEncode(dr["user_qq"].ToString().Trim()) + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (dr["user_regtime"].ToString().Trim() + ("</div></td>\r" + "<td width=\"16%\"><div align=\"center\"><a href=\"doinfo.aspx?id="))))))))))));
                         Insert_html = (Insert_html + (dr["userid"].ToString().Trim() + ("&action=deluser\">" + (pageWords[7] + ("</a></div></td>\r" + "</tr>\r")))));
                     }
                 }
