@@ -65,7 +65,7 @@ public class AdminArticleTests
 
         // deleting the top class takes its sub-class, their articles and the icon with it
         string article = Add("Lt_article_data", "articleid", "article_title,classid", "art" + u, int.Parse(sub));
-        web.Get($"admin/article_class.aspx?id={top}&action=del");
+        web.Get(Web.Href(web.Get("admin/article_class.aspx"), $"article_class.aspx?id={top}&action=del"));
         Assert.EndsWith("article_class.aspx", web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_article_class where classid in (@p0,@p1)", int.Parse(top), int.Parse(sub)));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_article_data where articleid=@p0", int.Parse(article)));

@@ -11,14 +11,6 @@ public class AdminCommunityTests
 {
     static readonly byte[] Gif = { 0x47, 0x49, 0x46, 0x38, 0x39, 0x61, 1, 0, 1, 0, 0, 0, 0, 0x3B };
 
-    // The first link on the page whose address contains the given text, as the browser would follow it.
-    static string Href(string html, string part)
-    {
-        var m = Regex.Match(html, "href=[\"']([^\"']*" + Regex.Escape(part) + "[^\"']*)[\"']");
-        Assert.True(m.Success, "no link with " + part);
-        return "admin/" + WebUtility.HtmlDecode(m.Groups[1].Value);
-    }
-
     // The page's form as the browser posts it: its text boxes as shown, with the given changes.
     static Dictionary<string, string> Form(string html, params string[] kv)
     {

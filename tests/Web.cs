@@ -96,6 +96,14 @@ public class Web
         DateTime.Now.Day % 10 == 0 && File.ReadAllText(Path.Combine(WebRoot(), page.Split('?')[0])).Contains("webtop.ascx");
 
     // The file behind a site path such as /public/upload/a.gif.
+    // The first link on the page whose address contains the given text, as the browser would follow it.
+    public static string Href(string html, string part)
+    {
+        var m = Regex.Match(html, "href=[\"']([^\"']*" + Regex.Escape(part) + "[^\"']*)[\"']");
+        Xunit.Assert.True(m.Success, "no link with " + part);
+        return "admin/" + WebUtility.HtmlDecode(m.Groups[1].Value);
+    }
+
     public static string SiteFile(string path) => Path.Combine(WebRoot(), path.TrimStart('/'));
 
     // The keywords and description meta tags of a page's head.

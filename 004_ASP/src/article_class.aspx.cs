@@ -50,7 +50,10 @@ public partial class admin_article_class : System.Web.UI.Page
 
                 if (Request.QueryString["action"] != null && Request.QueryString["action"] != "")
                 {
-                    delArticleClass(classid);
+                    if (Request.QueryString["token"] == GetDelToken())
+                    {
+                        delArticleClass(classid);
+                    }
                     System.Threading.Thread.Sleep(500);
                     Response.Redirect("article_class.aspx");
                 }
@@ -259,7 +262,7 @@ public partial class admin_article_class : System.Web.UI.Page
             allClass += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader["class_ico"].ToString().Trim() + "\" /></td>";
 
             allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id="+sql数据读取Reader["classid"].ToString().Trim()+"\">"+pageWords[18]+"</a></td>";
-            allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+            allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + GetDelToken() + "\">" + pageWords[19] + "</a></td>";
 
             allClass += "</tr>";
 
@@ -278,7 +281,7 @@ public partial class admin_article_class : System.Web.UI.Page
                 allClass += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader_["class_ico"].ToString().Trim() + "\" /></td>";
 
                 allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-                allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+                allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + GetDelToken() + "\">" + pageWords[19] + "</a></td>";
 
                 allClass += "</tr>";
            }
@@ -400,6 +403,15 @@ public partial class admin_article_class : System.Web.UI.Page
         catch (Exception)
         { }
     }
+    private string GetDelToken()
+    {
+        if (Session["article_class_deltoken"] == null)
+        {
+            Session["article_class_deltoken"] = Guid.NewGuid().ToString("N");
+        }
+        return Session["article_class_deltoken"].ToString();
+    }
+
     protected bool checkedUlogin()
     {
         bool isRightLogin = false;
