@@ -174,11 +174,11 @@ public partial class admin_article_modify : System.Web.UI.Page
                         if (fileEx.ToLower() == ".gif" || fileEx.ToLower() == ".jpg")
                         {
                             filename = save_filename + "0" + fileEx;
+                            file.SaveAs(System.Web.HttpContext.Current.Request.MapPath(po) + filename);
                             if (filename.Trim().IndexOf(".") != -1)
                             {
                                 image_title_po0 = filename;
                             }
-                            file.SaveAs(System.Web.HttpContext.Current.Request.MapPath(po) + filename);
                         }
                     }
                 }//if end
@@ -189,11 +189,11 @@ public partial class admin_article_modify : System.Web.UI.Page
                         if (fileEx.ToLower() == ".gif" || fileEx.ToLower() == ".jpg")
                         {
                             filename = save_filename + "1" + fileEx;
+                            file.SaveAs(System.Web.HttpContext.Current.Request.MapPath(po) + filename);
                             if (filename.Trim().IndexOf(".") != -1)
                             {
                                 image_title_po1 = filename;
                             }
-                            file.SaveAs(System.Web.HttpContext.Current.Request.MapPath(po) + filename);
                         }
                     }
                 }//if end
@@ -206,13 +206,15 @@ public partial class admin_article_modify : System.Web.UI.Page
 
         if (image_title_po0.Trim().IndexOf(".") != -1)
         {
-            System_object.DeleteFile(Server.MapPath("~/") + article_image1_po);
+            if (IsUnderImageFolder(article_image1_po))
+                System_object.DeleteFile(Server.MapPath("~/") + article_image1_po);
 
             article_image1_po = po + image_title_po0;
         }
         if (image_title_po1.Trim().IndexOf(".") != -1)
         {
-            System_object.DeleteFile(Server.MapPath("~/") + article_image2_po);
+            if (IsUnderImageFolder(article_image2_po))
+                System_object.DeleteFile(Server.MapPath("~/") + article_image2_po);
 
             article_image2_po = po + image_title_po1;
         }
@@ -261,6 +263,20 @@ public partial class admin_article_modify : System.Web.UI.Page
         else
         {
             ShowLabel.Text = "<font color=\"#ff0000\">" + pageWords[16] + "</font>";
+        }
+    }
+
+    private bool IsUnderImageFolder(string relPath)
+    {
+        try
+        {
+            string root = Path.GetFullPath(Path.Combine(Server.MapPath("~/"), "public") + Path.DirectorySeparatorChar);
+            string full = Path.GetFullPath(Server.MapPath("~/") + relPath);
+            return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
+        }
+        catch (System.Exception)
+        {
+            return false;
         }
     }
 
