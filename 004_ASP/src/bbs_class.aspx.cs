@@ -47,8 +47,11 @@ public partial class admin_bbs_class : System.Web.UI.Page
 
                 if (Request.QueryString["action"] != null && Request.QueryString["action"] != "")
                 {
-                    delArticleClass(classid);
-                    System.Threading.Thread.Sleep(500);
+                    if (Request.QueryString["token"] == getDelToken())
+                    {
+                        delArticleClass(classid);
+                        System.Threading.Thread.Sleep(500);
+                    }
                     Response.Redirect("bbs_class.aspx");
                 }
                 else
@@ -141,7 +144,14 @@ public partial class admin_bbs_class : System.Web.UI.Page
             if (fileURL != null)
             {
                 class_file = fileURL[0];
-                oldclass_file = HiddenField2.Value;
+                Conn_ = new SqlConnection(Conn_class.Return_Conn());		//创建连接
+                Conn_.Open();
+                Lt_SqlCommand_ = new SqlCommand("select class_ico from Lt_bbs_class where classid=@classid", Conn_);
+                Lt_SqlCommand_.Parameters.AddWithValue("@classid", System_object.Check_Integer(classid));
+                oldclass_file = System.Convert.ToString(Lt_SqlCommand_.ExecuteScalar()).Trim();
+                Lt_SqlCommand_.Dispose();
+                Conn_.Close();
+                Conn_ = null;
                 System_object.DeleteFile(Server.MapPath("~/") + oldclass_file);
                 sql2 = ",class_ico='" + class_file + "'";
             }
@@ -180,7 +190,7 @@ public partial class admin_bbs_class : System.Web.UI.Page
             str += "<td align=\"center\">&nbsp;" + sql数据读取Reader["class_order"].ToString().Trim() + "</td>";
             str += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader["class_ico"].ToString().Trim() + "\" /></td>";
             str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-            str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+            str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + getDelToken() + "\" onclick=\"return confirm('" + pageWords[19] + "?');\">" + pageWords[19] + "</a></td>";
             str += "</tr>";
 
             Conn_ = new SqlConnection(Conn_class.Return_Conn());		//创建连接
@@ -195,7 +205,7 @@ public partial class admin_bbs_class : System.Web.UI.Page
                 str += "<td align=\"center\">&nbsp;" + sql数据读取Reader_["class_order"].ToString().Trim() + "</td>";
                 str += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader_["class_ico"].ToString().Trim() + "\" /></td>";
                 str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-                str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+                str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + getDelToken() + "\" onclick=\"return confirm('" + pageWords[19] + "?');\">" + pageWords[19] + "</a></td>";
                 str += "</tr>";
             }
             sql数据读取Reader_.Close();
@@ -270,6 +280,17 @@ public partial class admin_bbs_class : System.Web.UI.Page
         Conn_ = null;
 
         Conn_class.执行sql语句("delete from Lt_bbs_data where classid in(" + classid_joined + ")");
+    }
+    //删除链接令牌
+    private string getDelToken()
+    {
+        string token = System.Convert.ToString(Session["bbs_class_deltoken"]);
+        if (token == null || token == "")
+        {
+            token = Guid.NewGuid().ToString("N");
+            Session["bbs_class_deltoken"] = token;
+        }
+        return token;
     }
     protected bool checkedUlogin()
     {
