@@ -105,10 +105,10 @@ public partial class admin_getcodes : System.Web.UI.Page
             foreach (DataRow dr1 in ds1.Tables[0].Rows)
             {
                 str_back += "<tr bgcolor=\"#E8F1FF\">\r";
-                str_back += "<td width=\"35%\" height=\"30\"><div align=\"left\"><a href=\"getfreeview.aspx?id=" + dr1["codeid"].ToString().Trim() + "\">" + dr1["code_title"].ToString().Trim() + "</a></div></td>\r";
+                str_back += "<td width=\"35%\" height=\"30\"><div align=\"left\"><a href=\"getfreeview.aspx?id=" + dr1["codeid"].ToString().Trim() + "\">" + Server.HtmlEncode(dr1["code_title"].ToString().Trim()) + "</a></div></td>\r";
                 str_back += "<td width=\"10%\"><div align=\"center\">" + dr1["code_time"].ToString().Trim() + "</div></td>\r";
                 str_back += "<td width=\"10%\"><div align=\"center\">￥" + dr1["code_money"].ToString().Trim() + "</div></td>\r";
-                str_back += "<td width=\"10%\"><div align=\"center\"><a href=\"user.aspx?id=" + dr1["userid"].ToString().Trim() + "\">" + dr1["user_name"].ToString().Trim() + "</a></div></td>\r";
+                str_back += "<td width=\"10%\"><div align=\"center\"><a href=\"user.aspx?id=" + dr1["userid"].ToString().Trim() + "\">" + Server.HtmlEncode(dr1["user_name"].ToString().Trim()) + "</a></div></td>\r";
                 str_back += "<td width=\"15%\"><div align=\"center\">" + dr1["code_now"].ToString().Trim() + "</div></td>\r";
                 if (dr1["code_confirm"].ToString().Trim() == "0")
                 {
@@ -118,7 +118,7 @@ public partial class admin_getcodes : System.Web.UI.Page
                 {
                     str_back += "<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&cfg=0&action=cfgfcode\"><font color=\"#0000cc\">已处理</font></a></div></td>\r";
                 }
-                str_back += "<td width=\"10%\"><div align=\"center\"><a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&action=delfcode&fp=" + dr1["code_file"].ToString().Trim() + "\">" + pageWords[6] + "</a></div></td>\r";
+                str_back += "<td width=\"10%\"><div align=\"center\"><a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&action=delfcode&fp=" + Server.UrlEncode(dr1["code_file"].ToString().Trim()) + "\">" + pageWords[6] + "</a></div></td>\r";
                 str_back += "</tr>\r";
 
             }
