@@ -20,6 +20,7 @@ public partial class admin_mkphotopage : System.Web.UI.Page
     public SqlConnection Conn;
     public SqlCommand Lt_SqlCommand;
     public SqlDataReader sql数据读取Reader;
+    private bool genFailed = false;
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -57,7 +58,7 @@ public partial class admin_mkphotopage : System.Web.UI.Page
 			
 			
 
-            Literal1.Text = "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
+            Literal1.Text = genFailed ? "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>failed: some pages were not generated.</strong>" : "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
             
         }
 		
@@ -70,7 +71,7 @@ public partial class admin_mkphotopage : System.Web.UI.Page
     {
 
         // Any exception, such as a missing photo_class_pageItems setting or a value of 0, stops
-        // the remaining pages without a message. Page_Load still shows success.
+        // the remaining pages. Page_Load then shows a failure message.
         try
         {
             int ItemsPerPage, allcount, totalPage;
@@ -131,6 +132,7 @@ public partial class admin_mkphotopage : System.Web.UI.Page
         }
         catch (Exception ex)
         {
+            genFailed = true;
         }
     }
 
@@ -199,6 +201,7 @@ public partial class admin_mkphotopage : System.Web.UI.Page
         }
         catch (Exception ex)
         {
+            genFailed = true;
         }
     }
 
