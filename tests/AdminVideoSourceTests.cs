@@ -205,7 +205,7 @@ public class AdminVideoSourceTests
             Db.Exec($"insert into Lt_source_data(classid,source_title,{column},imageid) values(0,@p0,@p1,0)", download, id2);
             int productId = 900000000 + Random.Shared.Next(99999999);
             Db.Exec("insert into Lt_products(productid,ptypeid,product_name,product_pices) values(@p0,@p1,@p2,'|')", productId, id2, download);
-            Assert.Contains("Saved.", web.Get(url + "?cd=" + id2 + "&action=del"));
+            Assert.Contains("Saved.", web.Get(Href(web.Get(url), "?cd=" + id2 + "&action=del")));
             Assert.Equal("0", Db.Scalar($"select count(*) from {table} where {key}=@p0", id2));
             Assert.Equal("0", Db.Scalar($"select {column} from Lt_source_data where source_title=@p0", download));
             Assert.Equal(id2, Db.Scalar("select ptypeid from Lt_products where productid=@p0", productId));
