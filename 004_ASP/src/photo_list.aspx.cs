@@ -176,7 +176,7 @@ public partial class admin_photo_list : System.Web.UI.Page
                 img_url = Row["photo_image1"].ToString().Trim();
 
                 Allow_ += "<td><table width=\"160\" border=\"0\" cellspacing=\"0\" cellpadding=\"0\"><tr><td><div align=\"center\">";
-                Allow_ = Allow_ + "<a href=\"../photo.aspx?id=" + Row["photoid"] + "\" target=\"_blank\"><img src=\"" + img_url + "\" width=\"150\" alt=\"" + Row["photo_title"] + "\"  border=\"0\" /></a>";
+                Allow_ = Allow_ + "<a href=\"../photo.aspx?id=" + Row["photoid"] + "\" target=\"_blank\"><img src=\"" + HttpUtility.HtmlAttributeEncode(img_url) + "\" width=\"150\" alt=\"" + Row["photo_title"] + "\"  border=\"0\" /></a>";
                 Allow_ = Allow_ + "<br /><a href=\"../photo.aspx?id=" + Row["photoid"] + "\" title=\"" + Row["photo_title"] + "\" target=\"_blank\">" + Row["photo_title"] + "</a>";
                 Allow_ = Allow_ + "<br /><a href=\"photo_modify.aspx?id=" + Row["photoid"] + "\"><font color=\"#0000CC\">Modify</font></a>";
                 Allow_ = Allow_ + "、<a href=\"delphoto.aspx?id=" + Row["photoid"] + "&ptypeid=" + ptypeid + "\"><font color=\"#FF0000\">Delete</font></a>";
