@@ -126,11 +126,11 @@ public partial class admin_photo_modify : System.Web.UI.Page
                     if (fileExtension.ToLower() == ".gif" || fileExtension.ToLower() == ".jpg")
                     {
                         fileName = SaveTime + "0" + fileExtension;
+                        postedFile.SaveAs(System.Web.HttpContext.Current.Request.MapPath(sub_path) + fileName);
                         if (fileName.Trim().IndexOf(".") != -1)
                         {
                             photo_image1_name = fileName;
                         }
-                        postedFile.SaveAs(System.Web.HttpContext.Current.Request.MapPath(sub_path) + fileName);
                     }
                 }
                 if (i0 == 1 && fileSize < myFileSize0)
@@ -138,11 +138,11 @@ public partial class admin_photo_modify : System.Web.UI.Page
                     if (fileExtension.ToLower() == ".gif" || fileExtension.ToLower() == ".jpg")
                     {
                         fileName = SaveTime + "1" + fileExtension;
+                        postedFile.SaveAs(System.Web.HttpContext.Current.Request.MapPath(sub_path) + fileName);
                         if (fileName.Trim().IndexOf(".") != -1)
                         {
                             photo_image2_name = fileName;
                         }
-                        postedFile.SaveAs(System.Web.HttpContext.Current.Request.MapPath(sub_path) + fileName);
                     }
                 }
 
@@ -185,8 +185,8 @@ public partial class admin_photo_modify : System.Web.UI.Page
         string sql = null;
         sql = "update Lt_photo_data set classid='" + classid_ + "',photo_title='" + photo_title_ + "',page_title='" + page_title_ + "',";
         sql = sql + "page_keywords='" + page_keywords_ + "',page_description='" + page_description_ + "',photo_url='" + photo_url_ + "',";
-        sql = sql + "photo_from='" + photo_from_ + "',photo_content='" + photo_content_ + "',photo_image1='" + photo_image1_name_ + "',";
-        sql = sql + "photo_image2='" + photo_image2_name_ + "',imageid=" + imageid + " where photoid=" + Hiddenid_ + "";
+        sql = sql + "photo_from='" + photo_from_ + "',photo_content='" + photo_content_ + "',photo_image1='" + photo_image1_name_.Replace("'", "''") + "',";
+        sql = sql + "photo_image2='" + photo_image2_name_.Replace("'", "''") + "',imageid=" + imageid + " where photoid=" + Hiddenid_ + "";
         if (Conn_class.执行sql语句(sql) == true)
         {
             System_object.执行sql语句("update Lt_upphoto_image set confirmid=1 where imageid=" + imageid + "");
