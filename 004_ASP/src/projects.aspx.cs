@@ -41,6 +41,8 @@ public partial class admin_projects : System.Web.UI.Page
 			current_view_page=1;
 			Conn=new SqlConnection(Conn_class.Return_Conn());
 			Conn.Open();
+			try
+			{
 			SqlCommand Conn_com=new SqlCommand("select count(codeid) as totalNo from Lt_object_code",Conn);
 			SqlDataReader Conn_com_read=Conn_com.ExecuteReader();
 			if(Conn_com_read.Read())
@@ -68,7 +70,11 @@ public partial class admin_projects : System.Web.UI.Page
 			}
 			LiteralPageText.Text=Second_DataBind(current_view_page);
 			page_links.Text=Conn_class.BuildPager(RecordCount,PageCount,current_view_page,PageSize,"projects.aspx?","pre","next");
-			Conn.Close();
+			}
+			finally
+			{
+				Conn.Close();
+			}
 			Conn=null;
 		}
     }
@@ -102,10 +108,10 @@ public partial class admin_projects : System.Web.UI.Page
         		DataRow dr = ds.Tables[0].Rows[i];
 				strRecords += "<tr bgcolor=\"#E8F1FF\">\r";
 
-				strRecords +="<td width=\"35%\" height=\"30\"><div align=\"left\"><a href=\"projectview.aspx?id="+dr["codeid"].ToString().Trim()+"\">"+dr["code_title"].ToString().Trim()+"</a></div></td>\r";
+				strRecords +="<td width=\"35%\" height=\"30\"><div align=\"left\"><a href=\"projectview.aspx?id="+dr["codeid"].ToString().Trim()+"\">"+HttpUtility.HtmlEncode(dr["code_title"].ToString().Trim())+"</a></div></td>\r";
 				strRecords +="<td width=\"10%\"><div align=\"center\">"+dr["code_time"].ToString().Trim()+"</div></td>\r";
 				strRecords +="<td width=\"10%\"><div align=\"center\">￥"+dr["code_money"].ToString().Trim()+"</div></td>\r";
-				strRecords +="<td width=\"10%\"><div align=\"center\"><a href=\"user.aspx?id="+dr["userid"].ToString().Trim()+"\">"+dr["user_name"].ToString().Trim()+"</a></div></td>\r";
+				strRecords +="<td width=\"10%\"><div align=\"center\"><a href=\"user.aspx?id="+dr["userid"].ToString().Trim()+"\">"+HttpUtility.HtmlEncode(dr["user_name"].ToString().Trim())+"</a></div></td>\r";
 				strRecords +="<td width=\"15%\"><div align=\"center\">"+dr["code_now"].ToString().Trim()+"</div></td>\r";
 				if(dr["code_confirm"].ToString().Trim()=="0")
 				{
