@@ -135,7 +135,7 @@ public partial class admin_setcatalog :System.Web.UI.Page
                 if (i == 0)
                 {
                     filename = tmpdate + "0" + ext;
-                    if (filename.Trim().IndexOf(".") != -1)
+                    if (filename.Trim().IndexOf(".") != -1 && filesize < MaxFileSize && (ext.ToLower() == ".gif" || ext.ToLower() == ".jpg"))
                     {
                         class_image1 = System_object.我要替换字符串内容(filename);
                     }
@@ -143,7 +143,7 @@ public partial class admin_setcatalog :System.Web.UI.Page
                 if (i == 1)
                 {
                     filename = tmpdate + "1" + ext;
-                    if (filename.Trim().IndexOf(".") != -1)
+                    if (filename.Trim().IndexOf(".") != -1 && filesize < MaxFileSize && (ext.ToLower() == ".gif" || ext.ToLower() == ".jpg"))
                     {
                         class_image2 = System_object.我要替换字符串内容(filename);
                     }
@@ -243,7 +243,7 @@ public partial class admin_setcatalog :System.Web.UI.Page
             string[] array = _class_images.Split(',');
             for (int i = 0; i < array.Length; i++)
             {
-                System_object.DeleteFile(Server.MapPath("~/") + array[i]);
+                DeleteUnder(Server.MapPath("~/"), array[i]);
             }
             _class_images = images.Trim().Replace("../", "/");
         }
@@ -263,7 +263,7 @@ public partial class admin_setcatalog :System.Web.UI.Page
         {
             if (class_image1.Trim().IndexOf(".") != -1)
             {
-                System_object.DeleteFile(Server.MapPath("../ico/") + _class_image1);
+                DeleteUnder(Server.MapPath("../ico/"), _class_image1);
             }
             else
             {
@@ -272,7 +272,7 @@ public partial class admin_setcatalog :System.Web.UI.Page
 
             if (class_image2.Trim().IndexOf(".") != -1)
             {
-                System_object.DeleteFile(Server.MapPath("../ico/") + _class_image2);
+                DeleteUnder(Server.MapPath("../ico/"), _class_image2);
             }
             else
             {
@@ -452,5 +452,21 @@ public partial class admin_setcatalog :System.Web.UI.Page
             CheckLogin = true;
         }
         return CheckLogin;
+    }
+    private void DeleteUnder(string root, string name)
+    {
+        try
+        {
+            string baseDir = Path.GetFullPath(root);
+            if (!Path.GetFullPath(root + name).StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
+        }
+        catch (Exception)
+        {
+            return;
+        }
+        System_object.DeleteFile(root + name);
     }
 }
