@@ -104,6 +104,7 @@ public partial class admin_source_list : System.Web.UI.Page
                 //如果当前页大于总页数则转到首页
                 if (PageCount < current_view_page)
                 {
+                    Conn.Close();
                     Response.Redirect("source_cls.aspx");
                 }
 
