@@ -47,7 +47,7 @@ public partial class admin_upload_image : System.Web.UI.Page
 	public void DordatoAction(Object sender, CommandEventArgs e)
 	{
 		int myimg = 1000000; // 最大容量(byte)
-		upload_folder_number=DateTime.Now.ToString().Trim().Substring(DateTime.Now.ToString().Trim().Length-1);
+		upload_folder_number=(DateTime.Now.Second%10).ToString();
 		String RealVirtualFilePath = "/product/folder"+upload_folder_number+"/";
 		//获取我们上传的文件列表
 		HttpFileCollection hfc = HttpContext.Current.Request.Files;
