@@ -52,7 +52,7 @@ public partial class admin_user : System.Web.UI.Page
 				string user_photo_=sql数据读取Reader_["user_photo"].ToString().Trim();
 				if(user_photo_!="" && user_photo_!=null)
 				{
-					user_photo.Text="<img src=\""+user_photo_+"\" width=\"120\" />";
+					user_photo.Text="<img src=\""+HttpUtility.HtmlAttributeEncode(user_photo_)+"\" width=\"120\" />";
 				}
 				user_regtime.Text=sql数据读取Reader_["user_regtime"].ToString().Trim();
 				user_lastlogin.Text=sql数据读取Reader_["user_lastlogin"].ToString().Trim();
