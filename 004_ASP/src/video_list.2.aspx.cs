@@ -65,6 +65,7 @@ public partial class admin_article_list : System.Web.UI.Page
                 }
                 if (PageCount < current_view_page)
                 {
+                    Conn.Close();
                     Response.Redirect("article_cls.aspx");
                 }
                 LiteralPageText.Text = Second_DataBind(current_view_page);
@@ -108,8 +109,8 @@ public partial class admin_article_list : System.Web.UI.Page
                 row = myDataSet.Tables[0].Rows[i];
                 return_string = return_string + "<tr bgcolor=\"#E8F1FF\">\r";
                 return_string = return_string + "<td width=\"10%\" height=\"30\"><div align=\"center\">" + HttpUtility.HtmlEncode(row["class_name"].ToString().Trim()) + "</div></td>\r";
-                return_string = return_string + "<td width=\"42%\"><div align=\"left\"><a href=\"../article.aspx?id=" + row["articleid"].ToString().Trim() + "\" target=\"_blank\">" + row["article_title"].ToString().Trim() + "</a></div></td>\r";
-                return_string = return_string + "<td width=\"14%\"><div align=\"center\"><a href=\"" + row["article_image1"].ToString().Trim() + "\" target=\"_blank\">" + row["article_image1"].ToString().Trim() + "</a></div></td>\r";
+                return_string = return_string + "<td width=\"42%\"><div align=\"left\"><a href=\"../article.aspx?id=" + row["articleid"].ToString().Trim() + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(row["article_title"].ToString().Trim()) + "</a></div></td>\r";
+                return_string = return_string + "<td width=\"14%\"><div align=\"center\"><a href=\"" + HttpUtility.HtmlEncode(row["article_image1"].ToString().Trim()) + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(row["article_image1"].ToString().Trim()) + "</a></div></td>\r";
                 return_string = return_string + "<td width=\"16%\"><div align=\"center\">" + row["article_time"].ToString().Trim() + "</div></td>\r";
                 return_string = return_string + "<td width=\"8%\"><div align=\"center\"><a href=\"article_modify.aspx?id=" + row["articleid"].ToString().Trim() + "\">" + pageWords[5] + "</a></div></td>\r";
                 return_string = return_string + "<td width=\"8%\"><div align=\"center\"><a href=\"article_delete.aspx?id=" + row["articleid"].ToString().Trim() + "\">" + pageWords[6] + "</a></div></td>\r";
