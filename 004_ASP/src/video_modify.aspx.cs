@@ -119,8 +119,22 @@ public partial class admin_video_modify : System.Web.UI.Page
 		 string source_url_=System_object.我要替换字符串内容(source_url.Text);
 		 string source_from_=System_object.我要替换字符串内容(source_from.Text);
 		 string Lt_content_=System_object.我要替换字符串内容(Lt_content.Value);
-		 string old_image1=source_image1_.Value;
-		 string old_image2=source_image2_.Value;
+		 string old_image1="";
+		 string old_image2="";
+		 using(SqlConnection imageConn=new SqlConnection(Conn_class.Return_Conn()))
+		 using(SqlCommand imageCmd=new SqlCommand("select source_image1,source_image2 from Lt_video_data where sourceid=@sourceid",imageConn))
+		 {
+			 imageCmd.Parameters.AddWithValue("@sourceid",sourceid);
+			 imageConn.Open();
+			 using(SqlDataReader imageReader=imageCmd.ExecuteReader())
+			 {
+				 if(imageReader.Read())
+				 {
+					 old_image1=imageReader["source_image1"].ToString().Trim();
+					 old_image2=imageReader["source_image2"].ToString().Trim();
+				 }
+			 }
+		 }
 		 string source_image1_path="";
 		 string source_image2_path="";
 		 
@@ -151,11 +165,11 @@ public partial class admin_video_modify : System.Web.UI.Page
 					if(Extension.ToLower()==".gif" || Extension.ToLower()==".jpg")
 					{
 						fileName=formatDate+"0"+Extension;//0时间
+						postedFile.SaveAs(HttpContext.Current.Request.MapPath(Upload_image_path)+fileName);
 						if(fileName.Trim().IndexOf(".")!=-1)
 						{
 							source_image1_path=fileName;//保留以便插入数据库
 						}
-						postedFile.SaveAs(HttpContext.Current.Request.MapPath(Upload_image_path)+fileName);
 					}
 				}
 				if(i==1 && fileSize<MaxFileSize)
@@ -163,11 +177,11 @@ public partial class admin_video_modify : System.Web.UI.Page
 					if(Extension.ToLower()==".rar" || Extension.ToLower()==".doc" || Extension.ToLower()==".xls" ||Extension.ToLower()==".swf")
 					{
 						fileName=formatDate+"1"+Extension;//1时间
+						postedFile.SaveAs(HttpContext.Current.Request.MapPath(Upload_image_path)+fileName);
 						if(fileName.Trim().IndexOf(".")!=-1)
 						{
 							source_image2_path=fileName;//保留以便插入数据库
 						}
-						postedFile.SaveAs(HttpContext.Current.Request.MapPath(Upload_image_path)+fileName);
 					}
 				}
 			}
