@@ -196,7 +196,20 @@ public partial class admin_webadvs : System.Web.UI.Page
             //判断是否上传新图片
             if (new_smallimagefile.Trim() != "")
             {//有新上传图片
-                string oldFilePath = SiteFilePath(oldlinks_urlfiles);
+                string storedFile = "";
+                Conn = new SqlConnection(Conn_class.Return_Conn());
+                Conn.Open();
+                Lt_SqlCommand = new SqlCommand("select links_file from Lt_webadvs where linkid=@linkid", Conn);
+                Lt_SqlCommand.Parameters.AddWithValue("@linkid", actionid);
+                object storedValue = Lt_SqlCommand.ExecuteScalar();
+                Lt_SqlCommand.Dispose();
+                Conn.Close();
+                Conn = null;
+                if (storedValue != null && storedValue != DBNull.Value)
+                {
+                    storedFile = storedValue.ToString().Trim();
+                }
+                string oldFilePath = SiteFilePath(storedFile);
                 if (oldFilePath != null)
                 {
                     System_object.DeleteFile(oldFilePath);
