@@ -132,19 +132,27 @@ public partial class admin_webcatalog : System.Web.UI.Page
                         return_image2 = autoimagepath + fileName;
                     }
                 }
+                bool file_saved = false;
                 if (fileSize < int_image_site)//图片限制大小在1000000字节以内
                 {
                     if (fileExtension.ToLower() == ".gif")
                     {
                         postedFile.SaveAs(HttpContext.Current.Request.MapPath(autoimagepath) + fileName);
+                        file_saved = true;
                     }
                     else if (fileExtension.ToLower() == ".jpg")
                     {
                         postedFile.SaveAs(HttpContext.Current.Request.MapPath(autoimagepath) + fileName);
+                        file_saved = true;
                     }
                 }
                 else {
                     Response.Write("<script type='text/javascript'>alert('" + pageWords[10] + "  ');</script>");
+                }
+                if (!file_saved)
+                {
+                    if (iFile == 0) return_image1 = "";
+                    if (iFile == 1) return_image2 = "";
                 }
             }
         }
@@ -228,7 +236,10 @@ public partial class admin_webcatalog : System.Web.UI.Page
             arry_last_large = class_images_.Split(',');
             for (int i = 0; i < arry_last_large.Length; i++)
             {
-                DeleteUploadedFile(Server.MapPath("~/") + arry_last_large[i]);
+                if (catalog_images_new.Trim().Replace("../", "/").IndexOf(arry_last_large[i]) == -1)
+                {
+                    DeleteUploadedFile(Server.MapPath("~/") + arry_last_large[i]);
+                }
             }
             class_images_ = catalog_images_new.Trim().Replace("../","/");
         }
