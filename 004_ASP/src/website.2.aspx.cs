@@ -87,15 +87,15 @@ public partial class admin_website1 : System.Web.UI.Page
                 Ltrn = Ltrn + "<td height=\"30\" align=\"center\">&nbsp;<font color=\"#ff0000\">"+pageWords[22]+"</font></td>";
              }
 
-			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + sql数据读取Reader["class_name"].ToString().Trim() + "</td>";
-			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + sql数据读取Reader["class_order"].ToString().Trim() + "</td>";
+			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + HttpUtility.HtmlEncode(sql数据读取Reader["class_name"].ToString().Trim()) + "</td>";
+			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + HttpUtility.HtmlEncode(sql数据读取Reader["class_order"].ToString().Trim()) + "</td>";
 			// file_name and file_name1 are the column names that makewebpage reads from
 			// Lt_website: the ".aspx" test and the output path.
-			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + sql数据读取Reader["file_name"].ToString().Trim() + "</td>";
-			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + sql数据读取Reader["file_name1"].ToString().Trim() + "</td>";
+			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + HttpUtility.HtmlEncode(sql数据读取Reader["file_name"].ToString().Trim()) + "</td>";
+			Ltrn = Ltrn + "<td align=\"center\">&nbsp;" + HttpUtility.HtmlEncode(sql数据读取Reader["file_name1"].ToString().Trim()) + "</td>";
 			// The stored file_url is both the link target and its text, and it opens in a new
 			// window.
-			Ltrn = Ltrn + "<td align=\"center\">&nbsp;<a href=\""+ sql数据读取Reader["file_url"].ToString().Trim() + "\" target=\"_blank\">" + sql数据读取Reader["file_url"].ToString().Trim() + "</a></td>";	
+			Ltrn = Ltrn + "<td align=\"center\">&nbsp;<a href=\""+ HttpUtility.HtmlAttributeEncode(sql数据读取Reader["file_url"].ToString().Trim()) + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(sql数据读取Reader["file_url"].ToString().Trim()) + "</a></td>";	
             Ltrn += "</tr>";
         }
         sql数据读取Reader.Close();
