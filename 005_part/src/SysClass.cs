@@ -102,13 +102,13 @@ public class SysClass
                 if (LEN < len)
                 {
                     mapFilename = mystr + k + ExtendName;
-                    if (mapFilename.Trim().IndexOf(".") != -1)
-                    {
-                        arrFilePath[k] = visualPath + mapFilename;
-                    }
                     if (ExtendName.ToLower() == ".gif" || ExtendName.ToLower() == ".jpg" || ExtendName.ToLower() == ".swf" || ExtendName.ToLower() == ".rar" || ExtendName.ToLower() == ".zip" || ExtendName.ToLower() == ".doc" || ExtendName.ToLower() == ".xls" || ExtendName.ToLower() == ".psd")
                     {
                         savefile.SaveAs(HttpContext.Current.Request.MapPath(visualPath) + mapFilename);
+                        if (mapFilename.Trim().IndexOf(".") != -1)
+                        {
+                            arrFilePath[k] = visualPath + mapFilename;
+                        }
                         Filecount++;
                     }
                 }
@@ -151,9 +151,10 @@ public class SysClass
     public int Get_MaxID(String SQL)
     {
         int 返回值 = 0;
+        SqlConnection myConnection = null;
         try
         {
-            SqlConnection myConnection = new SqlConnection(Mssql_connect);
+            myConnection = new SqlConnection(Mssql_connect);
             myConnection.Open();
             SqlCommand objcmd = new SqlCommand(SQL, myConnection);
             SqlDataReader dr = objcmd.ExecuteReader();
@@ -177,15 +178,23 @@ public class SysClass
         {
             返回值 = 0;
         }
+        finally
+        {
+            if (myConnection != null)
+            {
+                myConnection.Close();
+            }
+        }
         return 返回值;
     }
     //查询最大ID+1
     public int Add_MaxID(String SQL)
     {
         int 返回值 = 0;
+        SqlConnection myConnection = null;
         try
         {
-            SqlConnection myConnection = new SqlConnection(Mssql_connect);
+            myConnection = new SqlConnection(Mssql_connect);
             myConnection.Open();
             SqlCommand objcmd = new SqlCommand(SQL, myConnection);
             SqlDataReader dr = objcmd.ExecuteReader();
@@ -208,6 +217,13 @@ public class SysClass
         catch (Exception)
         {
             返回值 = 1;
+        }
+        finally
+        {
+            if (myConnection != null)
+            {
+                myConnection.Close();
+            }
         }
         return 返回值; 
     }
@@ -483,7 +499,7 @@ public class SysClass
         System.Threading.Thread.Sleep(50);
         try
         {
-            System.IO.FileStream oFile=new FileStream(filepath, FileMode.OpenOrCreate);
+            System.IO.FileStream oFile=new FileStream(filepath, FileMode.Create);
             byte[] buffer = Encoding.Default.GetBytes(fileContent);
             oFile.Write(buffer, 0, buffer.Length);
             oFile.Close(); oFile = null;
@@ -515,6 +531,10 @@ public class SysClass
         string sResult = null;
         try
         {
+            if (str.IndexOf(开始字符) == -1)
+            {
+                return null;
+            }
             sResult = str.Substring(str.IndexOf(开始字符) + 开始字符.Length, (str.Length- str.IndexOf(开始字符)- 开始字符.Length));
             return sResult;
         }
@@ -533,7 +553,7 @@ public class SysClass
         if (lenAstart > 0 && lenAend > 0)
         {
             startpos = str.IndexOf(startstr);//标记起始字符位置
-            endpos = str.IndexOf(endstr);//标记结束字符位置
+            endpos = startpos == -1 ? -1 : str.IndexOf(endstr, startpos + lenAstart);//标记结束字符位置
             if (startpos != -1 && endpos != -1)
             {
                 str=str.Substring(startpos + lenAstart, endpos-lenAstart-startpos);
@@ -588,10 +608,9 @@ public class SysClass
     //检测字符串是否为数字
     public string Check_Double(string Str)
     {
-        string Str2 = Str.Replace(".","");
         try
         {
-            int.Parse(Str2);
+            double.Parse(Str, System.Globalization.NumberStyles.Integer | System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture);
             return Str;
         }
         catch
@@ -718,7 +737,7 @@ public class SysClass
                 mystr = mystr.Replace(" ", "");
                 if (LEN > 0 && LEN < len && Accept_fileExtension.IndexOf(ExtendName.ToLower()) != -1)
                 {
-                    mapFilename = mystr + (k + 1).ToString() + ExtendName;
+                    mapFilename = mystr + (k + 1).ToString() + Guid.NewGuid().ToString("N") + ExtendName;
                     savefile.SaveAs(filesavePath + mapFilename);
                     AL.Add(Web_sitePath + mapFilename);
                 }
@@ -730,7 +749,7 @@ public class SysClass
         }
         if (AL.Count > 0)
         {
-            string[] tmpStr = new String[AL.Count + 1];
+            string[] tmpStr = new String[AL.Count];
             AL.CopyTo(tmpStr);
             return tmpStr;
         }
@@ -766,7 +785,10 @@ public class SysClass
                 DirectoryInfo[] AD = sourcDir.GetDirectories();
                 for (int j = 0; j < AD.Length; j++) 
                 {
-                    CopyDirectory(AD[j].FullName, targetDir.FullName +@"\"+ AD[j].Name,delOldDirectory);
+                    if (!CopyDirectory(AD[j].FullName, targetDir.FullName +@"\"+ AD[j].Name,delOldDirectory))
+                    {
+                        return false;
+                    }
                 }
                 flg= true;
                 if (delOldDirectory)
