@@ -525,7 +525,7 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             // Appending 0 closes the trailing comma left by the loop. For example, left-hand ids
             // 15 and 9 give "0,15,9,0". The right-hand query then excludes exactly these ids, so
             // no article appears in both lists.
-            if ((oArticle != "0,")) {
+            if (oArticle.EndsWith(",")) {
                 oArticle = (oArticle + "0");
             }
             if ((RightItem > 0)) {
@@ -578,14 +578,13 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             this.Conn.Close();
             this.Conn = null;
             // The marker comments are stripped from the merged rows so they are not repeated once
-            // per item. Both lists must have at least one row. Otherwise the string is still null,
-            // these calls throw, and the method returns null.
-            StrContent = StrContent.Replace("<!--<1-->", "");
+            // per item. A list with no rows is treated as empty, so its marked section is removed.
+            StrContent = (StrContent ?? "").Replace("<!--<1-->", "");
             StrContent = StrContent.Replace("<!--1>-->", "");
             // Only CRLF pairs are removed, which are the line breaks inside the template text. The
             // lone "\r" appended after each row is kept.
             StrContent = StrContent.Replace("\r\n", "");
-            rStrContent = rStrContent.Replace("<!--<2-->", "");
+            rStrContent = (rStrContent ?? "").Replace("<!--<2-->", "");
             rStrContent = rStrContent.Replace("<!--2>-->", "");
             rStrContent = rStrContent.Replace("\r\n", "");
             // This must run after both loops. The original marked sections are swapped for the
@@ -645,9 +644,11 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
                 CodeTemp = TemplateData[1];
                 Product_Pic = this.sql数据读取Reader["product_pices"].ToString();
                 // product_pices holds image paths separated by "|", and only the first path is
-                // shown. For example, "a.jpg|b.jpg" gives "a.jpg". A value without "|" makes
-                // Substring throw, and the catch returns the exception text.
-                Product_Pic = Product_Pic.Substring(0, Product_Pic.IndexOf("|"));
+                // shown. For example, "a.jpg|b.jpg" gives "a.jpg". A value without "|" is used
+                // whole.
+                if ((Product_Pic.IndexOf("|") >= 0)) {
+                    Product_Pic = Product_Pic.Substring(0, Product_Pic.IndexOf("|"));
+                }
                 Product_Image = (("<a href=\"/html/product_" 
                             + (this.sql数据读取Reader["productid"].ToString() + (".html\" title=\"" 
                             + (this.sql数据读取Reader["product_name"].ToString().Trim() + ("\"><img src=\"" 
