@@ -137,12 +137,14 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
                     DataRow MyRow = MyDataSet.Tables[0].Rows[j];
 
                     // product_pices holds '|'-separated paths, and only the first is shown. A
-                    // value longer than 2 characters with no '|' makes Substring(0, -1) throw, and
-                    // the whole list comes back null.
+                    // value longer than 2 characters with no '|' is used whole.
                     if (MyRow["product_pices"].ToString().Trim().Length > 2)
                     {
                         Pic_class_str = MyRow["product_pices"].ToString().Trim();
-                        Pic_class_str = Pic_class_str.Substring(0, Pic_class_str.IndexOf("|"));
+                        if (Pic_class_str.IndexOf("|") >= 0)
+                        {
+                            Pic_class_str = Pic_class_str.Substring(0, Pic_class_str.IndexOf("|"));
+                        }
                     }
                     else
                     {
