@@ -157,20 +157,27 @@ public partial class publish_article_class : System.Web.UI.Page
 
         //获得记录总条数
         Conn = new SqlConnection(Conn_class.Return_Conn()); Conn.Open();
-        SqlCommand Lt_SqlCommand = new SqlCommand("select count(articleid)"
-            + " as totalNo from Lt_article_data where classid=@classid", Conn);
-        // A null classid is sent as NULL. classid=NULL matches no rows, so RecordCount becomes 0.
-        Lt_SqlCommand.Parameters.AddWithValue("@classid", (object)classid ?? DBNull.Value);
-        SqlDataReader sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
-        if (sql数据读取Reader.Read())
+        try
         {
-            RecordCount = int.Parse(sql数据读取Reader["totalNo"].ToString());
+            SqlCommand Lt_SqlCommand = new SqlCommand("select count(articleid)"
+                + " as totalNo from Lt_article_data where classid=@classid", Conn);
+            // A null classid is sent as NULL. classid=NULL matches no rows, so RecordCount becomes 0.
+            Lt_SqlCommand.Parameters.AddWithValue("@classid", (object)classid ?? DBNull.Value);
+            SqlDataReader sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
+            if (sql数据读取Reader.Read())
+            {
+                RecordCount = int.Parse(sql数据读取Reader["totalNo"].ToString());
+            }
+            else
+            {
+                RecordCount = 0;
+            }
+            sql数据读取Reader.Close(); Lt_SqlCommand.Dispose();
         }
-        else
+        finally
         {
-            RecordCount = 0;
+            Conn.Close();
         }
-        sql数据读取Reader.Close(); Lt_SqlCommand.Dispose();
         //end
 
         //计算页码数
