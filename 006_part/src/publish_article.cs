@@ -154,7 +154,7 @@ public class publish_article : System.Web.UI.Page
                 f3 = f3.Replace("$_item2", HttpUtility.HtmlEncode(RsPro_Reader["username"].ToString().Trim()));
                 f3 = f3.Replace("$_item3", HttpUtility.HtmlEncode(RsPro_Reader["contact"].ToString().Trim()));
                 f3 = f3.Replace("$_item5", RsPro_Reader["comments_time"].ToString().Trim());
-                f3 = f3.Replace("$_item6", System.Web.HttpContext.Current.Server.HtmlDecode(RsPro_Reader["comments"].ToString().Trim()));
+                f3 = f3.Replace("$_item6", HttpUtility.HtmlEncode(System.Web.HttpContext.Current.Server.HtmlDecode(RsPro_Reader["comments"].ToString().Trim())));
                 f3 = f3.Replace("$_item1", pageWords[8].ToString());
                 f3 = f3.Replace("$_item4", pageWords[9].ToString());
                 f2 = f2 + f3 + "\r";
