@@ -136,6 +136,8 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
         // is sent to the site root. Redirect ends the response here, so nothing below runs.
         if (PageCount < current_view_page)
         {
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
         //使用存储过程显示
@@ -360,10 +362,10 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
 
             StrHtml = StrHtmlHead + strHtmlBoby + StrHtmlEnd;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            // On failure the exception text is returned in place of the menu.
-            StrHtml = ex.ToString();
+            // On failure an empty string is returned in place of the menu.
+            StrHtml = "";
         }
         return StrHtml;
     }
@@ -452,10 +454,10 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
             pTemple[0] = pTemple[0].Replace(pTemple[1], myBody);
             return pTemple[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            // On failure the exception text is returned and shown in place of the list.
-            return ex.ToString();
+            // On failure an empty string is returned and shown in place of the list.
+            return "";
         }
     }
 
