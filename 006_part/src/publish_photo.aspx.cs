@@ -210,10 +210,10 @@ public partial class publish_photo : System.Web.UI.Page
             Str_UserSkin[0] = Str_UserSkin[0].Replace(Str_UserSkin[1], showhtml);
             EndUserSkin = Str_UserSkin[0];
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            // The exception text itself becomes the returned HTML.
-            EndUserSkin = e.ToString();
+            // An empty string is returned in place of the list.
+            EndUserSkin = string.Empty;
         }
 
         return EndUserSkin;
@@ -308,9 +308,9 @@ public partial class publish_photo : System.Web.UI.Page
             Str_UserSkin[0] = Str_UserSkin[0].Replace(Str_UserSkin[1], showhtml);
             EndUserSkin = Str_UserSkin[0];
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            EndUserSkin = e.ToString();
+            EndUserSkin = string.Empty;
         }
         return EndUserSkin;
     }
