@@ -95,6 +95,8 @@ public partial class publish_photo_class : System.Web.UI.Page
         // With no photos PageCount is 0, so even page 1 redirects. Response.Redirect ends the
         // response here, so the data bind and pager below do not run.
         if(PageCount<current_view_page){
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
         string Str = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
