@@ -74,6 +74,8 @@ public partial class publish_photos : System.Web.UI.Page
         // In an empty gallery PageCount is 0 and every page redirects to /publish.
         // Response.Redirect ends the response, so nothing below runs.
         if(PageCount<current_view_page){
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/publish");
         }
         string Str = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
