@@ -356,7 +356,7 @@ public partial class publish_product : System.Web.UI.Page
     {
         try
         {
-            string MainBodyStr = null, first_SplitStr = null, end_SplitStr = null, singleComments = null, InforCate;
+            string MainBodyStr = "", first_SplitStr = null, end_SplitStr = null, singleComments = null, InforCate;
             string ProReply = System_object.ReadFile(Server.MapPath("~/template/product_reply.html"));
             string hubapply = "<!--<1-->" + System_object.GetsubString(ProReply, "<!--<1-->", "<!--1>-->") + "<!--1>-->";
             first_SplitStr = System_object.GetPreString(ProReply, "<!--<1-->");
