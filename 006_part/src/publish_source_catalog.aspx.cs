@@ -99,6 +99,7 @@ public class publish_source_catalog : System.Web.UI.Page
         // even page 1 redirects.
         if (PageCount < current_view_page)
         {
+            Conn.Close(); Conn = null;
             Response.Redirect("/");
         }
 
@@ -199,7 +200,7 @@ public class publish_source_catalog : System.Web.UI.Page
 
     /// <summary>
     /// Builds the category menu: top-level classes in class_order, each with its child classes.
-    /// After every itemsBr children StrBr is added. On failure the exception text is returned in
+    /// After every itemsBr children StrBr is added. On failure an empty string is returned in
     /// place of the HTML.
     /// </summary>
     public string SourceClass(int itemsBr, string StrBr)
@@ -251,7 +252,7 @@ public class publish_source_catalog : System.Web.UI.Page
             Lt_SqlCommand.Dispose();
             Conn.Close(); Conn = null;
             // With no top-level classes listHtml is null, this call throws, and the menu becomes
-            // the exception text.
+            // empty.
             listHtml = listHtml.Replace("<!--<1-->", "");
             listHtml = listHtml.Replace("<!--1>-->", "");
             listHtml = listHtml.Replace("\r\n", "");
@@ -260,9 +261,11 @@ public class publish_source_catalog : System.Web.UI.Page
             listHtml = listHtml.Replace("\r\n", "");
             resultHtml = block_prestr + listHtml + block_endstr;
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            resultHtml = err.ToString();
+            if (Conn_ != null) { Conn_.Close(); Conn_ = null; }
+            if (Conn != null) { Conn.Close(); Conn = null; }
+            resultHtml = "";
         }
         return resultHtml;
     }
