@@ -281,9 +281,13 @@ public partial class publish_source_class : System.Web.UI.Page
             Rtnstr = Rtnstr.Replace("\r\n", ""); 
             return pre + Rtnstr + end;
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            return e.ToString();
+            if (sql数据读取Reader_ != null) sql数据读取Reader_.Close();
+            if (Conn_ != null) { Conn_.Close(); Conn_ = null; }
+            if (sql数据读取Reader != null) sql数据读取Reader.Close();
+            if (Conn != null) { Conn.Close(); Conn = null; }
+            return null;
         }
     }
     /// <summary>
