@@ -92,6 +92,8 @@ public partial class publish_sources : System.Web.UI.Page
 		    // showing an empty list.
 		    if (PageCount<current_view_page) 
 		    {
+			   Conn.Close();
+			   Conn=null;
 			   Response.Redirect("/publish");
 		    }
             // Second_DataBind opens a second connection of its own while Conn is still open.
@@ -277,7 +279,7 @@ public partial class publish_sources : System.Web.UI.Page
 			Conn.Close();
 			Conn = null;
 
-            // With no top-level classes, class_Html is null, and the exception text is returned
+            // With no top-level classes, class_Html is null, and an empty string is returned
             // instead of the menu.
             class_Html = class_Html.Replace("<!--<1-->", "");
             class_Html = class_Html.Replace("<!--1>-->", "");
@@ -288,9 +290,9 @@ public partial class publish_sources : System.Web.UI.Page
             
             return Temp_Str3 + class_Html + Temp_Str4;
        }
-       catch(Exception e)
+       catch(Exception)
        {
-            return e.ToString();
+            return "";
        }
         
       }
