@@ -122,6 +122,8 @@ public class publish_video_class : System.Web.UI.Page
         }
         if (PageCount < current_view_page)
         {
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
         string str1 = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
@@ -259,9 +261,9 @@ public class publish_video_class : System.Web.UI.Page
             f1 = f1.Replace("\r\n", "");
             return f5 + f1 + f;
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            return e.ToString();
+            return null;
         }
     }
 
@@ -330,9 +332,14 @@ public class publish_video_class : System.Web.UI.Page
             haveClass[0] = haveClass[0].Replace(haveClass[1], f1);
             return haveClass[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.ToString();
+            if (Conn != null)
+            {
+                Conn.Close();
+                Conn = null;
+            }
+            return null;
         }
     }
 }
