@@ -82,6 +82,7 @@ public partial class publish_videos : System.Web.UI.Page
         // request here, so nothing below runs.
         if (PageCount < current_view_page)
         {
+            Conn.Close();
             Response.Redirect("/publish"); //传入的页数大于总页，跳转至全部商品
         }
 
