@@ -96,7 +96,7 @@ public partial class publish_title : System.Web.UI.Page
                         BbsUser.Text = "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span>" + HttpUtility.HtmlEncode(sql数据读取Reader["user_name"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + HttpUtility.HtmlEncode(sql数据读取Reader["user_qq"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + HttpUtility.HtmlEncode(sql数据读取Reader["user_email"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + HttpUtility.HtmlEncode(sql数据读取Reader["user_telephone"].ToString().Trim()) + "&nbsp;[" + HttpUtility.HtmlEncode(sql数据读取Reader["bbs_time"].ToString().Trim()) + "]";
                     }
                     string bbs_content = sql数据读取Reader["bbs_content"].ToString();
-                    BbsText.Text = HttpContext.Current.Server.HtmlDecode(sql数据读取Reader["bbs_content"].ToString());//正文
+                    BbsText.Text = HttpUtility.HtmlEncode(HttpContext.Current.Server.HtmlDecode(sql数据读取Reader["bbs_content"].ToString()));//正文
                 }
                 sql数据读取Reader.Close();
                 Lt_SqlCommand.Dispose();
@@ -141,7 +141,7 @@ public partial class publish_title : System.Web.UI.Page
                 {
                     _temp_3 = _temp_3.Replace("$_item0", "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span><a href=\"/user.aspx?id=" + HttpUtility.UrlEncode(objDataReader["userid"].ToString().Trim()) + "\" target=\"_blank\"><font color=\"#ff0000\">" + HttpUtility.HtmlEncode(objDataReader["user_name"].ToString().Trim()) + "</font></a>&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + HttpUtility.HtmlEncode(objDataReader["user_qq"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + HttpUtility.HtmlEncode(objDataReader["user_email"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + HttpUtility.HtmlEncode(objDataReader["user_telephone"].ToString().Trim()) + "&nbsp;[" + HttpUtility.HtmlEncode(objDataReader["comments_time"].ToString().Trim()) + "]");
                 }
-                _temp_3 = _temp_3.Replace("$_item1", HttpContext.Current.Server.HtmlDecode(objDataReader["comments"].ToString().Trim()));
+                _temp_3 = _temp_3.Replace("$_item1", HttpUtility.HtmlEncode(HttpContext.Current.Server.HtmlDecode(objDataReader["comments"].ToString().Trim())));
                 _temp_i = _temp_i + _temp_3 + "\r";
             }
             objDataReader.Close();
