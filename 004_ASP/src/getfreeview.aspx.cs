@@ -61,25 +61,25 @@ public partial class admin_getfreeview : System.Web.UI.Page
 
 
 
-                    code_title.Text = sql数据读取Reader_["code_title"].ToString().Trim();
-                    tech_lang.Text = sql数据读取Reader_["tech_lang"].ToString().Trim();
-                    operation_os.Text = sql数据读取Reader_["operation_os"].ToString().Trim();
-                    code_time.Text = sql数据读取Reader_["code_time"].ToString().Trim();
-                    code_money.Text = sql数据读取Reader_["code_money"].ToString().Trim();
-                    code_exp.Text = sql数据读取Reader_["code_exp"].ToString().Trim();
+                    code_title.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["code_title"].ToString().Trim());
+                    tech_lang.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["tech_lang"].ToString().Trim());
+                    operation_os.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["operation_os"].ToString().Trim());
+                    code_time.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["code_time"].ToString().Trim());
+                    code_money.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["code_money"].ToString().Trim());
+                    code_exp.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["code_exp"].ToString().Trim());
 
 
                     string code_file_url = sql数据读取Reader_["code_file"].ToString().Trim();
                     if (code_file_url != "" && code_file_url != null)
                     {
-                        FileUpload1.Text = "[<a href=\"/downfile.aspx?fp=" + code_file_url + "\">" + pageWords[14] + "</a>]";
+                        FileUpload1.Text = "[<a href=\"/downfile.aspx?fp=" + HttpUtility.UrlEncode(code_file_url) + "\">" + pageWords[14] + "</a>]";
                     }
 
-                    user_name.Text = sql数据读取Reader_["user_name"].ToString().Trim();
-                    user_telephone.Text = sql数据读取Reader_["user_telephone"].ToString().Trim();
-                    user_qq.Text = sql数据读取Reader_["user_qq"].ToString().Trim();
-                    user_email.Text = sql数据读取Reader_["user_email"].ToString().Trim();
-                    code_now.Text = sql数据读取Reader_["code_now"].ToString().Trim();
+                    user_name.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["user_name"].ToString().Trim());
+                    user_telephone.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["user_telephone"].ToString().Trim());
+                    user_qq.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["user_qq"].ToString().Trim());
+                    user_email.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["user_email"].ToString().Trim());
+                    code_now.Text = HttpUtility.HtmlEncode(sql数据读取Reader_["code_now"].ToString().Trim());
 
                 }
                 sql数据读取Reader_.Close();
