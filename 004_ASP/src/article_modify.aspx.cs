@@ -142,8 +142,7 @@ public partial class admin_article_modify : System.Web.UI.Page
         /*上传缩图*/
         string save_sub_path = "";
         string save_t = "/public/images";
-        string save_sub = DateTime.Now.ToString().Trim();
-        save_sub_path = save_sub.Substring((DateTime.Now.ToString().Trim().Length) - 1);
+        save_sub_path = (DateTime.Now.Second % 10).ToString();
 
         string po = save_t + save_sub_path + "/";
 

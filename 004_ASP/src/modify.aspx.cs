@@ -208,8 +208,7 @@ public string sourceid;
             string rarFile_name = ""; //RAR压缩文件文件名
             //-----------------------------用来做子文件夹的变量
             DateTime timeNow = System.DateTime.Now;
-            string string_year = timeNow.ToString().Trim();//获取当前系统时间
-            string folderno = string_year.Substring(System.DateTime.Now.ToString().Trim().Length - 1);
+            string folderno = (timeNow.Second % 10).ToString();
             string folderroot = "/source/folder" + folderno + "/";
             //------------------------------
             HttpFileCollection uploadFiles = HttpContext.Current.Request.Files; //获取上传文件集合   

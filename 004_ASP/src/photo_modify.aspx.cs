@@ -102,8 +102,7 @@ public partial class admin_photo_modify : System.Web.UI.Page
 
         //=================================================上传==========
         string sub_path = null;
-        sub_path = System.DateTime.Now.ToString().Trim();
-        sub_path = sub_path.Substring((System.DateTime.Now.ToString().Trim().Length - 1));
+        sub_path = (System.DateTime.Now.Second % 10).ToString();
         sub_path = "/public/images" + sub_path + "/";
 
         System.Web.HttpFileCollection uploadFiles = System.Web.HttpContext.Current.Request.Files;

@@ -91,7 +91,7 @@ public partial class admin_photo_upload : System.Web.UI.Page
 		//开始载入图片
 		int myimg = 1000000; // 最大容量(byte)
 		//下面是上传图片的目录，使用前必须手工建好
-		filepath=DateTime.Now.ToString().Trim().Substring(DateTime.Now.ToString().Trim().Length-1);
+		filepath=(DateTime.Now.Second%10).ToString();
 		String RealVirtualFilePath = "/public/images"+filepath+"/";
 		//获取我们上传的文件列表
 		HttpFileCollection hfc = HttpContext.Current.Request.Files;

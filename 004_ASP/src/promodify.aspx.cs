@@ -120,8 +120,7 @@ public partial class admin_promodify : System.Web.UI.Page
 	  public void DordatoAction(object sender,CommandEventArgs e )
 	  {
 	    //以当前时间的最后一个字符作为文件夹编号
-	    string folder_letter = DateTime.Now.ToString().Trim();
-	    folder_letter = folder_letter.Substring(DateTime.Now.ToString().Trim().Length - 1);
+	    string folder_letter = (DateTime.Now.Second % 10).ToString();
 	    file_save_path = "/product/folder" +folder_letter + "/"; 
         string tmpfile_save_path = "/product/folder" +folder_letter + "/";
         string Request_catalogid = catalogid.Value;

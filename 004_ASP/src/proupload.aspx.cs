@@ -92,8 +92,7 @@ public class admin_proupload : System.Web.UI.Page, System.Web.SessionState.IRequ
 
     public void DordatoAction(object sender, CommandEventArgs e)
     {
-        string nowText = DateTime.Now.ToString().Trim();
-        string folderDigit = nowText.Substring(DateTime.Now.ToString().Trim().Length - 1);
+        string folderDigit = (DateTime.Now.Second % 10).ToString();
         file_save_path = "/product/folder" + folderDigit + "/";
         string imageFolder = "/product/folder" + folderDigit + "/";
         string catalogValue = catalogid.Value;

@@ -163,8 +163,7 @@ public class admin_source_upload : System.Web.UI.Page, System.Web.SessionState.I
         string imageName = "";
         string fileName = "";
         int maxFileSize = 10000000;
-        string nowText = DateTime.Now.ToString().Trim();
-        string folderDigit = nowText.Substring(DateTime.Now.ToString().Trim().Length - 1);
+        string folderDigit = (DateTime.Now.Second % 10).ToString();
         string saveFolder = "/source/folder" + folderDigit + "/";
         HttpFileCollection files = HttpContext.Current.Request.Files;
 

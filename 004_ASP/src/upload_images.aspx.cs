@@ -44,7 +44,7 @@ public partial class admin_upload_images : System.Web.UI.Page
 
         string newimagefile = null;
         int size = 1000000;
-        upload_folder_number = System.DateTime.Now.ToString().Trim().Substring(System.DateTime.Now.ToString().Trim().Length - 1);
+        upload_folder_number = (System.DateTime.Now.Second % 10).ToString();
         string virpath = "/public/folder" + upload_folder_number + "/";
 
         HttpFileCollection uploadFiles = HttpContext.Current.Request.Files;

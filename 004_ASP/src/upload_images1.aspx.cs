@@ -48,7 +48,7 @@ public partial class admin_upload_images1 : System.Web.UI.Page
         int maxFileSize = 1000000;
 
 
-        upload_folder_number = DateTime.Now.ToString().Trim().Substring((DateTime.Now.ToString().Trim().Length) - 1);
+        upload_folder_number = (DateTime.Now.Second % 10).ToString();
         string upload_folder_name = "/public/folder" + upload_folder_number + "/";
 
         string image_text = null;

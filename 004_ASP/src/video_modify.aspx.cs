@@ -141,11 +141,10 @@ public partial class admin_video_modify : System.Web.UI.Page
 		 string sql_image1="";
 		 string sql_image2="";
 		 int MaxFileSize=10000000;
-		 string Root_,_Root;
+		 string _Root;
 		 string Upload_image_path;
 		 HttpFileCollection files=HttpContext.Current.Request.Files;
-		 Root_=DateTime.Now.ToString().Trim();
-		 _Root=Root_.Substring(DateTime.Now.ToString().Trim().Length-1);
+		 _Root=(DateTime.Now.Second%10).ToString();
 		 Upload_image_path="/video/folder"+_Root+"/";
 		try
 		{

@@ -112,7 +112,7 @@ namespace ASP {
             String fileurl1 = "";
             String fileurl2 = "";
             int MaxBytes = 1000000;
-            string ym = System.DateTime.Now.ToString().Trim().Substring(System.DateTime.Now.ToString().Trim().Length - 1);
+            string ym = (System.DateTime.Now.Second % 10).ToString();
             string upload_folder = "/public/images" + ym + "/";
             HttpFileCollection uploadFiles = HttpContext.Current.Request.Files;
 

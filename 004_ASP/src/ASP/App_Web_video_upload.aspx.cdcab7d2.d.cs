@@ -128,8 +128,7 @@ namespace ASP {
             string Now_openid = null;
             string upload_dir = null;
             {
-                Now_openid = System.DateTime.Now.ToString().Trim();
-                Now_openid = Now_openid.Substring(System.DateTime.Now.ToString().Trim().Length - 1);
+                Now_openid = (System.DateTime.Now.Second % 10).ToString();
                 upload_dir = ("/video/folder" + (Now_openid + "/"));
                 System.Web.HttpFileCollection uploadFiles = System.Web.HttpContext.Current.Request.Files;
                 try {
