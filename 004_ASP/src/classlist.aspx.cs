@@ -64,7 +64,7 @@ public partial class admin_classlist : System.Web.UI.Page, System.Web.SessionSta
 				// class gives 0 pages and is redirected below.
 				if(RecordCount%PageSize==0){PageCount=(RecordCount/PageSize);}else{PageCount=(RecordCount/PageSize+1);}
 				if(Request.QueryString["page"]!=null && System_object.Check_Integer(Request.QueryString["page"])!="0"){current_view_page =Convert.ToInt32(Request.QueryString["page"]);}
-				if(PageCount<current_view_page ){Response.Redirect("catalogproduct.aspx");}
+				if(PageCount<current_view_page ){Conn.Close();Conn = null;Response.Redirect("catalogproduct.aspx");}
 				// Second_DataBind uses the open Conn field and BuildPager uses PageCount, so both
 				// calls must stay before Conn is closed.
 				LiteralPageText.Text = Second_DataBind(current_view_page);

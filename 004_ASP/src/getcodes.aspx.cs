@@ -60,6 +60,7 @@ public partial class admin_getcodes : System.Web.UI.Page
 
             if (PageCount < current_view_page)
             {
+                Conn.Close(); Conn = null;
                 Response.Redirect("right.aspx");
             }
 

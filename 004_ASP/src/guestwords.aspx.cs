@@ -106,6 +106,8 @@ public partial class admin_guestwords : System.Web.UI.Page
 			//表示分页当前页号超过总页数，即返回
 			if(PageCount<current_view_page)
 			{
+				Conn.Close();
+				Conn=null;
 				Response.Redirect("right.aspx");
 			}
 

@@ -65,7 +65,7 @@ public partial class admin_orderslist : System.Web.UI.Page
             else { PageCount = RecordCount / PageSize + 1; }
 
             if (Request.QueryString["page"] != null && System_object.Check_Integer(Request.QueryString["page"]) != "0") { current_view_page = Convert.ToInt32(Request.QueryString["page"]); }
-            if (PageCount < current_view_page && current_view_page > 1) { Response.Redirect("orderslist.aspx"); }
+            if (PageCount < current_view_page && current_view_page > 1) { Conn.Close(); Conn = null; Response.Redirect("orderslist.aspx"); }
 
             LiteralPageText.Text = Second_DataBind(current_view_page); //显示数据记录的函数
             BuildPager(RecordCount, current_view_page, PageSize, "");  //创建页码导航函数

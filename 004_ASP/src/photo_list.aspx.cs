@@ -119,6 +119,8 @@ public partial class admin_photo_list : System.Web.UI.Page
             //如果当前页大于总页数则转到首页
             if (PageCount < current_view_page)
             {
+                Conn.Close();
+                Conn = null;
                 Response.Redirect("photo_cls.aspx");
             }
 

@@ -56,7 +56,7 @@ public partial class admin_video_list : System.Web.UI.Page, System.Web.SessionSt
 				if(RecordCount%PageSize==0){PageCount=(RecordCount/PageSize);}else{PageCount=(RecordCount/PageSize+1);}
 				// Without a page value, or when Check_Integer gives "0", page 1 is shown.
 				if(Request.QueryString["page"]!=null && System_object.Check_Integer(Request.QueryString["page"])!="0"){current_view_page =Convert.ToInt32(Request.QueryString["page"]);}
-				if(PageCount<current_view_page ){Response.Redirect("video_cls.aspx");}
+				if(PageCount<current_view_page ){Conn.Close();Conn = null;Response.Redirect("video_cls.aspx");}
 				// Second_DataBind reads the open Conn field and BuildPager reads PageCount, so
 				// both calls must stay after the count and before Conn is closed.
 				LiteralPageText.Text = Second_DataBind(current_view_page);

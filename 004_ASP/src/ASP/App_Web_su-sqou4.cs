@@ -117,6 +117,8 @@ namespace ASP {
                         current_view_page = System.Convert.ToInt32(Request.QueryString["page"]);
                     }
                     if ((PageCount < current_view_page)) {
+                        Conn.Close();
+                        Conn = null;
                         Response.Redirect("right.aspx");
                     }
                     LiteralPageText.Text = Second_DataBind(current_view_page);
