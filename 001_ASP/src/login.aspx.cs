@@ -45,6 +45,7 @@ public partial class admin_login : System.Web.UI.Page
         
         if (Convert.ToString(Session["ConfirmImageNumber"]) != "" && Convert.ToString(Session["ConfirmImageNumber"]) == validationCode)
         {
+            Session.Remove("ConfirmImageNumber");
             string my_account = System_object.Pwd_Replace(user_name.Text);
             string my_password = System_object.Pwd_Replace(user_password.Text);
 

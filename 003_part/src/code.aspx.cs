@@ -156,6 +156,7 @@ public partial class code : System.Web.UI.Page
         string REconfirm_data = System_object.我要替换字符串内容(confirm_data.Text);//验证码变量
         if (Convert.ToString(Session["ConfirmImageNumber"]) != "" && Convert.ToString(Session["ConfirmImageNumber"]) == REconfirm_data)//写入数据库
         {
+            Session.Remove("ConfirmImageNumber");
             string re_code_file = null;//【代码文件上传】
             string webPath = "";
                 System.Web.HttpFileCollection files = System.Web.HttpContext.Current.Request.Files;

@@ -161,6 +161,7 @@ public class control : System.Web.UI.Page
         album_id=System_object.我要替换字符串内容(confirm_data.Text);
         if(Convert.ToString(Session["ConfirmImageNumber"])!="" && Convert.ToString(Session["ConfirmImageNumber"])==album_id)
         {
+            Session.Remove("ConfirmImageNumber");
             //保存上传图像
             string images_url = null;
             string images_name_= "";

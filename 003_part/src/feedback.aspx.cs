@@ -108,6 +108,7 @@ public partial class feedback : System.Web.UI.Page
         {
             if (Convert.ToString(Session["ConfirmImageNumber"]) == f_text)
             {
+                Session.Remove("ConfirmImageNumber");
                 int i;
                 int FileSize;
 
