@@ -134,6 +134,8 @@ public partial class _class : System.Web.UI.Page {
         //当前页数大于总页数时，跳转到首页
         if (PageCount < current_view_page)
         {
+            Conn.Close();
+            Conn = null;
             // Response.Redirect ends the request here. A page past the last one, or any page when
             // there are no records, never reaches the list or the pager.
             Response.Redirect("/");

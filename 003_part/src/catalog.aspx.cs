@@ -107,6 +107,8 @@ public class catalog : System.Web.UI.Page
         }
         if (PageCount < current_view_page)
         {
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
         string SecondNewsTable = Second_DataBind(PageSize, current_view_page, Textlenth,Pic_width,Pic_height);

@@ -62,6 +62,8 @@ public partial class products : System.Web.UI.Page
         }
         if (PageCount < current_view_page)
         {
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
         string htmltxt = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
