@@ -168,7 +168,7 @@ public class catalog : System.Web.UI.Page
                       if (dr["product_pices"].ToString().Trim().Length > 2)
                       {
                           pic_url = dr["product_pices"].ToString().Trim();
-                          pic_url = pic_url.Substring(0, pic_url.IndexOf("|"));
+                          if (pic_url.IndexOf("|") >= 0) pic_url = pic_url.Substring(0, pic_url.IndexOf("|"));
                       }
                       else
                       {

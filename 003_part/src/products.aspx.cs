@@ -114,7 +114,7 @@ public partial class products : System.Web.UI.Page
                     if (myRow["product_pices"].ToString().Trim().Length > 2)
                     {
                         mypic = myRow["product_pices"].ToString().Trim();
-                        mypic = mypic.Substring(0, mypic.IndexOf("|"));
+                        if (mypic.IndexOf("|") >= 0) mypic = mypic.Substring(0, mypic.IndexOf("|"));
                     }
                     else
                     {
