@@ -358,9 +358,9 @@ public partial class _class : System.Web.UI.Page {
 
             Str_result = StrLen + StrList + StrEnd; //整列表
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            Str_result = e.ToString();
+            Str_result = "";
         }
         return Str_result;
     }
@@ -457,9 +457,9 @@ public partial class _class : System.Web.UI.Page {
             Str_article = temp_strings1[0];
         }
 
-        catch (Exception e)
+        catch (Exception)
         {
-            Str_article = e.ToString();
+            Str_article = "";
         }
 
         return Str_article;

@@ -185,11 +185,11 @@ public class article_class : System.Web.UI.Page, System.Web.SessionState.IRequir
           returnValue = Strtemplate[0];
           return returnValue;
       }
-      catch (Exception Err_Show1)
+      catch (Exception)
       {
-          // On any failure the exception text is returned in place of the markup, so callers
+          // On any failure an empty string is returned in place of the markup, so callers
           // always receive a string.
-          returnValue = Convert.ToString(Err_Show1);
+          returnValue = "";
           return returnValue;
       }     
     }

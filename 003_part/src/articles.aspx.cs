@@ -116,9 +116,9 @@ public class articles : System.Web.UI.Page
            templates1[0] = templates1[0].Replace(templates1[1], tablelist);
            tablelist = templates1[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            tablelist = ex.ToString(); 
+            tablelist = ""; 
         }
         
         return tablelist;
@@ -186,9 +186,9 @@ public class articles : System.Web.UI.Page
               tablelist = tablelist.Replace("<!--2>-->", "");
               tablelist = tablelist.Replace("\r\n", "");
           }
-          catch (Exception ex)
+          catch (Exception)
           {
-              tablelist = ex.ToString(); 
+              tablelist = ""; 
           }
 
         return tablelist;

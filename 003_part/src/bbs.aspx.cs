@@ -127,9 +127,9 @@ public partial class BbsPage : System.Web.UI.Page
 
             return StrtemPort[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.ToString();
+            return "";
         }
     }
 
@@ -191,9 +191,9 @@ public partial class BbsPage : System.Web.UI.Page
 
             return outprint;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.ToString();
+            return "";
         }
     }
 

@@ -317,9 +317,9 @@ public class catalog : System.Web.UI.Page
 
               tablelist = templatePre + temptable + templateEnd;
           }
-          catch (Exception ex)
+          catch (Exception)
           {
-              tablelist = ex.ToString(); 
+              tablelist = ""; 
           }
         
         return tablelist;
@@ -406,9 +406,9 @@ public class catalog : System.Web.UI.Page
             templates1[0] = templates1[0].Replace(templates1[1], tablelist);
             tablelist = templates1[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            tablelist = ex.ToString(); 
+            tablelist = ""; 
         }
 
         return tablelist;

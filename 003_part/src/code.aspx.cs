@@ -336,9 +336,9 @@ public partial class code : System.Web.UI.Page
             item[0] = item[0].Replace(item[1], tempData);
             PageData = item[0];
         }
-        catch (System.Exception ee)
+        catch (System.Exception)
         {
-            PageData = ee.ToString();
+            PageData = "";
         }
         return PageData;
     }

@@ -325,9 +325,9 @@ public partial class feedback : System.Web.UI.Page
 
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            s_returnStr = e.ToString();
+            s_returnStr = "";
         }
 
         return s_returnStr;

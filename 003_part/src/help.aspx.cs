@@ -126,9 +126,9 @@ public partial class HelpPage : System.Web.UI.Page
 
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            StrDemo = e.ToString();
+            StrDemo = "";
         }
 
         return StrDemo;

@@ -392,9 +392,9 @@ public partial class newtitle : System.Web.UI.Page
 
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            s_returnStr = e.ToString();
+            s_returnStr = "";
         }
 
         return s_returnStr;

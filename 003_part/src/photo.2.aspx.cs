@@ -250,9 +250,9 @@ public partial class photos : System.Web.UI.Page
             StrList = StrLen + StrList1 + StrList2; //整列表
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            StrList = e.ToString();
+            StrList = "";
         }
         return StrList;
     }
@@ -350,9 +350,9 @@ public partial class photos : System.Web.UI.Page
             Str_article = temp_strings1[0];
         }
 
-        catch (Exception e)
+        catch (Exception)
         {
-            Str_article = e.ToString();
+            Str_article = "";
         }
 
         return Str_article;

@@ -219,9 +219,9 @@ public class photo : System.Web.UI.Page {
 
             return MainStr;
         }
-        catch(System.Exception e) 
+        catch(System.Exception) 
         {
-            return e.ToString();
+            return "";
         }
     }
     
@@ -317,9 +317,9 @@ public class photo : System.Web.UI.Page {
 
             return MainStr;
         }
-        catch(System.Exception e) 
+        catch(System.Exception) 
         {
-            return e.ToString();
+            return "";
         }
     }
     

@@ -238,7 +238,7 @@ public class photo_class : System.Web.UI.Page, System.Web.SessionState.IRequires
                 num++;
                 Derictorclass_items = Derictorclass_items + Derictorclass_itemss.Replace("$_item1", "<a href=\"photo_class.aspx?id=" + sql数据读取Reader_["ptypeid"].ToString().Trim() + "\" title=\"" + sql数据读取Reader_["photo_type"].ToString().Trim() + "\">" + sql数据读取Reader_["photo_type"].ToString().Trim() + "</a>");
                 // The modulo is evaluated before the StrBr test. An itemsBr of 0 therefore throws
-                // even when StrBr is empty, and the exception text is returned.
+                // even when StrBr is empty, and an empty string is returned.
                 if (num >= itemsBr && num % itemsBr == 0 && StrBr != "")
                 {
                     Derictorclass_items = Derictorclass_items + StrBr + "\r";
@@ -255,10 +255,10 @@ public class photo_class : System.Web.UI.Page, System.Web.SessionState.IRequires
 
 
         }
-        catch(Exception Err_Show)
+        catch(Exception)
         {
-            // On failure the exception text is returned as the markup.
-            return Convert.ToString(Err_Show);
+            // On failure an empty string is returned as the markup.
+            return "";
         }
     }
     /// <summary>
@@ -377,9 +377,9 @@ public class photo_class : System.Web.UI.Page, System.Web.SessionState.IRequires
             returnValue = Strtemplate[0];
             return returnValue;
         }
-        catch (Exception Err_Show1)
+        catch (Exception)
         {
-            returnValue = Convert.ToString(Err_Show1);
+            returnValue = "";
             return returnValue;
         }
     }

@@ -253,9 +253,9 @@ public partial class products : System.Web.UI.Page
             classhtml = classhtml.Replace("\r\n", "");
             return myhtmlpre + classhtml + myhtmlend;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.ToString();
+            return "";
         }
     }
 
@@ -332,9 +332,9 @@ public partial class products : System.Web.UI.Page
             htmlleft2[0] = htmlleft2[0].Replace(htmlleft2[1], htmltxt);
             return htmlleft2[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.ToString();
+            return "";
         }
     }
 }

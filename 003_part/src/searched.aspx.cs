@@ -158,9 +158,9 @@ public partial class searched : System.Web.UI.Page
 
             return StrtemPort[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            return ex.ToString();
+            return "";
         }
     }
 

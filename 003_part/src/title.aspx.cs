@@ -239,9 +239,9 @@ public partial class title : System.Web.UI.Page
 
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            StrDemo = e.ToString();
+            StrDemo = "";
         }
 
         return StrDemo;
@@ -344,9 +344,9 @@ public partial class title : System.Web.UI.Page
 
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            StrDemo = e.ToString();
+            StrDemo = "";
         }
 
         return StrDemo;

@@ -319,9 +319,9 @@ public class videos : System.Web.UI.Page
 
             return a;
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            string b = err.ToString();
+            string b = "";
             return b;
         }
     }
