@@ -228,6 +228,9 @@ public class AdminArticleTests
         Assert.Equal("1", Db.Scalar("select count(*) from Lt_article_data where articleid=@p0", int.Parse(other)));
         Assert.All(files, f => Assert.False(File.Exists(Web.SiteFile(f))));
         Assert.False(File.Exists(html));
+        // the same link again, once the article is gone, goes back to the list
+        web.Get($"admin/article_delete.aspx?id={id}");
+        Assert.Contains("article_list.aspx?classid=", web.Location);
     }
 
     [Fact]

@@ -99,8 +99,12 @@ public class AdminProductTests
 
         page = web.Get($"{url}&cd={parentid}&action=mdy");
         Assert.Contains($"value=\"{parent}\"", page);
-        Assert.Contains("Saved", web.Postback($"{url}&cd={parentid}&action=mdy", page, F("parentid", "0", "class_name", parent + "b", "class_order", "1", "Lt_content", ""), "sub_button"));
+        // a picture that is not a gif or jpg is not taken, and the icon stays
+        Assert.Contains("Saved", web.Postback($"{url}&cd={parentid}&action=mdy", page, F("parentid", "0", "class_name", parent + "b", "class_order", "1", "Lt_content", ""), "sub_button",
+            new Dictionary<string, (string, byte[])> { ["image1"] = ("icon.png", Jpeg) }));
         Assert.Equal(parent + "b", Db.Scalar("select class_name from Lt_catalog_class where classid=@p0", int.Parse(parentid)));
+        Assert.Equal(icon, Db.Scalar("select class_image1 from Lt_catalog_class where classid=@p0", int.Parse(parentid)));
+        Assert.True(File.Exists(SiteFile("ico/" + icon)));
 
         page = web.Get($"{url}&cd={parentid}&action=del");
         Assert.DoesNotContain(child, page);
