@@ -81,6 +81,8 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
         {
             // Response.Redirect(string) ends the response by throwing ThreadAbortException, so the
             // list below is never built for an out-of-range page.
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
 

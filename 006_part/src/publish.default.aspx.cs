@@ -140,6 +140,7 @@ public partial class publish_catalog : System.Web.UI.Page
             // Asking for a page past the last one goes to the site root. With no records PageCount
             // is 0, so even page 1 redirects. Response.Redirect ends the response, so the code
             // below does not run.
+            Conn.Close(); Conn = null;
             Response.Redirect("/");
         }
         //数据绑定(使用存储过程）

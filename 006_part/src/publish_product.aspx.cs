@@ -107,6 +107,8 @@ public partial class publish_product : System.Web.UI.Page
         sql数据读取Reader_ = Lt_SqlCommand_.ExecuteReader();
         if (!sql数据读取Reader_.HasRows)
         {
+            sql数据读取Reader_.Close();
+            Conn_.Close();
             Response.Redirect("/message.aspx?action=iderr");
         }
         if (sql数据读取Reader_.Read())

@@ -111,6 +111,8 @@ public partial class publish_source_class : System.Web.UI.Page
         {
             // An empty category has zero pages, so even page 1 redirects to the site root;
             // Response.Redirect ends the request here.
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
             
         }

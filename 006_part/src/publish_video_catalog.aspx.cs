@@ -124,6 +124,8 @@ public partial class publish_video_catalog : System.Web.UI.Page
         }
         if (PageCount < current_view_page)
         {
+            Conn.Close();
+            Conn = null;
             Response.Redirect("/");
         }
 
