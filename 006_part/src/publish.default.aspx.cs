@@ -201,7 +201,7 @@ public partial class publish_catalog : System.Web.UI.Page
                     if (dr["product_pices"].ToString().Trim().Length > 2)
                     {
                         images_url = dr["product_pices"].ToString().Trim();
-                        images_url = images_url.Substring(0, images_url.IndexOf("|"));
+                        if (images_url.IndexOf("|") >= 0) images_url = images_url.Substring(0, images_url.IndexOf("|"));
                     }
                     else
                     {

@@ -211,7 +211,7 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
                     if (dr["product_pices"].ToString().Trim().Length > 2)
                     {
                         product_pic = dr["product_pices"].ToString().Trim();
-                        product_pic = product_pic.Substring(0, product_pic.IndexOf("|"));
+                        if (product_pic.IndexOf("|") >= 0) product_pic = product_pic.Substring(0, product_pic.IndexOf("|"));
                     }
                     else
                     {
