@@ -150,10 +150,10 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             // Replace with null removes the block.
             TemplateData[0] = TemplateData[0].Replace(TemplateData[1], StrContent);
             return TemplateData[0];
-        } catch (global::System.Exception CatchException) {
-            // Any failure, including a missing template or database error, returns the exception
-            // text in place of the markup.
-            return CatchException.ToString();
+        } catch (global::System.Exception) {
+            // Any failure, including a missing template or database error, returns an empty
+            // string in place of the markup.
+            return "";
         }
     }
     
@@ -245,8 +245,8 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             this.Conn = null;
             TemplateData[0] = TemplateData[0].Replace(TemplateData[1], StrContent);
             return TemplateData[0];
-        } catch (global::System.Exception CatchException) {
-            return CatchException.ToString();
+        } catch (global::System.Exception) {
+            return "";
         }
     }
     
@@ -307,8 +307,8 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
                                     + ("\">" 
                                     + (this.sql数据读取Reader["bbs_title"].ToString().Trim() + "</a>"))))))) 
                                 + ""));
-                // IntBr must not be zero, or the modulo throws and the catch returns the exception
-                // text as the markup. An empty StrBr means no breaks are inserted.
+                // IntBr must not be zero, or the modulo throws and the catch returns an empty
+                // string as the markup. An empty StrBr means no breaks are inserted.
                 if (((IntItem >= IntBr) 
                             && (((IntItem % IntBr) == 0) 
                             && (StrBr != "")))) {
@@ -325,8 +325,8 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             this.Conn = null;
             TemplateData[0] = TemplateData[0].Replace(TemplateData[1], StrContent);
             return TemplateData[0];
-        } catch (global::System.Exception CatchException) {
-            return CatchException.ToString();
+        } catch (global::System.Exception) {
+            return "";
         }
     }
     
@@ -399,8 +399,8 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             this.Conn = null;
             TemplateData[0] = TemplateData[0].Replace(TemplateData[1], StrContent);
             return TemplateData[0];
-        } catch (global::System.Exception CatchException) {
-            return CatchException.ToString();
+        } catch (global::System.Exception) {
+            return "";
         }
     }
     
@@ -593,8 +593,8 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             StrData = StrData.Replace(plTemp, rStrContent);
             return StrData;
         } catch (global::System.Exception CatchException) {
-            // Unlike the other list methods, this one returns null on any failure instead of the
-            // exception text.
+            // Unlike the other list methods, this one returns null on any failure instead of an
+            // empty string.
             return null;
         }
     }
@@ -684,8 +684,8 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             this.Conn = null;
             TemplateData[0] = TemplateData[0].Replace(TemplateData[1], StrContent);
             return TemplateData[0];
-        } catch (global::System.Exception CatchException) {
-            return CatchException.ToString();
+        } catch (global::System.Exception) {
+            return "";
         }
     }
     
@@ -754,8 +754,8 @@ public global::System.Data.SqlClient.SqlDataReader sql数据读取Reader;
             this.Conn = null;
             TemplateData[0] = TemplateData[0].Replace(TemplateData[1], StrContent);
             return TemplateData[0];
-        } catch (global::System.Exception CatchException) {
-            return CatchException.ToString();
+        } catch (global::System.Exception) {
+            return "";
         }
     }
 }

@@ -252,7 +252,7 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
                    
                     // StrBr goes in after every itemsBr-th link, counting second- and third-level
                     // links together. With itemsBr 4 it follows links 4, 8, 12. An itemsBr of 0
-                    // makes the modulo throw, and the menu becomes the exception text.
+                    // makes the modulo throw, and the menu becomes an empty string.
                     if ((count >= itemsBr) && ((count % itemsBr) == 0) && (StrBr != ""))
                     {
                         count = 0;
@@ -308,10 +308,10 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
             
             ContentResult = Html_Top + part1 + Html_Bottom;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            // On any failure the exception text itself is returned as the menu markup.
-            ContentResult = ex.ToString();
+            // On any failure an empty string is returned as the menu markup.
+            ContentResult = "";
         }
 
         return ContentResult;
@@ -334,7 +334,7 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
             {
                 // noclassid is pasted into the SQL text rather than bound, so only a
                 // comma-separated list of integers such as "3, -1,12" passes; anything else
-                // throws, and the catch returns the exception text.
+                // throws, and the catch returns an empty string.
                 if (!Regex.IsMatch(noclassid, @"^\s*-?\d+\s*(,\s*-?\d+\s*)*$"))
                 {
                     throw new ArgumentException("noclassid");
@@ -427,9 +427,9 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
             item1= modle_arr[0];
             
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            item1 = ex.ToString();
+            item1 = "";
         }
         
         return item1;

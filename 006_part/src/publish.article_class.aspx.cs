@@ -138,9 +138,9 @@ public partial class publish_article_class : System.Web.UI.Page
             //赋值返回变量
             strReturn = sqlArray[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            strReturn = ex.ToString();
+            strReturn = "";
         }
 
         return strReturn;

@@ -379,10 +379,10 @@ public partial class publish_catalog : System.Web.UI.Page
             strReturn = str1 + str0 + str2;
 
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            // On failure the exception text itself becomes the menu output.
-            strReturn = ex.ToString();
+            // On failure an empty string becomes the menu output.
+            strReturn = "";
         }
         return strReturn;
     }
@@ -392,7 +392,7 @@ public partial class publish_catalog : System.Web.UI.Page
     {
         // Lists the newest articles from Lt_article_data_view by descending articleid. classid
         // keeps one section and noclassid drops one. showItem above 0 limits the rows with TOP. 0
-        // or less lists all. Failures return the exception text.
+        // or less lists all. Failures return an empty string.
         string table_td = null;//单元行
         //
         string SqlString = null;
@@ -478,9 +478,9 @@ public partial class publish_catalog : System.Web.UI.Page
             //赋值返回变量
             strReturn = sqlArray[0];
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            strReturn = ex.ToString();
+            strReturn = "";
         }
 
         return strReturn;

@@ -115,9 +115,9 @@ public class publish_articles : System.Web.UI.Page
             haveClass[0] = haveClass[0].Replace(haveClass[1], f1);
             return haveClass[0];
         }
-        catch (Exception E)
+        catch (Exception)
         {
-            return E.ToString();
+            return "";
         }
     }
 
@@ -174,9 +174,9 @@ public class publish_articles : System.Web.UI.Page
             f2 = f2.Replace("\r\n", "");
             return f2;
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            return e.ToString();
+            return "";
         }
     }
 

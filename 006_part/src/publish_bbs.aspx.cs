@@ -110,11 +110,11 @@ public partial class publish_bbs : System.Web.UI.Page
             Temp_Array[0] = Temp_Array[0].Replace(Temp_Array[1], strList);
             return Temp_Array[0];
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            // Errors come back as the exception text, which the page then shows in place of the
+            // Errors come back as an empty string, which the page then shows in place of the
             // list.
-            return e.ToString();
+            return "";
         }
     }
     
@@ -163,7 +163,7 @@ public partial class publish_bbs : System.Web.UI.Page
             Rtnstr = Rtnstr.Replace("<!--<1-->", "");
             Rtnstr = Rtnstr.Replace("<!--1>-->", "");
             // With no top-level classes Rtnstr is still null here, so this call throws and the
-            // catch returns the exception text.
+            // catch returns an empty string.
             Rtnstr = Rtnstr.Replace("\r\n", "");
             Rtnstr = Rtnstr.Replace("<!--<2-->", "");
             Rtnstr = Rtnstr.Replace("<!--2>-->", "");
@@ -172,9 +172,9 @@ public partial class publish_bbs : System.Web.UI.Page
             Rtnstr = Rtnstr.Replace("\r\n", "");
             return Rtnstr;
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            return e.ToString();
+            return "";
         }
     }
     /// <summary>

@@ -101,9 +101,9 @@ public partial class publish_help : System.Web.UI.Page
             NewsModArray[0] = NewsModArray[0].Replace(NewsModArray[1], ArticleListCells);
             return NewsModArray[0];
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            return err.ToString();
+            return "";
         }
     }
     public string HelpClass2Col(int classid, int itemsBr, string StrBr)

@@ -233,7 +233,7 @@ public partial class publish_photo_class : System.Web.UI.Page
                 OutStr = OutStr + Strline.Replace("$_item1", "<a href=\"/html/photo_class_" + sql数据读取Reader_["ptypeid"].ToString().Trim() + "_1.html\" title=\"" + sql数据读取Reader_["photo_type"].ToString().Trim() + "\">" + sql数据读取Reader_["photo_type"].ToString().Trim() + "</a>");
                 // Inserts StrBr after every itemsBr-th category: with itemsBr 4, after the 4th,
                 // the 8th and so on. An empty StrBr adds none. itemsBr 0 throws
-                // DivideByZeroException, and the catch returns its text.
+                // DivideByZeroException, and the catch returns an empty string.
                 if(n >= itemsBr && n % itemsBr == 0 && StrBr != ""){
                     OutStr = OutStr + StrBr + "\r";
                 }
@@ -249,10 +249,10 @@ public partial class publish_photo_class : System.Web.UI.Page
             OutStr = Read_more + OutStr + Read_more_;
 
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            // On failure the exception text is returned in place of the category list.
-            OutStr = err.ToString();
+            // On failure an empty string is returned in place of the category list.
+            OutStr = "";
         }
         finally
         {
@@ -369,9 +369,9 @@ public partial class publish_photo_class : System.Web.UI.Page
             return_str = Read_more[0];
            
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            return_str = err.ToString();
+            return_str = "";
         }
         finally
         { 

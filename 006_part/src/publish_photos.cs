@@ -201,7 +201,7 @@ public partial class publish_photos : System.Web.UI.Page
                 n = n + 1;
                 OutStr = OutStr + Strline.Replace("$_item1", "<a href=\"/html/photo_class_" + sql数据读取Reader_["ptypeid"].ToString().Trim() + "_1.html\" title=\"" + sql数据读取Reader_["photo_type"].ToString().Trim() + "\">" + sql数据读取Reader_["photo_type"].ToString().Trim() + "</a>");
                 // With itemsBr 3 the separator follows the 3rd, 6th and 9th category. An empty
-                // StrBr adds none, and itemsBr 0 throws, returning the exception text.
+                // StrBr adds none, and itemsBr 0 throws, returning an empty string.
                 if(n >= itemsBr && n % itemsBr == 0 && StrBr != ""){
                     OutStr = OutStr + StrBr + "\r";
                 }
@@ -217,10 +217,10 @@ public partial class publish_photos : System.Web.UI.Page
             OutStr = Read_more + OutStr + Read_more_;
 
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            // On failure the category list is replaced by the exception text.
-            OutStr = err.ToString();
+            // On failure the category list is replaced by an empty string.
+            OutStr = "";
         }
         finally
         {
@@ -337,9 +337,9 @@ public partial class publish_photos : System.Web.UI.Page
             return_str = Read_more[0];
            
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            return_str = err.ToString();
+            return_str = "";
         }
         finally
         { 

@@ -343,9 +343,9 @@ public partial class publish_product : System.Web.UI.Page
             NewsModArray[0] = NewsModArray[0].Replace(NewsModArray[1], ArticleListCells);
             return NewsModArray[0];
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            return err.ToString();
+            return "";
         }
     }
     //**********获取广告代码**********

@@ -272,7 +272,7 @@ public class publish_source_catalog : System.Web.UI.Page
 
     /// <summary>
     /// Lists articles newest first. showItem of 0 or less means no TOP limit. noclassid is a
-    /// comma-separated list of class ids to leave out. Errors come back as the exception text.
+    /// comma-separated list of class ids to leave out. Errors come back as an empty string.
     /// </summary>
     public string NewsPro1Col(string classid, string noclassid, int showItem, int Pic_width)
     {
@@ -358,9 +358,9 @@ public class publish_source_catalog : System.Web.UI.Page
             templateStr[0] = templateStr[0].Replace(templateStr[1], listHtml);
             resultHtml = templateStr[0];
         }
-        catch (Exception err)
+        catch (Exception)
         {
-            resultHtml = err.ToString();
+            resultHtml = "";
         }
         return resultHtml;
     }

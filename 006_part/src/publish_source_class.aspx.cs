@@ -369,9 +369,9 @@ public partial class publish_source_class : System.Web.UI.Page
             Temp_Array[0] = Temp_Array[0].Replace(Temp_Array[1], strList);
             return Temp_Array[0];
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            return e.ToString();
+            return "";
         }
     }
 }

@@ -395,9 +395,9 @@ public partial class publish_sources : System.Web.UI.Page
 				temp[0] =temp[0].Replace(temp[1],Temp_Str3);
 				paging_str = temp[0];
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
-					paging_str = e.ToString();
+					paging_str = "";
 				}
             return paging_str;
       }

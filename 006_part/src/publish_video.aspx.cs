@@ -334,9 +334,9 @@ public partial class publish_video : System.Web.UI.Page
 
             myreturn = Content;
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            myreturn = e.ToString();
+            myreturn = "";
         }
         return myreturn;
     }

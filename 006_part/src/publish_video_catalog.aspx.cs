@@ -309,9 +309,9 @@ public partial class publish_video_catalog : System.Web.UI.Page
             reValue = LeftClass1 + strClassAll + LeftClassNext;
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            reValue = e.ToString();
+            reValue = "";
         }
         return reValue;
     }
@@ -403,9 +403,9 @@ public partial class publish_video_catalog : System.Web.UI.Page
             myreturn = Arraytemp[0];
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            myreturn = e.ToString();
+            myreturn = "";
         }
 
         return myreturn;

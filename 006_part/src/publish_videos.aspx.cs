@@ -235,7 +235,7 @@ public partial class publish_videos : System.Web.UI.Page
                     Str_Temp = Str_Temp + Str_Center.Replace("$_item1", "<a href=\"/html/video_class_" + sql数据读取Reader_["classid"].ToString().Trim() + "_1.html\" title=\"" + sql数据读取Reader_["class_name"].ToString().Trim() + "\">" + sql数据读取Reader_["class_name"].ToString().Trim() + "</a>");
                     // This inserts StrBr after every itemsBr children: with itemsBr 3, after the
                     // 3rd, 6th and so on. An empty StrBr adds no breaks. An itemsBr of 0 throws at
-                    // the modulo, and the catch returns the exception text.
+                    // the modulo, and the catch returns an empty string.
                     if (k >= itemsBr && (k % itemsBr == 0) && StrBr != "")
                     {
                         Str_Temp = Str_Temp + StrBr + "\r";
@@ -269,9 +269,9 @@ public partial class publish_videos : System.Web.UI.Page
             string ReturnValue = Top_adv + showhtml + bottom_adv;
             return ReturnValue;
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            return e.ToString();
+            return "";
         }
     }
     public string NewsPro1Col(string classid, string noclassid, int showItem,int Pic_width)
@@ -364,10 +364,10 @@ public partial class publish_videos : System.Web.UI.Page
             Str_UserSkin[0] = Str_UserSkin[0].Replace(Str_UserSkin[1], showhtml);
             EndUserSkin = Str_UserSkin[0];
         }
-        catch (Exception e)
+        catch (Exception)
         {
-            // The exception text itself becomes the returned HTML.
-            EndUserSkin = e.ToString();
+            // An empty string becomes the returned HTML.
+            EndUserSkin = "";
         }
 
         return EndUserSkin;

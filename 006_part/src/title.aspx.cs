@@ -235,9 +235,9 @@ public partial class publish_title : System.Web.UI.Page
             _Str[0] = _Str[0].Replace(_Str[1], _temp_);
             return _Str[0];
         }
-        catch (System.Exception err)
+        catch (System.Exception)
         {
-            return err.ToString();
+            return "";
         }
     }
 
@@ -320,9 +320,9 @@ public partial class publish_title : System.Web.UI.Page
             _Str[0] = _Str[0].Replace(_Str[1], _temp_);
             return _Str[0];
         }
-        catch (System.Exception err)
+        catch (System.Exception)
         {
-            return err.ToString();
+            return "";
         }
     }
 
