@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Web;
 
-// Admin forum, guestbook, members, requests, links, ads and the static-page generators (issue 12).
+// Admin forum, guestbook, members, requests, links, ads and the static-page generators.
 public class AdminCommunityTests
 {
     static readonly byte[] Gif = { 0x47, 0x49, 0x46, 0x38, 0x39, 0x61, 1, 0, 1, 0, 0, 0, 0, 0x3B };
@@ -316,7 +316,7 @@ public class AdminCommunityTests
         Assert.False(File.Exists(SiteFile(file)));
     }
 
-    // Needs /publish/default.aspx and its header control of issue 6.
+    // Needs /publish/default.aspx and its header control.
     [Fact]
     public void HomePageShowsKeywordAndFriendLinks()
     {
@@ -331,7 +331,7 @@ public class AdminCommunityTests
         Assert.Contains("alt=\"Logo" + u + "\"", page);
     }
 
-    // Needs the publish pages of issue 6 (/publish/web.aspx, default.aspx, help.aspx ...).
+    // Needs the publish pages (/publish/web.aspx, default.aspx, help.aspx ...).
     [Fact]
     public void AdminGeneratesHomeSectionAndListPages()
     {
@@ -348,7 +348,7 @@ public class AdminCommunityTests
             Assert.True(File.Exists(SiteFile("html/" + f + ".html")), f);
     }
 
-    // Needs /publish/title.aspx of issue 6.
+    // Needs /publish/title.aspx.
     [Fact]
     public void AdminGeneratesForumTopicPages()
     {
@@ -362,7 +362,7 @@ public class AdminCommunityTests
         Assert.Contains("Tb" + u, File.ReadAllText(SiteFile("html/title_" + b + ".html")));
     }
 
-    // Needs /publish/help.aspx of issue 6.
+    // Needs /publish/help.aspx.
     [Fact]
     public void AdminGeneratesTheHelpPage()
     {

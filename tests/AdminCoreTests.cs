@@ -10,7 +10,7 @@ using System.Threading;
 using Xunit;
 using static Web;
 
-// Issue 5: the admin frame and menu, accounts, site switches, texts, menu items, logo and mail.
+// The admin frame and menu, accounts, site switches, texts, menu items, logo and mail.
 public class AdminCoreTests
 {
     static readonly bool LicenceDay = DateTime.Now.Day % 10 == 0;

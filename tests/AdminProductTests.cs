@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Web;
 
-// Issue 9: product catalogs, classes, fields, types, products, comments, orders and their static pages.
+// Product catalogs, classes, fields, types, products, comments, orders and their static pages.
 public class AdminProductTests
 {
     static readonly byte[] Jpeg = { 0xFF, 0xD8, 0xFF, 0xD9 };
@@ -297,7 +297,7 @@ public class AdminProductTests
         Assert.DoesNotContain(drop, page);
     }
 
-    // The files come from the publish pages of issue 6.
+    // The files come from the publish pages.
     [Fact]
     public void AdminGeneratesTheStaticProductPages()
     {

@@ -5,7 +5,7 @@ using System.IO;
 using Xunit;
 using static Web;
 
-// Issue #11: the admin's video and download pages.
+// The admin's video and download pages.
 public class AdminVideoSourceTests
 {
     // Job 1: classes and sub-classes added, edited (with the remark) and deleted; a class's videos browsed page by page.
