@@ -321,8 +321,7 @@ public class videos : System.Web.UI.Page
         }
         catch (Exception)
         {
-            string b = "";
-            return b;
+            return "";
         }
     }
 }

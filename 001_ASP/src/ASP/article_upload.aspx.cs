@@ -112,8 +112,8 @@ namespace ASP {
             String fileurl1 = "";
             String fileurl2 = "";
             int MaxBytes = 1000000;
-            string ym = (System.DateTime.Now.Second % 10).ToString();
-            string upload_folder = "/public/images" + ym + "/";
+            string folder_number = (System.DateTime.Now.Second % 10).ToString();
+            string upload_folder = "/public/images" + folder_number + "/";
             HttpFileCollection uploadFiles = HttpContext.Current.Request.Files;
 
             try

@@ -125,11 +125,11 @@ namespace ASP {
             string isource_vide1 = "";
             string isource_vide2 = "";
             int Img_Maxsize = 10000000;
-            string Now_openid = null;
+            string folder_number = null;
             string upload_dir = null;
             {
-                Now_openid = (System.DateTime.Now.Second % 10).ToString();
-                upload_dir = ("/video/folder" + (Now_openid + "/"));
+                folder_number = (System.DateTime.Now.Second % 10).ToString();
+                upload_dir = ("/video/folder" + (folder_number + "/"));
                 System.Web.HttpFileCollection uploadFiles = System.Web.HttpContext.Current.Request.Files;
                 try {
                     for (int i = 0; (i < uploadFiles.Count); i = (i + 1)) {
