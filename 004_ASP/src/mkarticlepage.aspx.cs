@@ -14,6 +14,7 @@ public partial class admin_mkarticlepage : System.Web.UI.Page
     public System.Data.SqlClient.SqlConnection Conn;
     public System.Data.SqlClient.SqlCommand Lt_SqlCommand;
     public System.Data.SqlClient.SqlDataReader sql数据读取Reader;
+    private bool genFailed = false;
 
 
     protected void Page_Load(object sender, EventArgs e)
@@ -37,7 +38,7 @@ public partial class admin_mkarticlepage : System.Web.UI.Page
             Lt_SqlCommand_.Dispose();
             Conn_.Close();
             Conn_ = null;
-            Literal1.Text = "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
+            Literal1.Text = genFailed ? "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>failed: some pages were not generated.</strong>" : "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
         }
 
     }
@@ -90,6 +91,7 @@ public partial class admin_mkarticlepage : System.Web.UI.Page
         }
         catch (Exception)
         {
+            genFailed = true;
         }
 
     }

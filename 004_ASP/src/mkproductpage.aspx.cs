@@ -14,6 +14,7 @@ public partial class admin_mkproductpage : System.Web.UI.Page
     public System.Data.SqlClient.SqlConnection Conn;
     public SqlCommand Lt_SqlCommand;
     public SqlDataReader sql数据读取Reader;
+    private bool genFailed = false;
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!checkedUlogin())
@@ -49,7 +50,7 @@ public partial class admin_mkproductpage : System.Web.UI.Page
 
             listConn.Close();
             listConn = null;
-            Literal1.Text="<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
+            Literal1.Text=genFailed ? "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>failed: some pages were not generated.</strong>" : "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
            
           
         }
@@ -112,6 +113,7 @@ public partial class admin_mkproductpage : System.Web.UI.Page
 
         catch (Exception)
         {
+            genFailed = true;
         }
     }
     //按栏目静态化产品主页
@@ -172,6 +174,7 @@ public partial class admin_mkproductpage : System.Web.UI.Page
 
         catch (Exception)
         {
+            genFailed = true;
         }
     }
     //按类目静态化产品主页
@@ -232,6 +235,7 @@ public partial class admin_mkproductpage : System.Web.UI.Page
 
         catch (Exception)
         {
+            genFailed = true;
         }
     }
     //检测用户是否登陆了？

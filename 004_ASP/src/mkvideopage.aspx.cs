@@ -17,6 +17,7 @@ public partial class admin_mkvideopage : System.Web.UI.Page
     public SqlConnection Conn;
     public SqlCommand Lt_SqlCommand;
     public SqlDataReader sql数据读取Reader;
+    private bool genFailed = false;
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -58,7 +59,7 @@ public partial class admin_mkvideopage : System.Web.UI.Page
             Conn.Close();Conn = null;
                       
 
-            Literal1.Text = "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
+            Literal1.Text = genFailed ? "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>failed: some pages were not generated.</strong>" : "<br />&nbsp;&nbsp;&nbsp;&nbsp;<strong>success.</strong>";
         }
     }
     //视频列表
@@ -117,7 +118,7 @@ public partial class admin_mkvideopage : System.Web.UI.Page
                 }
             }
         }
-        catch (Exception ex){}
+        catch (Exception ex){ genFailed = true; }
     }
     //栏目视频生成
     protected void makeVideoCatalog(string catalogid)
@@ -190,7 +191,7 @@ public partial class admin_mkvideopage : System.Web.UI.Page
                 }
             }
         }
-        catch (Exception ex) { }
+        catch (Exception ex) { genFailed = true; }
     }
     //分类视频生成
     protected void makeVideoClass(string classid)
@@ -250,7 +251,7 @@ public partial class admin_mkvideopage : System.Web.UI.Page
 
             Thread.Sleep(2000);//暂停2秒
         }
-        catch (Exception ex) { }
+        catch (Exception ex) { genFailed = true; }
     }
     //检查是否登录
     protected bool checkedUlogin()
