@@ -228,7 +228,7 @@ public partial class _class : System.Web.UI.Page {
             thisConnection = null;
             // The markers are removed only after all rows are joined. Removing CRLF puts the list
             // on one line before the surrounding template text is added.
-            StrList = StrList.Replace("<!--<1-->", "");
+            StrList = (StrList ?? "").Replace("<!--<1-->", "");
             StrList = StrList.Replace("<!--1>-->", "");
             StrList = StrList.Replace("\r\n", "");
 
@@ -349,7 +349,7 @@ public partial class _class : System.Web.UI.Page {
             catalogConn.Close();
             catalogConn = null;
             #endregion
-            StrList = StrList.Replace("<!--<1-->", "");
+            StrList = (StrList ?? "").Replace("<!--<1-->", "");
             StrList = StrList.Replace("<!--1>-->", "");
             StrList = StrList.Replace("\r\n", "");
             StrList = StrList.Replace("<!--<2-->", "");

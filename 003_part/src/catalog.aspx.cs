@@ -197,7 +197,7 @@ public class catalog : System.Web.UI.Page
               }//if
                 Conn1.Close();
                 Conn1 = null;
-                tablelist = tablelist.Replace("<!--<1-->", "");
+                tablelist = (tablelist ?? "").Replace("<!--<1-->", "");
                 tablelist = tablelist.Replace("<!--1>-->", "");
                 tablelist = tablelist.Replace("\r\n", "");
                
@@ -307,7 +307,7 @@ public class catalog : System.Web.UI.Page
               myCommand1.Dispose(); 
               Conn1.Close();
               Conn1 = null;
-              temptable = temptable.Replace("<!--<1-->", "");
+              temptable = (temptable ?? "").Replace("<!--<1-->", "");
               temptable = temptable.Replace("<!--1>-->", "");
               temptable = temptable.Replace("\r\n", "");
 

@@ -188,9 +188,8 @@ public class photo_class : System.Web.UI.Page, System.Web.SessionState.IRequires
             Conn_MyNews.Close();
             Conn_MyNews = null;
 
-            // If no rows were read, listitems is null here, and Replace throws. The catch then
-            // returns null instead of the header and footer.
-            listitems = listitems.Replace("<!--<1-->", "");
+            // If no rows were read, listitems is still null here and the list is then empty.
+            listitems = (listitems ?? "").Replace("<!--<1-->", "");
             listitems = listitems.Replace("<!--1>-->", "");
             // CRLF pairs are removed so the repeated items join without line breaks.
             listitems = listitems.Replace("\r\n", "");

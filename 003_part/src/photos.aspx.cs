@@ -172,7 +172,7 @@ public partial class photos : System.Web.UI.Page
             }
             thisConnection.Close();
             thisConnection = null;
-            StrList = StrList.Replace("<!--<1-->", "");
+            StrList = (StrList ?? "").Replace("<!--<1-->", "");
             StrList = StrList.Replace("<!--1>-->", "");
             StrList = StrList.Replace("\r\n", "");
 

@@ -148,7 +148,7 @@ public partial class products : System.Web.UI.Page
             }
             SqlCon.Close();
             SqlCon = null;
-            htmltxt = htmltxt.Replace("<!--<1-->", "");
+            htmltxt = (htmltxt ?? "").Replace("<!--<1-->", "");
             htmltxt = htmltxt.Replace("<!--1>-->", "");
             htmltxt = htmltxt.Replace("\r\n", "");
             htmltxt = myhtmlpre + htmltxt + myhtmlend;
@@ -245,7 +245,7 @@ public partial class products : System.Web.UI.Page
             SqlCom0.Dispose();
             SqlCon0.Close();
             SqlCon0 = null;
-            classhtml = classhtml.Replace("<!--<1-->", "");
+            classhtml = (classhtml ?? "").Replace("<!--<1-->", "");
             classhtml = classhtml.Replace("<!--1>-->", "");
             classhtml = classhtml.Replace("\r\n", "");
             classhtml = classhtml.Replace("<!--<2-->", "");

@@ -142,7 +142,7 @@ public class videos : System.Web.UI.Page
             Conn.Close();
             Conn = null;
             // 循环指定的行数之后,替换不需要阅读的块状内容
-            ProductList = ProductList.Replace("<!--<1-->", "");
+            ProductList = (ProductList ?? "").Replace("<!--<1-->", "");
             ProductList = ProductList.Replace("<!--1>-->", "");
             ProductList = ProductList.Replace("\r\n", "");
             string sHTML_读取的基础模版内容 = ap + ProductList + ae;
@@ -223,7 +223,7 @@ public class videos : System.Web.UI.Page
             Conn = null;
 
             // 循环指定的行数之后,替换不需要阅读的块状内容
-            ItemsHtml_2 = ItemsHtml_2.Replace("<!--<1-->", "");
+            ItemsHtml_2 = (ItemsHtml_2 ?? "").Replace("<!--<1-->", "");
             ItemsHtml_2 = ItemsHtml_2.Replace("<!--1>-->", "");
             ItemsHtml_2 = ItemsHtml_2.Replace("\r\n", "");
 

@@ -178,9 +178,8 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
             }
             Conn.Close();
             Conn = null;
-            // When the page has no rows Q_sql is still null, so this line throws and the method
-            // returns null instead of an empty template.
-            Q_sql = Q_sql.Replace("<!--<1-->", "");
+            // When the page has no rows Q_sql is still null, and the list is then empty.
+            Q_sql = (Q_sql ?? "").Replace("<!--<1-->", "");
             Q_sql = Q_sql.Replace("<!--1>-->", "");
             Q_sql = Q_sql.Replace("\r\n", "");
 
@@ -299,7 +298,7 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
             Catalog_SqlCommand.Dispose();
             Catalog_Conn.Close();
             Catalog_Conn = null;
-            part1 = part1.Replace("<!--<1-->", "");
+            part1 = (part1 ?? "").Replace("<!--<1-->", "");
             part1 = part1.Replace("<!--1>-->", "");
             part1 = part1.Replace("\r\n", "");
             part1 = part1.Replace("<!--<2-->", "");

@@ -163,7 +163,7 @@ public class publish_article : System.Web.UI.Page
             Rs.Dispose();
             Conn.Close();
             Conn = null;
-            f2 = f2.Replace("<!--<1-->", "");
+            f2 = (f2 ?? "").Replace("<!--<1-->", "");
             f2 = f2.Replace("<!--1>-->", "");
             f2 = f2.Replace("\r\n", "");
             return f0 + f2 + f1;

@@ -166,7 +166,7 @@ public class publish_articles : System.Web.UI.Page
             classConn.Close();
             classConn = null;
 
-            f2 = f2.Replace("<!--<1-->", "");
+            f2 = (f2 ?? "").Replace("<!--<1-->", "");
             f2 = f2.Replace("<!--1>-->", "");
             f2 = f2.Replace("\r\n", "");
             f2 = f2.Replace("<!--<2-->", "");

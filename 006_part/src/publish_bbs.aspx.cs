@@ -160,10 +160,9 @@ public partial class publish_bbs : System.Web.UI.Page
             Lt_SqlCommand.Dispose();
             Conn.Close();
             Conn = null;
-            Rtnstr = Rtnstr.Replace("<!--<1-->", "");
+            Rtnstr = (Rtnstr ?? "").Replace("<!--<1-->", "");
             Rtnstr = Rtnstr.Replace("<!--1>-->", "");
-            // With no top-level classes Rtnstr is still null here, so this call throws and the
-            // catch returns an empty string.
+            // With no top-level classes Rtnstr was still null above, and the list is then empty.
             Rtnstr = Rtnstr.Replace("\r\n", "");
             Rtnstr = Rtnstr.Replace("<!--<2-->", "");
             Rtnstr = Rtnstr.Replace("<!--2>-->", "");

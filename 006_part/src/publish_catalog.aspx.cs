@@ -236,11 +236,11 @@ public partial class publish_catalog : System.Web.UI.Page
             Conn = null;
 
             //过滤HTML标记
-            str0 = str0.Replace("<!--<1-->", "");
+            str0 = (str0 ?? "").Replace("<!--<1-->", "");
             str0 = str0.Replace("<!--1>-->", "");
             // Markers and CRLF are removed from the joined rows only. Header and footer keep
-            // theirs. When the page has no rows, str0 is still null here, so Replace throws and
-            // the catch returns null.
+            // theirs. When the page has no rows, str0 is still null here, and the list is then
+            // empty.
             str0 = str0.Replace("\r\n", "");
 
             strReturn = str1 + str0 + str2;
@@ -369,7 +369,7 @@ public partial class publish_catalog : System.Web.UI.Page
             //end
 
             /*过滤HTML标记*/
-            str0 = str0.Replace("<!--<1-->", "");
+            str0 = (str0 ?? "").Replace("<!--<1-->", "");
             str0 = str0.Replace("<!--1>-->", "");
             str0 = str0.Replace("\r\n", "");
             str0 = str0.Replace("<!--<2-->", "");

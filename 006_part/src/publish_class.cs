@@ -239,9 +239,8 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
             }
             SqlConn.Close();
             SqlConn = null;
-            // With no rows strHtmlBoby is still null, so this call throws and the catch makes the
-            // method return null.
-            strHtmlBoby = strHtmlBoby.Replace("<!--<1-->", "");
+            // With no rows strHtmlBoby is still null, and the list is then empty.
+            strHtmlBoby = (strHtmlBoby ?? "").Replace("<!--<1-->", "");
             strHtmlBoby = strHtmlBoby.Replace("<!--1>-->", "");
             strHtmlBoby = strHtmlBoby.Replace("\r\n", "");
             StrHtml = StrHtmlHead + strHtmlBoby + StrHtmlEnd;
@@ -352,7 +351,7 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
             SqlCmd.Dispose();
             SqlConn.Close();
             SqlConn = null;
-            strHtmlBoby = strHtmlBoby.Replace("<!--<1-->", "");
+            strHtmlBoby = (strHtmlBoby ?? "").Replace("<!--<1-->", "");
             strHtmlBoby = strHtmlBoby.Replace("<!--1>-->", "");
             strHtmlBoby = strHtmlBoby.Replace("\r\n", "");
 

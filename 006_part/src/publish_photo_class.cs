@@ -181,9 +181,8 @@ public partial class publish_photo_class : System.Web.UI.Page
             Conn.Close();
             Conn = null;
 
-            // With no rows Pic_content_ is still null, so this call throws and the catch returns
-            // null.
-            Pic_content_ = Pic_content_.Replace("<!--<1-->", "");
+            // With no rows Pic_content_ is still null, and the list is then empty.
+            Pic_content_ = (Pic_content_ ?? "").Replace("<!--<1-->", "");
             Pic_content_ = Pic_content_.Replace("<!--1>-->", "");
             Pic_content_ = Pic_content_.Replace("\r\n", "");
             retuStr = Read_more + Pic_content_ + Strline_last;

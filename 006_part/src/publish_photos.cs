@@ -150,8 +150,8 @@ public partial class publish_photos : System.Web.UI.Page
             Conn.Close();
             Conn = null;
 
-            // No rows leave Pic_content_ null, so this Replace throws and the catch returns null.
-            Pic_content_ = Pic_content_.Replace("<!--<1-->", "");
+            // No rows leave Pic_content_ null, and the list is then empty.
+            Pic_content_ = (Pic_content_ ?? "").Replace("<!--<1-->", "");
             Pic_content_ = Pic_content_.Replace("<!--1>-->", "");
             Pic_content_ = Pic_content_.Replace("\r\n", "");
             retuStr = Read_more + Pic_content_ + Strline_last;

@@ -236,9 +236,8 @@ public partial class publish_source : System.Web.UI.Page
                 mycommand.Dispose();
                 Conn.Close();
                 Conn = null;
-                // With no comments, html_str_middle is null and this call throws, so the method
-                // returns null.
-                html_str_middle =html_str_middle.Replace("<!--<1-->", "");
+                // With no comments, html_str_middle is null, and the list is then empty.
+                html_str_middle =(html_str_middle ?? "").Replace("<!--<1-->", "");
                 html_str_middle =html_str_middle.Replace("<!--1>-->", "");
                 html_str_middle =html_str_middle.Replace("\r\n", "");
 				

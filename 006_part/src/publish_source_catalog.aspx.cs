@@ -177,9 +177,8 @@ public class publish_source_catalog : System.Web.UI.Page
                 }
             }
             sqlConn.Close(); sqlConn = null;
-            // When the page has no rows, strHtml is still null here, so this call throws and the
-            // method returns null.
-            strHtml = strHtml.Replace("<!--<1-->", "");
+            // When the page has no rows, strHtml is still null here, and the list is then empty.
+            strHtml = (strHtml ?? "").Replace("<!--<1-->", "");
             strHtml = strHtml.Replace("<!--1>-->", "");
             // Line breaks are dropped so the rows render as one continuous run.
             strHtml = strHtml.Replace("\r\n", "");
@@ -251,9 +250,8 @@ public class publish_source_catalog : System.Web.UI.Page
             sql数据读取Reader.Close();
             Lt_SqlCommand.Dispose();
             Conn.Close(); Conn = null;
-            // With no top-level classes listHtml is null, this call throws, and the menu becomes
-            // empty.
-            listHtml = listHtml.Replace("<!--<1-->", "");
+            // With no top-level classes listHtml is null, and the list is then empty.
+            listHtml = (listHtml ?? "").Replace("<!--<1-->", "");
             listHtml = listHtml.Replace("<!--1>-->", "");
             listHtml = listHtml.Replace("\r\n", "");
             listHtml = listHtml.Replace("<!--<2-->", "");

@@ -193,11 +193,10 @@ public partial class publish_source_class : System.Web.UI.Page
             }
             conn.Close();
             conn = null;
-            Rtnstr = Rtnstr.Replace("<!--<1-->", "");
+            Rtnstr = (Rtnstr ?? "").Replace("<!--<1-->", "");
             Rtnstr = Rtnstr.Replace("<!--1>-->", "");
             Rtnstr = Rtnstr.Replace("\r\n", "");
-            // With no rows Rtnstr is null, the Replace calls above throw and the catch returns
-            // null.
+            // With no rows Rtnstr is null, and the list is then empty.
             return pre + Rtnstr + end;
         }
         catch
@@ -275,7 +274,7 @@ public partial class publish_source_class : System.Web.UI.Page
             Lt_SqlCommand.Dispose();
             Conn.Close();
             Conn = null;
-            Rtnstr = Rtnstr.Replace("<!--<1-->", "");
+            Rtnstr = (Rtnstr ?? "").Replace("<!--<1-->", "");
             Rtnstr = Rtnstr.Replace("<!--1>-->", "");
             Rtnstr = Rtnstr.Replace("\r\n", "");
             Rtnstr = Rtnstr.Replace("<!--<2-->", "");

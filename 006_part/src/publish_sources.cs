@@ -188,9 +188,8 @@ public partial class publish_sources : System.Web.UI.Page
              Conn.Close();
              Conn = null;
 
-             // When the page has no rows, Return_Str is still null and this call throws, so the
-             // method returns null through the catch.
-             Return_Str = Return_Str.Replace("<!--<1-->", "");
+             // When the page has no rows, Return_Str is still null, and the list is then empty.
+             Return_Str = (Return_Str ?? "").Replace("<!--<1-->", "");
              Return_Str = Return_Str.Replace("<!--1>-->", "");
              Return_Str = Return_Str.Replace("\r\n", "");
              result_Str = list_3 + Return_Str + list_4;
@@ -279,9 +278,8 @@ public partial class publish_sources : System.Web.UI.Page
 			Conn.Close();
 			Conn = null;
 
-            // With no top-level classes, class_Html is null, and an empty string is returned
-            // instead of the menu.
-            class_Html = class_Html.Replace("<!--<1-->", "");
+            // With no top-level classes, class_Html is null, and the list is then empty.
+            class_Html = (class_Html ?? "").Replace("<!--<1-->", "");
             class_Html = class_Html.Replace("<!--1>-->", "");
             class_Html = class_Html.Replace("\r\n", "");
             class_Html = class_Html.Replace("<!--<2-->", "");

@@ -160,7 +160,7 @@ public partial class publish_video : System.Web.UI.Page
 			Expand_Conn = null;
 
 
-			listTemp = listTemp.Replace("<!--<1-->", "");
+			listTemp = (listTemp ?? "").Replace("<!--<1-->", "");
 			listTemp = listTemp.Replace("<!--1>-->", "");
 			listTemp = listTemp.Replace("\r\n", "");
 			return newstemplate + listTemp + reValue;

@@ -209,7 +209,7 @@ public partial class publish_video_catalog : System.Web.UI.Page
             Sqx连接Coon.Close();
             Sqx连接Coon = null;
 						
-			TempStr = TempStr.Replace("<!--<1-->", "");
+			TempStr = (TempStr ?? "").Replace("<!--<1-->", "");
             TempStr = TempStr.Replace("<!--1>-->", "");
             TempStr = TempStr.Replace("\r\n", "");
 
@@ -297,7 +297,7 @@ public partial class publish_video_catalog : System.Web.UI.Page
 
             
 
-            strClassAll  = strClassAll.Replace("<!--<1-->", "");
+            strClassAll  = (strClassAll ?? "").Replace("<!--<1-->", "");
             strClassAll  = strClassAll.Replace("<!--1>-->", "");
             strClassAll  = strClassAll.Replace("\r\n", "");
 

@@ -188,7 +188,7 @@ public class publish_video_class : System.Web.UI.Page
             }
             conn.Close();
             conn = null;
-            f5 = f5.Replace("<!--<1-->", "");
+            f5 = (f5 ?? "").Replace("<!--<1-->", "");
             f5 = f5.Replace("<!--1>-->", "");
             f5 = f5.Replace("\r\n", "");
             return f + f5 + f2;
@@ -253,7 +253,7 @@ public class publish_video_class : System.Web.UI.Page
             Lt_SqlCommand.Dispose();
             Conn.Close();
             Conn = null;
-            f1 = f1.Replace("<!--<1-->", "");
+            f1 = (f1 ?? "").Replace("<!--<1-->", "");
             f1 = f1.Replace("<!--1>-->", "");
             f1 = f1.Replace("\r\n", "");
             f1 = f1.Replace("<!--<2-->", "");
