@@ -43,12 +43,12 @@ public partial class admin_user : System.Web.UI.Page
 			sql数据读取Reader_=Lt_SqlCommand_.ExecuteReader();
 			if(sql数据读取Reader_.Read())
 			{
-				user_name.Text=sql数据读取Reader_["user_name"].ToString().Trim();
-				user_telephone.Text=sql数据读取Reader_["user_telephone"].ToString().Trim();
-				user_email.Text=sql数据读取Reader_["user_email"].ToString().Trim();
-				user_qq.Text=sql数据读取Reader_["user_qq"].ToString().Trim();
-				user_http.Text=sql数据读取Reader_["user_http"].ToString().Trim();
-				user_remark.Text=sql数据读取Reader_["user_remark"].ToString().Trim();
+				user_name.Text=HttpUtility.HtmlEncode(sql数据读取Reader_["user_name"].ToString().Trim());
+				user_telephone.Text=HttpUtility.HtmlEncode(sql数据读取Reader_["user_telephone"].ToString().Trim());
+				user_email.Text=HttpUtility.HtmlEncode(sql数据读取Reader_["user_email"].ToString().Trim());
+				user_qq.Text=HttpUtility.HtmlEncode(sql数据读取Reader_["user_qq"].ToString().Trim());
+				user_http.Text=HttpUtility.HtmlEncode(sql数据读取Reader_["user_http"].ToString().Trim());
+				user_remark.Text=HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(sql数据读取Reader_["user_remark"].ToString().Trim()));
 				string user_photo_=sql数据读取Reader_["user_photo"].ToString().Trim();
 				if(user_photo_!="" && user_photo_!=null)
 				{

@@ -138,12 +138,12 @@ namespace ASP {
                     if (sql数据读取Reader_.Read()) {
                         sessionid.Text = sql数据读取Reader_["sessionid"].ToString().Trim();
                         total_price.Text = sql数据读取Reader_["total_price"].ToString().Trim();
-                        user_name.Text = sql数据读取Reader_["user_name"].ToString().Trim();
-                        user_telephone.Text = sql数据读取Reader_["user_telephone"].ToString().Trim();
-                        user_address.Text = sql数据读取Reader_["user_address"].ToString().Trim();
-                        user_zipcode.Text = sql数据读取Reader_["user_zipcode"].ToString().Trim();
-                        user_email.Text = sql数据读取Reader_["user_email"].ToString().Trim();
-                        user_remark.Text = sql数据读取Reader_["user_remark"].ToString().Trim();
+                        user_name.Text = System.Web.HttpUtility.HtmlEncode(sql数据读取Reader_["user_name"].ToString().Trim());
+                        user_telephone.Text = System.Web.HttpUtility.HtmlEncode(sql数据读取Reader_["user_telephone"].ToString().Trim());
+                        user_address.Text = System.Web.HttpUtility.HtmlEncode(sql数据读取Reader_["user_address"].ToString().Trim());
+                        user_zipcode.Text = System.Web.HttpUtility.HtmlEncode(sql数据读取Reader_["user_zipcode"].ToString().Trim());
+                        user_email.Text = System.Web.HttpUtility.HtmlEncode(sql数据读取Reader_["user_email"].ToString().Trim());
+                        user_remark.Text = System.Web.HttpUtility.HtmlEncode(sql数据读取Reader_["user_remark"].ToString().Trim());
                         order_time.Text = sql数据读取Reader_["order_time"].ToString().Trim();
                     }
                     sql数据读取Reader_.Close();
