@@ -148,12 +148,12 @@ public partial class feedback : System.Web.UI.Page
                                 || fileExtension.ToLower() == ".xls" || fileExtension.ToLower() == ".gif" || fileExtension.ToLower() == ".jpg")
                                 {
                                     fileName = s_text + fileExtension;
+                                    postedFile.SaveAs(HttpContext.Current.Request.MapPath(rootDir) + fileName);
                                     if (fileName.Trim().IndexOf(".") != -1)
                                     {
                                         s_path = fileName;
                                     }
 
-                                    postedFile.SaveAs(HttpContext.Current.Request.MapPath(rootDir) + fileName);
                                 }
 
                          

@@ -231,9 +231,9 @@ public string sourceid;
                         if (fileExtension.ToLower() == ".gif" || fileExtension.ToLower() == ".jpg")
                         {
                             fileName = newFileName + "0" + fileExtension; //形成新的文件名 
+                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(folderroot) + fileName);//文件另存为         
                             if (fileName.Trim().IndexOf(".") != -1)
                             { img_name = fileName; }
-                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(folderroot) + fileName);//文件另存为         
                           }
                         }
                     if (i == 1 && fileSize < MaxSize)//这里是判断第二个文件,要以rar、doc、xls或swf结尾的
@@ -241,9 +241,9 @@ public string sourceid;
                         if (fileExtension.ToLower() == ".rar" || fileExtension.ToLower() == ".doc" || fileExtension.ToLower() == ".xls" || fileExtension.ToLower() == ".swf")
                         {
                             fileName = newFileName + "1" + fileExtension; //形成新的文件名
+                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(folderroot) + fileName);//文件另存为         
                             if (fileName.Trim().IndexOf(".") != -1)
                             { rarFile_name = fileName; }
-                            postedFile.SaveAs(HttpContext.Current.Request.MapPath(folderroot) + fileName);//文件另存为         
                           }                       
                     }
                 }

@@ -117,13 +117,13 @@ public partial class admin_photo_upload : System.Web.UI.Page
 					if(myfiletype.ToLower()==".gif" || myfiletype.ToLower()==".jpg")
 					{								
 						myfilename=mydatetime+"0"+myfiletype;
+						//执行保存文件
+						hpf.SaveAs(HttpContext.Current.Request.MapPath(RealVirtualFilePath) + myfilename);
 						//取得上传文件的图片名称
 						if(myfilename.Trim().IndexOf(".")!=-1)
 						{
 							m_pic=myfilename; //供其调用
 						}						
-						//执行保存文件
-						hpf.SaveAs(HttpContext.Current.Request.MapPath(RealVirtualFilePath) + myfilename);
 					}
 				}
 				if(i==1 && myfilelength<myimg)
@@ -131,13 +131,13 @@ public partial class admin_photo_upload : System.Web.UI.Page
 					if(myfiletype.ToLower()==".gif" || myfiletype.ToLower()==".jpg")
 					{								
 						myfilename=mydatetime+"1"+myfiletype;
+						//执行保存文件
+						hpf.SaveAs(HttpContext.Current.Request.MapPath(RealVirtualFilePath) + myfilename);
 						//取得上传文件的图片名称
 						if(myfilename.Trim().IndexOf(".")!=-1)
 						{
 							un_pic=myfilename; //供其调用
 						}						
-						//执行保存文件
-						hpf.SaveAs(HttpContext.Current.Request.MapPath(RealVirtualFilePath) + myfilename);
 					}
 				}
 			}

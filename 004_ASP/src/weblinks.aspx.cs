@@ -174,13 +174,13 @@ public partial class admin_weblinks : System.Web.UI.Page
                     {
                         filename = date_str + extension;
 
+                        //保存文件
+                        posted_file.SaveAs(System.Web.HttpContext.Current.Request.MapPath(path) + filename);
                         if (filename.Trim().IndexOf(".") != -1)
                         {
                             new_filename = filename; //返回文件名
                         }
 
-                        //保存文件
-                        posted_file.SaveAs(System.Web.HttpContext.Current.Request.MapPath(path) + filename);
                     }
                 }
             }

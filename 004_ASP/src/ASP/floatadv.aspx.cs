@@ -152,8 +152,8 @@ namespace ASP {
                                     && (fileSize < Img_Maxsize)) 
                                     && (fileExtension.ToLower() == ".jpg"))) {
                             fileName = (fname + fileExtension);
-                            if ((fileName.Trim().IndexOf(".") != -1)) {upload_file1 = fileName;}
                             postedFile.SaveAs((System.Web.HttpContext.Current.Request.MapPath(upload_dir) + fileName));
+                            if ((fileName.Trim().IndexOf(".") != -1)) {upload_file1 = fileName;}
                         }
                     }
                 } catch (System.Exception err) {

@@ -146,8 +146,8 @@ namespace ASP {
                             if (((fileExtension.ToLower() == ".gif") 
                                         || (fileExtension.ToLower() == ".jpg"))) {
                                 fileName = (fname + ("0" + fileExtension));
-                                if ((fileName.Trim().IndexOf(".") != -1)) {isource_image1 = fileName;}
                                 postedFile.SaveAs((System.Web.HttpContext.Current.Request.MapPath(upload_dir) + fileName));
+                                if ((fileName.Trim().IndexOf(".") != -1)) {isource_image1 = fileName;}
                             }
                         }
                         if (((i == 1) 
@@ -161,8 +161,8 @@ namespace ASP {
                                             || (fileExtension.ToLower() == ".xls")) 
                                             || (fileExtension.ToLower() == ".swf"))) {
                                 fileName = (fname + ("1" + fileExtension));
-                                if ((fileName.Trim().IndexOf(".") != -1)) {isource_image2 = fileName;}
                                 postedFile.SaveAs((System.Web.HttpContext.Current.Request.MapPath(upload_dir) + fileName));
+                                if ((fileName.Trim().IndexOf(".") != -1)) {isource_image2 = fileName;}
                             }
                         }
                     }
