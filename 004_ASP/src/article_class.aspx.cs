@@ -50,7 +50,7 @@ public partial class admin_article_class : System.Web.UI.Page
 
                 if (Request.QueryString["action"] != null && Request.QueryString["action"] != "")
                 {
-                    if (Request.QueryString["token"] == GetDelToken())
+                    if (Request.QueryString["token"] == System_object.DeleteToken("article_class_deltoken"))
                     {
                         delArticleClass(classid);
                     }
@@ -262,7 +262,7 @@ public partial class admin_article_class : System.Web.UI.Page
             allClass += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader["class_ico"].ToString().Trim() + "\" /></td>";
 
             allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id="+sql数据读取Reader["classid"].ToString().Trim()+"\">"+pageWords[18]+"</a></td>";
-            allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + GetDelToken() + "\">" + pageWords[19] + "</a></td>";
+            allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("article_class_deltoken") + "\">" + pageWords[19] + "</a></td>";
 
             allClass += "</tr>";
 
@@ -281,7 +281,7 @@ public partial class admin_article_class : System.Web.UI.Page
                 allClass += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader_["class_ico"].ToString().Trim() + "\" /></td>";
 
                 allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-                allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + GetDelToken() + "\">" + pageWords[19] + "</a></td>";
+                allClass += "<td align=\"center\">&nbsp;<a href=\"article_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("article_class_deltoken") + "\">" + pageWords[19] + "</a></td>";
 
                 allClass += "</tr>";
            }
@@ -402,14 +402,6 @@ public partial class admin_article_class : System.Web.UI.Page
         }
         catch (Exception)
         { }
-    }
-    private string GetDelToken()
-    {
-        if (Session["article_class_deltoken"] == null)
-        {
-            Session["article_class_deltoken"] = Guid.NewGuid().ToString("N");
-        }
-        return Session["article_class_deltoken"].ToString();
     }
 
     protected bool checkedUlogin()

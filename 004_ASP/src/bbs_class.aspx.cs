@@ -47,7 +47,7 @@ public partial class admin_bbs_class : System.Web.UI.Page
 
                 if (Request.QueryString["action"] != null && Request.QueryString["action"] != "")
                 {
-                    if (Request.QueryString["token"] == getDelToken())
+                    if (Request.QueryString["token"] == System_object.DeleteToken("bbs_class_deltoken"))
                     {
                         delArticleClass(classid);
                         System.Threading.Thread.Sleep(500);
@@ -190,7 +190,7 @@ public partial class admin_bbs_class : System.Web.UI.Page
             str += "<td align=\"center\">&nbsp;" + sql数据读取Reader["class_order"].ToString().Trim() + "</td>";
             str += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader["class_ico"].ToString().Trim() + "\" /></td>";
             str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-            str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + getDelToken() + "\" onclick=\"return confirm('" + pageWords[19] + "?');\">" + pageWords[19] + "</a></td>";
+            str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("bbs_class_deltoken") + "\" onclick=\"return confirm('" + pageWords[19] + "?');\">" + pageWords[19] + "</a></td>";
             str += "</tr>";
 
             Conn_ = new SqlConnection(Conn_class.Return_Conn());		//创建连接
@@ -205,7 +205,7 @@ public partial class admin_bbs_class : System.Web.UI.Page
                 str += "<td align=\"center\">&nbsp;" + sql数据读取Reader_["class_order"].ToString().Trim() + "</td>";
                 str += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader_["class_ico"].ToString().Trim() + "\" /></td>";
                 str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-                str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + getDelToken() + "\" onclick=\"return confirm('" + pageWords[19] + "?');\">" + pageWords[19] + "</a></td>";
+                str += "<td align=\"center\">&nbsp;<a href=\"bbs_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("bbs_class_deltoken") + "\" onclick=\"return confirm('" + pageWords[19] + "?');\">" + pageWords[19] + "</a></td>";
                 str += "</tr>";
             }
             sql数据读取Reader_.Close();
@@ -280,17 +280,6 @@ public partial class admin_bbs_class : System.Web.UI.Page
         Conn_ = null;
 
         Conn_class.执行sql语句("delete from Lt_bbs_data where classid in(" + classid_joined + ")");
-    }
-    //删除链接令牌
-    private string getDelToken()
-    {
-        string token = System.Convert.ToString(Session["bbs_class_deltoken"]);
-        if (token == null || token == "")
-        {
-            token = Guid.NewGuid().ToString("N");
-            Session["bbs_class_deltoken"] = token;
-        }
-        return token;
     }
     protected bool checkedUlogin()
     {

@@ -83,7 +83,7 @@ public class admin_operation_system : System.Web.UI.Page
                     //清空内存
                     Conn = null;
                 }
-                if ((Request.QueryString["action"] != "") && (Request.QueryString["action"] != null) && (Request.QueryString["action"] == "del") && (Request.QueryString["tk"] == GetDeleteToken()))
+                if ((Request.QueryString["action"] != "") && (Request.QueryString["action"] != null) && (Request.QueryString["action"] == "del") && (Request.QueryString["tk"] == System_object.DeleteToken("Adm_DelToken")))
                 {
                     int DeleteID;
                     if (int.TryParse(Request.QueryString["cd"].ToString().Trim(), out DeleteID) && System_object.执行sql语句("delete from Lt_operation_class where systemid=" + DeleteID + "") == true)
@@ -197,7 +197,7 @@ public class admin_operation_system : System.Web.UI.Page
             ColumData += "<td height=\"30\" align=\"center\">&nbsp;" + sql数据读取Reader["system_type"].ToString().Trim() + "</td>";
             ColumData += "<td align=\"center\">&nbsp;" + sql数据读取Reader["system_typeorder"].ToString().Trim() + "</td>";
             ColumData += "<td align=\"center\">&nbsp;<a href=\"operation_system.aspx?cd=" + sql数据读取Reader["systemid"].ToString().Trim() + "&action=mdy\">"+ pageWords[5] +"</a></td>";
-            ColumData += "<td align=\"center\">&nbsp;<a href=\"operation_system.aspx?cd=" + sql数据读取Reader["systemid"].ToString().Trim() + "&action=del&tk=" + GetDeleteToken() + "\">" + pageWords[6] + "</a></td>";
+            ColumData += "<td align=\"center\">&nbsp;<a href=\"operation_system.aspx?cd=" + sql数据读取Reader["systemid"].ToString().Trim() + "&action=del&tk=" + System_object.DeleteToken("Adm_DelToken") + "\">" + pageWords[6] + "</a></td>";
             ColumData += "</tr>";
         }
         //关闭读取
@@ -211,15 +211,6 @@ public class admin_operation_system : System.Web.UI.Page
         Conn = null;
 
         ShowColumData.Text = ColumData;
-    }
-
-    private string GetDeleteToken()
-    {
-        if (Session["Adm_DelToken"] == null)
-        {
-            Session["Adm_DelToken"] = Guid.NewGuid().ToString("N");
-        }
-        return Session["Adm_DelToken"].ToString();
     }
 
     protected bool checkedUlogin()

@@ -698,6 +698,17 @@ public class SysClass
         }
         return flg;
     }
+    //删除链接令牌: one per session and key, made the first time it is asked for
+    public string DeleteToken(string sessionKey)
+    {
+        string token = Convert.ToString(HttpContext.Current.Session[sessionKey]);
+        if (token == "")
+        {
+            token = Guid.NewGuid().ToString("N");
+            HttpContext.Current.Session[sessionKey] = token;
+        }
+        return token;
+    }
     //===============删除文件=======================
     public bool DeleteFile(string FileMapPath)
     {
