@@ -106,14 +106,30 @@ public partial class admin_pageadv : System.Web.UI.Page
             if (fileURL != null)
             {
                 adv_files = fileURL[0];
-                System_object.DeleteFile(Server.MapPath("~/") + HiddenField2.Value);
+                System_object.DeleteFileUnder(Server.MapPath("~/source/upload/"), Server.MapPath("~/") + HiddenField2.Value);
             }
             else
             {
                 adv_files = HiddenField2.Value;
             }
-            sql1 = "update Lt_page_advs set adv_page='" + adv_pages + "',adv_words='" + adv_wordss + "',adv_link='" + adv_links + "',adv_file='" + adv_files + "',adv_code='" + adv_codes + "' where advid=" + System_object.Check_Integer(advid) + "";
-            if (Conn_class.执行sql语句(sql1))
+            sql1 = "update Lt_page_advs set adv_page='" + adv_pages + "',adv_words='" + adv_wordss + "',adv_link='" + adv_links + "',adv_file=@adv_file,adv_code='" + adv_codes + "' where advid=" + System_object.Check_Integer(advid) + "";
+            bool updated;
+            using (SqlConnection updateConn = new SqlConnection(Conn_class.Return_Conn()))
+            using (SqlCommand updateCmd = new SqlCommand(sql1, updateConn))
+            {
+                updateCmd.Parameters.AddWithValue("@adv_file", adv_files ?? "");
+                try
+                {
+                    updateConn.Open();
+                    updateCmd.ExecuteNonQuery();
+                    updated = true;
+                }
+                catch (SqlException)
+                {
+                    updated = false;
+                }
+            }
+            if (updated)
             {
                 Literal1.Text = "<font color=\"#0000ff\">" + pageWords[8] + "</font>";
             }

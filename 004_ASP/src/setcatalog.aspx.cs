@@ -213,7 +213,7 @@ public partial class admin_setcatalog :System.Web.UI.Page
                 {
                     if (images.IndexOf(lastpic_array[k]) == -1)
                     {
-                        System_object.DeleteFile(Server.MapPath("~/") + lastpic_array[k]);
+                        DeleteUnder(Server.MapPath("~/"), lastpic_array[k]);
                     }
                 }
 
@@ -226,7 +226,7 @@ public partial class admin_setcatalog :System.Web.UI.Page
                 string[] lastpic_array = product_last_large.Split(',');
                 for (int l = 0; l < lastpic_array.Length; l++)
                 {
-                    System_object.DeleteFile(Server.MapPath("~/") + lastpic_array[l]);
+                    DeleteUnder(Server.MapPath("~/"), lastpic_array[l]);
                 }
             }
         }

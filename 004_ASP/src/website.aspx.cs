@@ -262,7 +262,7 @@ public partial class admin_website : System.Web.UI.Page
 
             if (newFileName.Trim().IndexOf(".") != -1)
             {
-                System_object.DeleteFile(Server.MapPath("~/public/upload/") + class_image1_1);
+                System_object.DeleteFileUnder(Server.MapPath("~/public/upload/"), Server.MapPath("~/public/upload/") + class_image1_1);
             }
             else
             {

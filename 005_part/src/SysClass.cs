@@ -727,6 +727,22 @@ public class SysClass
         }
         return flg;
     }
+    //===============删除目录内的文件=======================
+    public bool DeleteFileUnder(string FolderMapPath, string FileMapPath)
+    {
+        try
+        {
+            if (!System.IO.Path.GetFullPath(FileMapPath).StartsWith(System.IO.Path.GetFullPath(FolderMapPath + System.IO.Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+        return DeleteFile(FileMapPath);
+    }
     //文件上传
     public  string[] FilesUpload(string filesavePath,string Web_sitePath,string Accept_fileExtension)
     {

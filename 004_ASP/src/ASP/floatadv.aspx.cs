@@ -185,7 +185,7 @@ namespace ASP {
                     return;
                 }
                 if ((ilinks_files.Trim() != "")) {
-                    System_object.DeleteFile((Server.MapPath("~/") + ilinks_file));
+                    System_object.DeleteFileUnder(Server.MapPath("~/public/upload/"), (Server.MapPath("~/") + ilinks_file));
                     strg = ilinks_files;
                 }
                 else {strg = ilinks_file;}
