@@ -65,7 +65,8 @@ public class AdminCommunityTests
         string name = "Forum" + Unique();
         Db.Exec("insert into Lt_bbs_class(class_name) values(@p0)", name);
         int cls = int.Parse(Db.Scalar("select classid from Lt_bbs_class where class_name=@p0", name));
-        Db.Exec("insert into Lt_bbs_data(classid,bbs_title,user_name,bbs_file) values(@p0,@p1,'ann',''),(@p0,@p2,'bob','')", cls, "First" + name, "Second" + name);
+        Db.Exec("insert into Lt_bbs_data(classid,bbs_title,user_name,bbs_file) values(@p0,@p1,'ann',@p3),(@p0,@p2,'bob','')", cls, "First" + name, "Second" + name, "/temp/files/" + name + ".zip");
+        File.WriteAllText(SiteFile("temp/files/" + name + ".zip"), "zip");   // the file the topic was posted with
         int t1 = int.Parse(Db.Scalar("select bbsid from Lt_bbs_data where bbs_title=@p0", "First" + name));
         Db.Exec("insert into Lt_bbs_comments(bbsid,user_name,comments) values(@p0,'cy',@p1),(@p0,'di',@p2)", t1, "R1" + name, "R2" + name);
 
@@ -84,6 +85,7 @@ public class AdminCommunityTests
         Assert.EndsWith("bbs_list.aspx?classid=" + cls, web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_bbs_comments where bbsid=@p0", t1));
         Assert.Equal("Second" + name, Db.Scalar("select bbs_title from Lt_bbs_data where classid=@p0", cls));
+        Assert.False(File.Exists(SiteFile("temp/files/" + name + ".zip")));
     }
 
     [Fact]

@@ -42,7 +42,7 @@ public class AdminVideoSourceTests
         page = web.Get("admin/video_list.aspx?classid=" + subId + "&page=2");
         Assert.Contains(sub + "-v1<", page);
 
-        web.Get("admin/video_class.aspx?id=" + topId + "&action=del");
+        web.Get(Href(web.Get("admin/video_class.aspx"), "video_class.aspx?id=" + topId + "&action=del"));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_video_class where classid in (@p0,@p1)", topId, subId));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_video_data where classid=@p0", subId));
     }
@@ -169,7 +169,7 @@ public class AdminVideoSourceTests
         Db.Exec("insert into Lt_upload_image(imageid,image_path,confirmid) values(@p0,@p1,1)", imageId, groupImage);
         Db.Exec("update Lt_source_data set imageid=@p0 where source_title=@p1", imageId, sub + "-d1");
 
-        web.Get("admin/source_class.aspx?id=" + topId + "&action=del");
+        web.Get(Href(web.Get("admin/source_class.aspx"), "source_class.aspx?id=" + topId + "&action=del"));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_class where classid in (@p0,@p1)", topId, subId));
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_source_data where classid=@p0", subId));
         Assert.False(File.Exists(SiteFile(groupImage)));

@@ -33,7 +33,7 @@ public partial class admin_bbs_list : System.Web.UI.Page
             str += "<td>" + HttpUtility.HtmlEncode(sql数据读取Reader["user_name"].ToString().Trim()) + "</td>";
             str += "<td>" + sql数据读取Reader["bbs_time"].ToString() + "</td>";
             str += "<td><a href=\"bbs_replys.aspx?id=" + bbsid + "\">" + pageWords[4] + "</a></td>";
-            str += "<td><a href=\"doinfo.aspx?id=" + bbsid + "&classid=" + classid + "&fp=" + HttpUtility.UrlEncode(sql数据读取Reader["bbs_file"].ToString().Trim()) + "&action=delbbstitle\">" + pageWords[5] + "</a></td></tr>";
+            str += "<td><a href=\"doinfo.aspx?id=" + bbsid + "&classid=" + classid + "&fp=" + HttpUtility.UrlEncode(sql数据读取Reader["bbs_file"].ToString().Trim()) + "&action=delbbstitle&token=" + System_object.DeleteToken("doinfo_token") + "\">" + pageWords[5] + "</a></td></tr>";
         }
         sql数据读取Reader.Close();
         Conn.Close();

@@ -31,7 +31,7 @@ public partial class admin_bbs_replys : System.Web.UI.Page
             str += "<tr><td>" + HttpUtility.HtmlEncode(sql数据读取Reader["user_name"].ToString().Trim()) + "</td>";
             str += "<td>" + HttpUtility.HtmlEncode(sql数据读取Reader["comments"].ToString().Trim()) + "</td>";
             str += "<td>" + sql数据读取Reader["comments_time"].ToString() + "</td>";
-            str += "<td><a href=\"doinfo.aspx?id=" + sql数据读取Reader["id"].ToString() + "&bbsid=" + bbsid + "&action=delbbsrply\">" + pageWords[4] + "</a></td></tr>";
+            str += "<td><a href=\"doinfo.aspx?id=" + sql数据读取Reader["id"].ToString() + "&bbsid=" + bbsid + "&action=delbbsrply&token=" + System_object.DeleteToken("doinfo_token") + "\">" + pageWords[4] + "</a></td></tr>";
         }
         sql数据读取Reader.Close();
         Conn.Close();

@@ -39,7 +39,7 @@ public partial class admin_doinfo : System.Web.UI.Page
 
         if (this.Page.IsPostBack == false)
         {
-            if (Request.QueryString["action"] != "" && Request.QueryString["action"] != null)
+            if (Request.QueryString["action"] != "" && Request.QueryString["action"] != null && Request.QueryString["token"] == System_object.DeleteToken("doinfo_token"))
             {
                 action = Request.QueryString["action"].ToString();
                 switch (action)
@@ -64,14 +64,14 @@ public partial class admin_doinfo : System.Web.UI.Page
                     case "delobcode"://删除应用项目
                         queryid = System_object.Check_Integer(Request.QueryString["id"].Trim());
                         querydata = System_object.我要替换字符串内容(Request.QueryString["fp"].Trim());
-                        System_object.DeleteFile(Server.MapPath("~/") + querydata);
+                        System_object.DeleteFileUnder(Server.MapPath("~/public/"), Server.MapPath("~/") + querydata);
                         Conn_class.执行sql语句("delete from Lt_object_code where codeid=" + queryid + "");
                         Response.Redirect("projects.aspx");
                         break;
                     case "delfcode":
                         queryid = System_object.Check_Integer(Request.QueryString["id"].Trim());
                         querydata = System_object.我要替换字符串内容(Request.QueryString["fp"].Trim());
-                        System_object.DeleteFile(Server.MapPath("~/") + querydata);
+                        System_object.DeleteFileUnder(Server.MapPath("~/public/"), Server.MapPath("~/") + querydata);
                         Conn_class.执行sql语句("delete from Lt_free_code where codeid=" + queryid + "");
                         Response.Redirect("getcodes.aspx");
                         break;
@@ -79,7 +79,7 @@ public partial class admin_doinfo : System.Web.UI.Page
                         queryid = System_object.Check_Integer(Request.QueryString["id"].Trim());
                         classid = System_object.Check_Integer(Request.QueryString["classid"].Trim());
                         querydata = System_object.我要替换字符串内容(Request.QueryString["fp"].Trim());
-                        System_object.DeleteFile(Server.MapPath("~/") + querydata);
+                        System_object.DeleteFileUnder(Server.MapPath("~/temp/files/"), Server.MapPath("~/") + querydata);
                         Conn_class.执行sql语句("delete from Lt_bbs_comments where bbsid="+ queryid +"");
                         Conn_class.执行sql语句("delete from Lt_bbs_data where bbsid=" + queryid + "");
                         Response.Redirect("bbs_list.aspx?classid=" + classid + "");

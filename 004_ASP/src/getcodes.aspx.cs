@@ -113,13 +113,13 @@ public partial class admin_getcodes : System.Web.UI.Page
                 str_back += "<td width=\"15%\"><div align=\"center\">" + dr1["code_now"].ToString().Trim() + "</div></td>\r";
                 if (dr1["code_confirm"].ToString().Trim() == "0")
                 {
-                    str_back += "<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&cfg=1&action=cfgfcode\"><font color=\"#ff0000\">未处理</font></a></div></td>\r";
+                    str_back += "<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&cfg=1&action=cfgfcode&token=" + System_object.DeleteToken("doinfo_token") + "\"><font color=\"#ff0000\">未处理</font></a></div></td>\r";
                 }
                 else
                 {
-                    str_back += "<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&cfg=0&action=cfgfcode\"><font color=\"#0000cc\">已处理</font></a></div></td>\r";
+                    str_back += "<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&cfg=0&action=cfgfcode&token=" + System_object.DeleteToken("doinfo_token") + "\"><font color=\"#0000cc\">已处理</font></a></div></td>\r";
                 }
-                str_back += "<td width=\"10%\"><div align=\"center\"><a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&action=delfcode&fp=" + Server.UrlEncode(dr1["code_file"].ToString().Trim()) + "\">" + pageWords[6] + "</a></div></td>\r";
+                str_back += "<td width=\"10%\"><div align=\"center\"><a href=\"doinfo.aspx?id=" + dr1["codeid"].ToString().Trim() + "&action=delfcode&token=" + System_object.DeleteToken("doinfo_token") + "&fp=" + Server.UrlEncode(dr1["code_file"].ToString().Trim()) + "\">" + pageWords[6] + "</a></div></td>\r";
                 str_back += "</tr>\r";
 
             }

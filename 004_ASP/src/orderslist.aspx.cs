@@ -111,7 +111,7 @@ public partial class admin_orderslist : System.Web.UI.Page
                     show_str = show_str + "<td width=\"16%\"><div align=\"center\"><a href=\"user.aspx?id=" + HttpUtility.HtmlAttributeEncode(myrow["userid"].ToString().Trim()) + "\">" + HttpUtility.HtmlEncode(myrow["user_name"].ToString().Trim()) + "</a></div></td>\r";
                     show_str = show_str + "<td width=\"16%\"><div align=\"center\">" + HttpUtility.HtmlEncode(myrow["user_telephone"].ToString().Trim()) + "</div></td>\r";
                     show_str = show_str + "<td width=\"16%\"><div align=\"center\">" + HttpUtility.HtmlEncode(myrow["order_time"].ToString().Trim()) + "</div></td>\r";
-                    show_str = show_str + "<td width=\"17%\"><div align=\"center\"><a href=\"doinfo.aspx?id=" + myrow["orderid"].ToString().Trim() + "&action=delorder\">" + pageWords[6] + "</a></div></td>\r";
+                    show_str = show_str + "<td width=\"17%\"><div align=\"center\"><a href=\"doinfo.aspx?id=" + myrow["orderid"].ToString().Trim() + "&action=delorder&token=" + System_object.DeleteToken("doinfo_token") + "\">" + pageWords[6] + "</a></div></td>\r";
                     show_str += "</tr>\r";
 
                 }

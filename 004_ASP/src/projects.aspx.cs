@@ -115,13 +115,13 @@ public partial class admin_projects : System.Web.UI.Page
 				strRecords +="<td width=\"15%\"><div align=\"center\">"+dr["code_now"].ToString().Trim()+"</div></td>\r";
 				if(dr["code_confirm"].ToString().Trim()=="0")
 				{
-					strRecords +="<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id="+dr["codeid"].ToString().Trim()+"&cfg=1&action=cfgcode\"><font color=\"#ff0000\">未处理</font></a></div></td>\r";
+					strRecords +="<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id="+dr["codeid"].ToString().Trim()+"&cfg=1&action=cfgcode&token="+System_object.DeleteToken("doinfo_token")+"\"><font color=\"#ff0000\">未处理</font></a></div></td>\r";
 				}
 				else
 				{
-					strRecords +="<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id="+dr["codeid"].ToString().Trim()+"&cfg=0&action=cfgcode\"><font color=\"#0000cc\">已处理</font></a></div></td>\r";
+					strRecords +="<td width=\"10%\"><div align=\"center\">&nbsp;<a href=\"doinfo.aspx?id="+dr["codeid"].ToString().Trim()+"&cfg=0&action=cfgcode&token="+System_object.DeleteToken("doinfo_token")+"\"><font color=\"#0000cc\">已处理</font></a></div></td>\r";
 				}
-				strRecords +="<td width=\"10%\"><div align=\"center\"><a href=\"doinfo.aspx?id="+dr["codeid"].ToString().Trim()+"&action=delobcode&fp="+dr["code_file"].ToString().Trim()+"\">"+pageWords[6]+"</a></div></td>\r";
+				strRecords +="<td width=\"10%\"><div align=\"center\"><a href=\"doinfo.aspx?id="+dr["codeid"].ToString().Trim()+"&action=delobcode&token="+System_object.DeleteToken("doinfo_token")+"&fp="+dr["code_file"].ToString().Trim()+"\">"+pageWords[6]+"</a></div></td>\r";
 				strRecords += "</tr>\r";
         } 
         strRecords += "</table>\r";

@@ -37,7 +37,7 @@ public partial class admin_source_class : System.Web.UI.Page
                 classid = System_object.Check_Integer(Request.QueryString["id"].ToString());
                 HiddenField1.Value = classid;
 
-                if (Request.QueryString["action"] != null && Request.QueryString["action"] != "")
+                if (Request.QueryString["action"] != null && Request.QueryString["action"] != "" && Request.QueryString["token"] == System_object.DeleteToken("source_class_deltoken"))
                 {
                     delSourceClass(classid);
                     System.Threading.Thread.Sleep(500);
@@ -226,7 +226,7 @@ public partial class admin_source_class : System.Web.UI.Page
             ArticleClass += "<td align=\"center\">&nbsp;" + sql数据读取Reader["class_order"].ToString().Trim() + "</td>";
             ArticleClass += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader["class_ico"].ToString().Trim() + "\" /></td>";
             ArticleClass += "<td align=\"center\">&nbsp;<a href=\"source_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "\">"+pageWords[18]+"</a></td>";
-            ArticleClass += "<td align=\"center\">&nbsp;<a href=\"source_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+            ArticleClass += "<td align=\"center\">&nbsp;<a href=\"source_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("source_class_deltoken") + "\">" + pageWords[19] + "</a></td>";
             ArticleClass += "</tr>";
 
 
@@ -243,7 +243,7 @@ public partial class admin_source_class : System.Web.UI.Page
                 ArticleClass += "<td align=\"center\">&nbsp;" + sql数据读取Reader_["class_order"].ToString().Trim() + "</td>";
                 ArticleClass += "<td align=\"center\">&nbsp;<img src=\"" + sql数据读取Reader_["class_ico"].ToString().Trim() + "\" /></td>";
                 ArticleClass += "<td align=\"center\">&nbsp;<a href=\"source_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-                ArticleClass += "<td align=\"center\">&nbsp;<a href=\"source_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+                ArticleClass += "<td align=\"center\">&nbsp;<a href=\"source_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("source_class_deltoken") + "\">" + pageWords[19] + "</a></td>";
                 ArticleClass += "</tr>";
             }
             sql数据读取Reader_.Close();

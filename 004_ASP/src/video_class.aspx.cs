@@ -37,7 +37,7 @@ public partial class admin_video_class : System.Web.UI.Page
             {
                 classid = System_object.Check_Integer(Request.QueryString["id"].ToString());
                 HiddenField1.Value = classid;
-                if (Request.QueryString["action"] != null && Request.QueryString["action"] != "")
+                if (Request.QueryString["action"] != null && Request.QueryString["action"] != "" && Request.QueryString["token"] == System_object.DeleteToken("video_class_deltoken"))
                 {
                     delSourceClass(classid);
                     System.Threading.Thread.Sleep(500);
@@ -139,7 +139,7 @@ public partial class admin_video_class : System.Web.UI.Page
             {
                 class_ico = class_ico_temp[0];
                 old_ico = HiddenField2.Value;
-                System_object.DeleteFile(Server.MapPath("~/") + old_ico);
+                System_object.DeleteFileUnder(Server.MapPath("~/source/ico/"), Server.MapPath("~/") + old_ico);
                 new_image = ",class_ico=@class_ico ";
             }
             Insert_or_update_sql = "update Lt_video_class set parentid=@parentid,class_name=@class_name,class_order=@class_order," + "" +
@@ -209,7 +209,7 @@ public partial class admin_video_class : System.Web.UI.Page
             MyString = MyString + "<td align=\"center\">&nbsp;" + HttpUtility.HtmlEncode(sql数据读取Reader["class_order"].ToString().Trim()) + "</td>";
             MyString = MyString + "<td align=\"center\">&nbsp;<img src=\"" + HttpUtility.HtmlAttributeEncode(sql数据读取Reader["class_ico"].ToString().Trim()) + "\" /></td>";
             MyString = MyString + "<td align=\"center\">&nbsp;<a href=\"video_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-            MyString = MyString + "<td align=\"center\">&nbsp;<a href=\"video_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+            MyString = MyString + "<td align=\"center\">&nbsp;<a href=\"video_class.aspx?id=" + sql数据读取Reader["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("video_class_deltoken") + "\">" + pageWords[19] + "</a></td>";
             MyString = MyString + "</tr>";
             Conn_ = new SqlConnection(Conn_class.Return_Conn());
             Conn_.Open();
@@ -223,7 +223,7 @@ public partial class admin_video_class : System.Web.UI.Page
                 MyString = MyString + "<td align=\"center\">&nbsp;" + HttpUtility.HtmlEncode(sql数据读取Reader_["class_order"].ToString().Trim()) + "</td>";
                 MyString = MyString + "<td align=\"center\">&nbsp;<img src=\"" + HttpUtility.HtmlAttributeEncode(sql数据读取Reader_["class_ico"].ToString().Trim()) + "\" /></td>";
                 MyString = MyString + "<td align=\"center\">&nbsp;<a href=\"video_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "\">" + pageWords[18] + "</a></td>";
-                MyString = MyString + "<td align=\"center\">&nbsp;<a href=\"video_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del\">" + pageWords[19] + "</a></td>";
+                MyString = MyString + "<td align=\"center\">&nbsp;<a href=\"video_class.aspx?id=" + sql数据读取Reader_["classid"].ToString().Trim() + "&action=del&token=" + System_object.DeleteToken("video_class_deltoken") + "\">" + pageWords[19] + "</a></td>";
                 MyString = MyString + "</tr>";
             }
             sql数据读取Reader_.Close();

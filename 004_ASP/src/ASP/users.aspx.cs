@@ -120,7 +120,7 @@ namespace ASP {
                                         (dr["userid"].ToString().Trim() + "\">")) +
                                         (Server.HtmlEncode(dr["user_name"].ToString().Trim()) + ("</a></div></td>\r" + "<td width=\"16%\"><div align=\"center\">")))));
                         Insert_html = (Insert_html + (Server.HtmlEncode(dr["user_telephone"].ToString().Trim()) + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (Server.HtmlEncode(dr["user_email"].ToString().Trim()) + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (Server.HtmlEncode(dr["user_qq"].ToString().Trim()) + ("</div></td>\r" + ("<td width=\"16%\"><div align=\"center\">" + (dr["user_regtime"].ToString().Trim() + ("</div></td>\r" + "<td width=\"16%\"><div align=\"center\"><a href=\"doinfo.aspx?id="))))))))))));
-                        Insert_html = (Insert_html + (dr["userid"].ToString().Trim() + ("&action=deluser\">" + (pageWords[7] + ("</a></div></td>\r" + "</tr>\r")))));
+                        Insert_html = (Insert_html + (dr["userid"].ToString().Trim() + ("&action=deluser&token=" + System_object.DeleteToken("doinfo_token") + "\">" + (pageWords[7] + ("</a></div></td>\r" + "</tr>\r")))));
                     }
                 }
                 Insert_html = (Insert_html + "</table>\r");
