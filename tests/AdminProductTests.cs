@@ -242,6 +242,8 @@ public class AdminProductTests
         Assert.True(File.Exists(SiteFile(small)), small);
         Assert.Equal("red", Db.Scalar("select colum_data from Lt_productslist where productid=@p0 and colum_name=@p1", int.Parse(id), field));
 
+        // a field the catalog gets after the product was added has no input on the edit page
+        Db.Exec("insert into Lt_catalog_colum(catalogid,colum_text,colum_name,colum_type,colum_order,colum_state,colum_js,colum_isdef) values(@p0,'Size',@p1,'varchar',10,1,'',0)", int.Parse(catalogid), field + "s");
         url = $"admin/promodify.aspx?catalogid={catalogid}&id={id}";
         page = web.Get(url);
         Assert.Contains($"value=\"{name}\"", page);
@@ -249,13 +251,14 @@ public class AdminProductTests
         uploads = Regex.Matches(page, "type=\"file\" name=\"([^\"]+)\"");
         System.Threading.Thread.Sleep(1100); // picture names are stamped to the second
         answer = web.Postback(url, page, F("ptypeid", types[0], "product_name", name + "b", "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
-            "product_price1", "12", "product_price2", "9", "product_order", "1", field, "blue", "Lt_content", "about",
+            "product_price1", "12", "product_price2", "9", "product_order", "1", field, "5\" blue", "Lt_content", "about",
             "product_last_large", large[3] + "," + large[4] + ",", "product_large", large[3] + ","), "sub_button",
             new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("new.jpg", Jpeg) });
         Assert.Contains("Product saved", answer);
         Assert.Equal(name + "b", Db.Scalar("select product_name from Lt_products where productid=@p0", int.Parse(id)));
         Assert.Equal(types[0], Db.Scalar("select ptypeid from Lt_products where productid=@p0", int.Parse(id)));
-        Assert.Equal("blue", Db.Scalar("select colum_data from Lt_productslist where productid=@p0 and colum_name=@p1", int.Parse(id), field));
+        Assert.Equal("5\" blue", Db.Scalar("select colum_data from Lt_productslist where productid=@p0 and colum_name=@p1", int.Parse(id), field));
+        Assert.Contains("value=\"5&quot; blue\"", web.Get(url));       // a quote stays inside the field
         Assert.Equal(large[3], Db.Scalar("select product_images from Lt_products where productid=@p0", int.Parse(id)));   // the unticked one is not stored
         Assert.False(File.Exists(SiteFile(large[0])) || File.Exists(SiteFile(large[1])));
         Assert.False(File.Exists(SiteFile(small)));
@@ -334,8 +337,7 @@ public class AdminProductTests
         web.Postback("admin/orderview.aspx?id=" + id, page, F(), "Button1");
         Assert.Equal("/admin/orderslist.aspx", web.Location);
 
-        Assert.Contains($"doinfo.aspx?id={id}&action=delorder", web.Get("admin/orderslist.aspx"));
-        web.Get($"admin/doinfo.aspx?id={id}&action=delorder");
+        web.Get(Href(web.Get("admin/orderslist.aspx"), $"doinfo.aspx?id={id}&action=delorder"));
         Assert.Equal("/admin/orderslist.aspx", web.Location);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_orders_data where orderid=@p0", int.Parse(id)));
     }

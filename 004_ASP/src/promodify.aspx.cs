@@ -124,7 +124,7 @@ public partial class admin_promodify : System.Web.UI.Page
 	    file_save_path = "/product/folder" +folder_letter + "/"; 
         string tmpfile_save_path = "/product/folder" +folder_letter + "/";
         string Request_catalogid = catalogid.Value;
-        string Request_productid = productid.Value; 
+        string Request_productid = System_object.Check_Integer(productid.Value); 
 	    //产品相册
         ProductImagesDataModify ="";
         //文件最大大小
@@ -282,7 +282,7 @@ public partial class admin_promodify : System.Web.UI.Page
 		    for (int kk=0;kk<array2.Length;kk++)
 		   {
 		       //删除URL文件
-		        System_object.DeleteFile(""+array2[kk]);
+		        System_object.DeleteFile(SiteFilePath(array2[kk]));
 		   }
 		   Sql_ProductImagesData=ProductLargeDataModify;
 		 }
@@ -318,7 +318,7 @@ public partial class admin_promodify : System.Web.UI.Page
                 else
                 {
                 List<SqlParameter> list_parameters = new List<SqlParameter>();
-                list_parameters.Add(new SqlParameter("@colum_data",Request.Form[sql数据读取Reader["colum_name"].ToString().Trim()].ToString().Trim()));
+                list_parameters.Add(new SqlParameter("@colum_data",(Request.Form[sql数据读取Reader["colum_name"].ToString().Trim()] ?? "").Trim()));
                 list_parameters.Add(new SqlParameter("@colid",sql数据读取Reader["colid"].ToString().Trim()));
                 list_parameters.Add(new SqlParameter("@productid",Request_productid));
                 list_parameters.Add(new SqlParameter("@colum_name",sql数据读取Reader["colum_name"].ToString().Trim()));
@@ -560,7 +560,7 @@ public partial class admin_promodify : System.Web.UI.Page
                 if(sql数据读取Reader["colum_isdef"].ToString().Trim()=="1")
                 {
                      //默认栏目
-                     returnColumValue=returnColumValue+"<input id=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" name=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" type=\"text\" size=\"70\" maxlength=\"200\" runat=\"server\" value=\""+sql数据读取Reader_[sql数据读取Reader["colum_name"].ToString().Trim()].ToString().Trim()+"\" "+sql数据读取Reader["colum_js"].ToString().Trim()+" />\r";
+                     returnColumValue=returnColumValue+"<input id=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" name=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" type=\"text\" size=\"70\" maxlength=\"200\" runat=\"server\" value=\""+Server.HtmlEncode(sql数据读取Reader_[sql数据读取Reader["colum_name"].ToString().Trim()].ToString().Trim())+"\" "+sql数据读取Reader["colum_js"].ToString().Trim()+" />\r";
                 }
                 else
                 {
@@ -574,7 +574,7 @@ public partial class admin_promodify : System.Web.UI.Page
                      System.Data.SqlClient.SqlDataReader listReader=listCommand.ExecuteReader();
                      if(listReader.Read())
                      {
-                        returnColumValue=returnColumValue+"<input id=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" name=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" type=\"text\" size=\"70\" maxlength=\"200\" runat=\"server\" value=\""+listReader["colum_data"].ToString().Trim()+"\" "+sql数据读取Reader["colum_js"].ToString().Trim()+" />\r";
+                        returnColumValue=returnColumValue+"<input id=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" name=\""+sql数据读取Reader["colum_name"].ToString().Trim()+"\" type=\"text\" size=\"70\" maxlength=\"200\" runat=\"server\" value=\""+Server.HtmlEncode(listReader["colum_data"].ToString().Trim())+"\" "+sql数据读取Reader["colum_js"].ToString().Trim()+" />\r";
                      }
                      listReader.Close();
                      listCommand.Dispose();
