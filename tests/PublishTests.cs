@@ -157,7 +157,9 @@ public class PublishTests
 
         string all = Page("publish/photos.aspx");
         Assert.Contains($">ph10{u}</a>", all);
+        Assert.Contains("text" + u, all);                           // a description shorter than the cut is shown whole
         Assert.Contains($"/html/photo_class_{type}_1.html", all);
+        Assert.Contains("text" + u, Page($"publish/photo_class.aspx?id={type}&page=2"));
         Assert.Contains($">ph0{u}</a>", Page($"publish/photo_class.aspx?id={type}&page=2"));
         string photo = Page($"publish/photo.aspx?id={id}");
         Assert.Contains($"<h1>ph10{u}</h1>", photo);
@@ -181,6 +183,8 @@ public class PublishTests
         Assert.Contains($">v10{u}</a>", all);
         Assert.Contains("short" + u, all);                          // a short text is its own, not the previous row's
         Assert.Contains($">v0{u}</a>", Page($"publish/video_catalog.aspx?id={top}&page=2"));
+        Assert.Contains("short" + u, Page($"publish/video_catalog.aspx?id={top}"));
+        Page($"publish/video_catalog.aspx?id={Add("Lt_video_class", "classid", "class_name,parentid", "vnone" + u, 0)}");   // a class with no videos shows, empty
         string cls = Top($"publish/video_class.aspx?id={sub}");
         if (cls != null) Assert.Contains($">v10{u}</a>", cls);
 

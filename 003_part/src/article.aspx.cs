@@ -132,7 +132,7 @@ public partial class _class : System.Web.UI.Page {
             }
         }
         //当前页数大于总页数时，跳转到首页
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Conn = null;

@@ -238,8 +238,8 @@ public class article_class : System.Web.UI.Page, System.Web.SessionState.IRequir
             current_view_page = System.Convert.ToInt32(Request.QueryString["page"]);
         }
         // A page beyond the last one redirects to the site root. An empty category has PageCount
-        // 0, so even page 1 redirects there.
-        if(PageCount<current_view_page)
+        // 0, and its page 1 shows the empty list.
+        if(PageCount<current_view_page&&current_view_page>1)
         {
             Conn.Close();
             Conn = null;

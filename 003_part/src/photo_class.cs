@@ -104,9 +104,9 @@ public class photo_class : System.Web.UI.Page, System.Web.SessionState.IRequires
         {
             current_view_page = System.Convert.ToInt32(Request.QueryString["page"]);
         }
-     // Requests past the last page go to the site root. With no photos PageCount is 0, so page 1
-     // redirects as well.
-     if (PageCount < current_view_page)
+     // Requests past the last page go to the site root. With no photos PageCount is 0, and page 1
+     // shows the empty list.
+     if (PageCount < current_view_page && current_view_page > 1)
      {
          Conn.Close();
          Response.Redirect("/");

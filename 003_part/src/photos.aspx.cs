@@ -92,12 +92,12 @@ public partial class photos : System.Web.UI.Page
             }
         }
         //当前页数大于总页数时，跳转到首页
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Conn = null;
-            // Response.Redirect ends the request. With no photos PageCount is 0, so even page 1 is
-            // sent to the site root.
+            // Response.Redirect ends the request. With no photos PageCount is 0, and page 1 shows
+            // the empty list.
             Response.Redirect("/");
         }
         //数据库查询

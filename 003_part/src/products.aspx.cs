@@ -60,7 +60,7 @@ public partial class products : System.Web.UI.Page
         {
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
         }
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Conn = null;

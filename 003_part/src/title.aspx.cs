@@ -96,7 +96,7 @@ public partial class title : System.Web.UI.Page
                         BbsUser.Text = "<span class=\"Lt_usertag\">" + pageWords[1] + "：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_name"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">QQ：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_qq"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">E-mail：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_email"].ToString().Trim()) + "&nbsp;<span class=\"Lt_usertag\">" + pageWords[2] + "：</span>" + Server.HtmlEncode(this.sql数据读取Reader["user_telephone"].ToString().Trim()) + "&nbsp;[" + this.sql数据读取Reader["bbs_time"].ToString().Trim() + "]";
                     }
 
-                    BbsText.Text = System.Web.HttpContext.Current.Server.HtmlDecode(this.sql数据读取Reader["bbs_content"].ToString());
+                    BbsText.Text = Server.HtmlEncode(System.Web.HttpContext.Current.Server.HtmlDecode(this.sql数据读取Reader["bbs_content"].ToString()));
                 }
                 this.sql数据读取Reader.Close();
                 this.Lt_SqlCommand.Dispose();

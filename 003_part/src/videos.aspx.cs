@@ -68,7 +68,7 @@ public class videos : System.Web.UI.Page
         {
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
         }
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Response.Redirect("/");

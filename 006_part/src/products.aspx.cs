@@ -77,7 +77,7 @@ public partial class publish_products : System.Web.UI.Page  //WebPage 自定义�
         }
 
         // 如果页面越界则转到首页  
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             // Response.Redirect(string) ends the response by throwing ThreadAbortException, so the
             // list below is never built for an out-of-range page.

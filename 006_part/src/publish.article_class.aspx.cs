@@ -198,7 +198,7 @@ public partial class publish_article_class : System.Web.UI.Page
         }
 
         //判断当前页是否合法
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             // Pages past the last go to the site root. With 0 pages every request lands here.
             Response.Redirect("/");

@@ -135,7 +135,7 @@ public partial class publish_catalog : System.Web.UI.Page
         }
 
         //判断当前页是否合法
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             // Asking for a page past the last one goes to the site root. With no records PageCount
             // is 0, so even page 1 redirects. Response.Redirect ends the response, so the code

@@ -132,9 +132,9 @@ public class publish_class : System.Web.UI.Page, System.Web.SessionState.IRequir
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
         }
 
-        // A category with no products gives PageCount 0, so even page 1 exceeds it and the visitor
-        // is sent to the site root. Redirect ends the response here, so nothing below runs.
-        if (PageCount < current_view_page)
+        // A category with no products gives PageCount 0, and its page 1 shows the empty list; a page
+        // past the last goes to the site root. Redirect ends the response here, so nothing below runs.
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Conn = null;

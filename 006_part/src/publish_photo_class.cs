@@ -92,9 +92,9 @@ public partial class publish_photo_class : System.Web.UI.Page
         // value is converted.
         if (Request.QueryString["page"] != null && System_object.Check_Integer(Request.QueryString["page"]) != "0")
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
-        // With no photos PageCount is 0, so even page 1 redirects. Response.Redirect ends the
+        // With no photos PageCount is 0, and page 1 shows the empty list. Response.Redirect ends the
         // response here, so the data bind and pager below do not run.
-        if(PageCount<current_view_page){
+        if(PageCount<current_view_page&&current_view_page>1){
             Conn.Close();
             Conn = null;
             Response.Redirect("/");
@@ -161,11 +161,9 @@ public partial class publish_photo_class : System.Web.UI.Page
                     // Fill names its first table "Table", so this is the same table counted above.
                     DataRow myrow = myDataSet.Tables["Table"].Rows[i];
                     Pic_string = myrow["photo_image1"].ToString().Trim();
-                    Pic_content = null;
-                    // Only content longer than lenth is shown. Tags are stripped, then the text is
-                    // cut to lenth. With lenth 50, an 80-character text becomes at most 50
-                    // characters. A 30-character text leaves Pic_content null, so $_item3 is
-                    // removed.
+                    Pic_content = System.Text.RegularExpressions.Regex.Replace(myrow["photo_content"].ToString(), "<[^>]*>", "");
+                    // Tags are stripped, then a text longer than lenth is cut to lenth. With lenth 50,
+                    // an 80-character text becomes at most 50 characters; a 30-character one stays whole.
                     if(myrow["photo_content"].ToString().Length>lenth){
                         Pic_content = System.Text.RegularExpressions.Regex.Replace(myrow["photo_content"].ToString(), "<[^>]*>", "");
                         if (Pic_content.Length > lenth)

@@ -71,9 +71,9 @@ public partial class publish_photos : System.Web.UI.Page
         // A page value whose check gives "0" keeps page 1.
         if (Request.QueryString["page"] != null && System_object.Check_Integer(Request.QueryString["page"]) != "0")
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
-        // In an empty gallery PageCount is 0 and every page redirects to /publish.
+        // In an empty gallery PageCount is 0, and page 1 shows the empty list.
         // Response.Redirect ends the response, so nothing below runs.
-        if(PageCount<current_view_page){
+        if(PageCount<current_view_page&&current_view_page>1){
             Conn.Close();
             Conn = null;
             Response.Redirect("/publish");
@@ -132,9 +132,8 @@ public partial class publish_photos : System.Web.UI.Page
                     // "Table" is the name Fill gives its first table, the one counted above.
                     DataRow myrow = myDataSet.Tables["Table"].Rows[i];
                     Pic_string = myrow["photo_image1"].ToString().Trim();
-                    Pic_content = null;
-                    // Length is tested before tags are removed. A text within lenth leaves $_item3
-                    // empty. A longer one is stripped of tags and cut to lenth characters.
+                    Pic_content = System.Text.RegularExpressions.Regex.Replace(myrow["photo_content"].ToString(), "<[^>]*>", "");
+                    // A text within lenth is shown stripped of tags. A longer one is cut to lenth characters.
                     if(myrow["photo_content"].ToString().Length>lenth){
                         Pic_content = System.Text.RegularExpressions.Regex.Replace(myrow["photo_content"].ToString(), "<[^>]*>", "");
                         if (Pic_content.Length > lenth)

@@ -95,9 +95,9 @@ public class publish_source_catalog : System.Web.UI.Page
         {
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
         }
-        // A page past the last one redirects to the site root; with 0 records PageCount is 0, so
-        // even page 1 redirects.
-        if (PageCount < current_view_page)
+        // A page past the last one redirects to the site root; with 0 records PageCount is 0, and
+        // page 1 shows the empty list.
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close(); Conn = null;
             Response.Redirect("/");

@@ -107,9 +107,9 @@ public partial class publish_source_class : System.Web.UI.Page
                 current_view_page = Convert.ToInt32(Request.QueryString["page"]);
             }
         }
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
-            // An empty category has zero pages, so even page 1 redirects to the site root;
+            // A page past the last redirects to the site root; an empty category shows page 1.
             // Response.Redirect ends the request here.
             Conn.Close();
             Conn = null;

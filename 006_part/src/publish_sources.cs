@@ -72,7 +72,7 @@ public partial class publish_sources : System.Web.UI.Page
 			mycommand.Dispose();
 
             // This is ceiling division. 25 records at 10 per page give 3 pages, and 20 records
-            // give 2. An empty table gives 0 pages, so the check below redirects even for page 1.
+            // give 2. An empty table gives 0 pages, and the check below keeps page 1.
             if (RecordCount%PageSize==0)
             {
                 PageCount=RecordCount/PageSize;
@@ -90,7 +90,7 @@ public partial class publish_sources : System.Web.UI.Page
 
 		    // Asking for a page past the last one sends the visitor back to /publish instead of
 		    // showing an empty list.
-		    if (PageCount<current_view_page) 
+		    if (PageCount<current_view_page&&current_view_page>1) 
 		    {
 			   Conn.Close();
 			   Conn=null;

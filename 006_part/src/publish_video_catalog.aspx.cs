@@ -122,7 +122,7 @@ public partial class publish_video_catalog : System.Web.UI.Page
         {
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
         }
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Conn = null;
@@ -188,7 +188,7 @@ public partial class publish_video_catalog : System.Web.UI.Page
                         showPic = "/video/ico/product_demo.gif";                        
                     }
 
-                    string MetaShow = null;
+                    string MetaShow = System.Text.RegularExpressions.Regex.Replace(dr["source_content"].ToString(), "<[^>]*>", "");
                     if (dr["source_content"].ToString().Length > lenth)
                     {
 

@@ -120,7 +120,7 @@ public class publish_video_class : System.Web.UI.Page
         {
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
         }
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Conn = null;

@@ -78,9 +78,9 @@ public partial class publish_videos : System.Web.UI.Page
         {
             current_view_page = Convert.ToInt32(Request.QueryString["page"]);
         }
-        // With no records PageCount is 0, so even page 1 redirects. Response.Redirect ends the
+        // With no records PageCount is 0, and page 1 shows the empty list. Response.Redirect ends the
         // request here, so nothing below runs.
-        if (PageCount < current_view_page)
+        if (PageCount < current_view_page && current_view_page > 1)
         {
             Conn.Close();
             Response.Redirect("/publish"); //传入的页数大于总页，跳转至全部商品
