@@ -455,18 +455,6 @@ public partial class admin_setcatalog :System.Web.UI.Page
     }
     private void DeleteUnder(string root, string name)
     {
-        try
-        {
-            string baseDir = Path.GetFullPath(root);
-            if (!Path.GetFullPath(root + name).StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
-            {
-                return;
-            }
-        }
-        catch (Exception)
-        {
-            return;
-        }
-        System_object.DeleteFile(root + name);
+        System_object.DeleteFileUnder(root, root + name);
     }
 }

@@ -165,7 +165,6 @@ public partial class publish_photo_class : System.Web.UI.Page
                     // Tags are stripped, then a text longer than lenth is cut to lenth. With lenth 50,
                     // an 80-character text becomes at most 50 characters; a 30-character one stays whole.
                     if(myrow["photo_content"].ToString().Length>lenth){
-                        Pic_content = System.Text.RegularExpressions.Regex.Replace(myrow["photo_content"].ToString(), "<[^>]*>", "");
                         if (Pic_content.Length > lenth)
                             Pic_content = Pic_content.Substring(0, lenth);
                     }

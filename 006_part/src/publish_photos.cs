@@ -135,7 +135,6 @@ public partial class publish_photos : System.Web.UI.Page
                     Pic_content = System.Text.RegularExpressions.Regex.Replace(myrow["photo_content"].ToString(), "<[^>]*>", "");
                     // A text within lenth is shown stripped of tags. A longer one is cut to lenth characters.
                     if(myrow["photo_content"].ToString().Length>lenth){
-                        Pic_content = System.Text.RegularExpressions.Regex.Replace(myrow["photo_content"].ToString(), "<[^>]*>", "");
                         if (Pic_content.Length > lenth)
                             Pic_content = Pic_content.Substring(0, lenth);
                     }

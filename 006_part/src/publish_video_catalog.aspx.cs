@@ -188,13 +188,11 @@ public partial class publish_video_catalog : System.Web.UI.Page
                         showPic = "/video/ico/product_demo.gif";                        
                     }
 
+                    //去掉所有的html元素，
                     string MetaShow = System.Text.RegularExpressions.Regex.Replace(dr["source_content"].ToString(), "<[^>]*>", "");
                     if (dr["source_content"].ToString().Length > lenth)
                     {
-
-                        //去掉所有的html元素，
-                        string strText = System.Text.RegularExpressions.Regex.Replace(dr["source_content"].ToString(), "<[^>]*>", "");
-                        MetaShow = strText.Substring(0, Math.Min(lenth, strText.Length));
+                        MetaShow = MetaShow.Substring(0, Math.Min(lenth, MetaShow.Length));
                     }
                     string PicTemp = "<a href=\"/html/video_" + dr["sourceid"].ToString() + ".html\" title=\"" + dr["source_title"].ToString().Trim() + "\"><img src=\"" + showPic + "\" width=\"" + Pic_width + "\" height=\"" + Pic_height + "\" border=\"0\" alt=\"" + dr["source_title"].ToString().Trim() + "\" /></a>";
                     TpNew = TpNew.Replace("$_item1", PicTemp);
