@@ -229,6 +229,21 @@ public class AdminProductTests
         var uploads = Regex.Matches(page, "type=\"file\" name=\"([^\"]+)\"");
         Assert.Equal(2, uploads.Count);
         string name = "pro" + Unique();
+        Directory.Move(SiteFile("product"), SiteFile("product.away"));   // a picture that can't be saved adds no product
+        try
+        {
+            answer = web.Postback(url, page, F("ptypeid", types[1], "product_name", name, "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
+                "product_price1", "12", "product_price2", "10", "product_order", "1", field, "red", "Lt_content", "about",
+                "product_last_large", kept + "," + large[2] + ",", "product_large", kept + ","), "sub_button",
+                new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("small.jpg", Jpeg) });
+        }
+        finally
+        {
+            Directory.Move(SiteFile("product.away"), SiteFile("product"));
+        }
+        Assert.Contains("Product not added", answer);
+        Assert.Equal("0", Db.Scalar("select count(*) from Lt_products where product_name=@p0", name));
+        page = web.Get(url);
         answer = web.Postback(url, page, F("ptypeid", types[1], "product_name", name, "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
             "product_price1", "12", "product_price2", "10", "product_order", "1", field, "red", "Lt_content", "about",
             "product_last_large", kept + "," + large[2] + ",", "product_large", kept + ","), "sub_button",
@@ -249,6 +264,20 @@ public class AdminProductTests
         Assert.Contains($"value=\"{name}\"", page);
         Assert.Contains($"value=\"red\"", page);
         uploads = Regex.Matches(page, "type=\"file\" name=\"([^\"]+)\"");
+        Directory.Move(SiteFile("product"), SiteFile("product.away"));   // nor does it save an edit
+        try
+        {
+            answer = web.Postback(url, page, F("ptypeid", types[0], "product_name", name + "b", "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
+                "product_price1", "12", "product_price2", "9", "product_order", "1", field, "blue", "Lt_content", "about", "product_last_large", "", "product_large", ""), "sub_button",
+                new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("new.jpg", Jpeg) });
+        }
+        finally
+        {
+            Directory.Move(SiteFile("product.away"), SiteFile("product"));
+        }
+        Assert.Contains("Product not saved", answer);
+        Assert.Equal(name, Db.Scalar("select product_name from Lt_products where productid=@p0", int.Parse(id)));
+        page = web.Get(url);
         System.Threading.Thread.Sleep(1100); // picture names are stamped to the second
         answer = web.Postback(url, page, F("ptypeid", types[0], "product_name", name + "b", "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
             "product_price1", "12", "product_price2", "9", "product_order", "1", field, "5\" blue", "Lt_content", "about",

@@ -186,7 +186,10 @@ public partial class admin_promodify : System.Web.UI.Page
 		  ProductImagesDataModify=ProductImagesDataModify.Substring(0,ProductImagesDataModify.Length-1);
 		 }
 		 catch(Exception err)
-		 {}
+		 {
+		  ShowLabel.Text="<font color=\"#FF0000\">"+pageWords[7]+"</font>";
+		  return;
+		 }
         //过滤掉旧的文件,得到新上载文件总计
         string[] ProductOldimage_info=ProductOldimage(Request_productid);         //提取以前的产品相册
         ProductImagesDataModify=Replace_ProductImages(ProductOldimage_info[0],ProductImagesDataModify);

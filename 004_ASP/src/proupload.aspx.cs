@@ -127,6 +127,8 @@ public class admin_proupload : System.Web.UI.Page, System.Web.SessionState.IRequ
         }
         catch (Exception)
         {
+            ShowLabel.Text = "<font color=\"#ff0000\">" + pageWords[7] + "</font>";
+            return;
         }
 
         // delete large images that are no longer kept
