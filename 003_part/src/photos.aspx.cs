@@ -53,61 +53,68 @@ public partial class photos : System.Web.UI.Page
         //获取记录集的总页数
         Conn = new SqlConnection(Conn_class.Return_Conn());
         Conn.Open();
-
-        // All photos are counted with no filter, which matches the empty @Where given to the
-        // paging procedure, so the page count and the rows agree.
-        SqlCommand Lt_SqlCommand = new SqlCommand("select count(photoid) as totalNo from Lt_photo_data", Conn);
-        SqlDataReader sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
-        if (sql数据读取Reader.Read())
+        try
         {
-            RecordCount = int.Parse(sql数据读取Reader["totalNo"].ToString());    //获取记录总数
-        }
-        else
-        {
-            RecordCount = 0;
-        }
-        sql数据读取Reader.Close();
-        Lt_SqlCommand.Dispose();
-
-        // The page count rounds up: 13 photos at 6 per page give 2 full pages, a remainder of 1,
-        // and so 3 pages.
-        if ((RecordCount % PageSize) == 0)
-        {
-            PageCount = RecordCount / PageSize;
-            //计算总页数
-        }
-        else
-        {
-            PageCount = (RecordCount / PageSize) + 1;
-            //计算总页数
-        }
-        //获取page值，如果不存在或page不是数字类型，则将current_view_page设置为1；
-        if (Request.QueryString["page"] != null)
-        {
-            // The page value is read only when Check_Integer does not return "0"; otherwise page 1
-            // stays.
-            if (System_object.Check_Integer(Request.QueryString["page"]) != "0")
+            // All photos are counted with no filter, which matches the empty @Where given to the
+            // paging procedure, so the page count and the rows agree.
+            SqlCommand Lt_SqlCommand = new SqlCommand("select count(photoid) as totalNo from Lt_photo_data", Conn);
+            SqlDataReader sql数据读取Reader = Lt_SqlCommand.ExecuteReader();
+            if (sql数据读取Reader.Read())
             {
-                current_view_page = Convert.ToInt32(Request.QueryString["page"]);
+                RecordCount = int.Parse(sql数据读取Reader["totalNo"].ToString());    //获取记录总数
             }
-        }
-        //当前页数大于总页数时，跳转到首页
-        if (PageCount < current_view_page && current_view_page > 1)
-        {
+            else
+            {
+                RecordCount = 0;
+            }
+            sql数据读取Reader.Close();
+            Lt_SqlCommand.Dispose();
+
+            // The page count rounds up: 13 photos at 6 per page give 2 full pages, a remainder of 1,
+            // and so 3 pages.
+            if ((RecordCount % PageSize) == 0)
+            {
+                PageCount = RecordCount / PageSize;
+                //计算总页数
+            }
+            else
+            {
+                PageCount = (RecordCount / PageSize) + 1;
+                //计算总页数
+            }
+            //获取page值，如果不存在或page不是数字类型，则将current_view_page设置为1；
+            if (Request.QueryString["page"] != null)
+            {
+                // The page value is read only when Check_Integer does not return "0"; otherwise page 1
+                // stays.
+                if (System_object.Check_Integer(Request.QueryString["page"]) != "0")
+                {
+                    current_view_page = Convert.ToInt32(Request.QueryString["page"]);
+                }
+            }
+            //当前页数大于总页数时，跳转到首页
+            if (PageCount < current_view_page && current_view_page > 1)
+            {
+                Conn.Close();
+                Conn = null;
+                // Response.Redirect ends the request. With no photos PageCount is 0, and page 1 shows
+                // the empty list.
+                Response.Redirect("/");
+            }
+            //数据库查询
+            string StrList = null;
+            StrList = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
+            //绑定分页导航
+            ProductsPageLink.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "photos.aspx?", "Pre", "Next");
             Conn.Close();
             Conn = null;
-            // Response.Redirect ends the request. With no photos PageCount is 0, and page 1 shows
-            // the empty list.
-            Response.Redirect("/");
+            return StrList;
         }
-        //数据库查询
-        string StrList = null;
-        StrList = Second_DataBind(PageSize, current_view_page, Textlenth, Pic_width, Pic_height);
-        //绑定分页导航
-        ProductsPageLink.Text = Conn_class.BuildPager(RecordCount, PageCount, current_view_page, PageSize, "photos.aspx?", "Pre", "Next");
-        Conn.Close();
-        Conn = null;
-        return StrList;
+        finally
+        {
+            // An exception on the way still gives the connection back.
+            if (Conn != null) { Conn.Close(); Conn = null; }
+        }
     }
 
     public string Second_DataBind(int PageSize, int current_page_, int lenth, int Pic_width, int Pic_height)
@@ -121,11 +128,12 @@ public partial class photos : System.Web.UI.Page
         string StrLen = null;
         string StrEnd = null;
         string temp_string = null;
+        SqlConnection thisConnection = null;
 
         try
         {
             #region 调用存储过程
-            SqlConnection thisConnection = new SqlConnection(Conn_class.Return_Conn());
+            thisConnection = new SqlConnection(Conn_class.Return_Conn());
             thisConnection.Open();
             SqlDataAdapter adapter2 = new SqlDataAdapter("prodcu_PageList", thisConnection);
             adapter2.SelectCommand.CommandType = CommandType.StoredProcedure;
@@ -180,7 +188,8 @@ public partial class photos : System.Web.UI.Page
         }
         catch (Exception e)
         {
-            // Any failure while paging or reading the template returns null.
+            // Any failure while paging or reading the template closes the connection and returns null.
+            if (thisConnection != null) thisConnection.Close();
             StrList = null;
         }
         return StrList;

@@ -70,28 +70,31 @@ public class ConnClass
         String[] KW = new String[6];
         try 
         {
-            SqlConnection mycon = new SqlConnection(Mssql_connect);
-            mycon.Open();
-            SqlCommand mycom = new SqlCommand("select * from Lt_website where file_name=@file_name", mycon);
-            mycom.Parameters.AddWithValue("@file_name", file_name ?? "");
-            SqlDataReader myreader = mycom.ExecuteReader();
-            if (myreader.Read())
+            // The using block closes the first connection before the fallback opens another.
+            using (SqlConnection mycon = new SqlConnection(Mssql_connect))
             {
-                // Slots follow the same order as WebPageKeyWords: 3 is the description, 4 the
-                // keywords, and 0, 1, 2 and 5 all get page_title.
-                KW[0] = myreader["page_title"].ToString().Trim();
-                KW[1] = myreader["page_title"].ToString().Trim();
-                KW[2] = myreader["page_title"].ToString().Trim(); 
-                KW[3] = myreader["page_description"].ToString().Trim();
-                KW[4] = myreader["page_keywords"].ToString().Trim();
-                KW[5] = myreader["page_title"].ToString().Trim();
-            }
+                mycon.Open();
+                SqlCommand mycom = new SqlCommand("select * from Lt_website where file_name=@file_name", mycon);
+                mycom.Parameters.AddWithValue("@file_name", file_name ?? "");
+                SqlDataReader myreader = mycom.ExecuteReader();
+                if (myreader.Read())
+                {
+                    // Slots follow the same order as WebPageKeyWords: 3 is the description, 4 the
+                    // keywords, and 0, 1, 2 and 5 all get page_title.
+                    KW[0] = myreader["page_title"].ToString().Trim();
+                    KW[1] = myreader["page_title"].ToString().Trim();
+                    KW[2] = myreader["page_title"].ToString().Trim(); 
+                    KW[3] = myreader["page_description"].ToString().Trim();
+                    KW[4] = myreader["page_keywords"].ToString().Trim();
+                    KW[5] = myreader["page_title"].ToString().Trim();
+                }
 
-            myreader.Close();
-            mycom.Dispose();
+                myreader.Close();
+                mycom.Dispose();
            
-            mycon.Close();
+                mycon.Close();
         
+            }
         }
         catch (Exception) 
         {  
