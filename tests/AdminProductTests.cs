@@ -31,6 +31,20 @@ public class AdminProductTests
         return Db.Scalar("select classid from Lt_catalog_class where class_name=@p0", name);
     }
 
+    // Posts with the product picture folders gone, as when saving a picture fails.
+    static string WithoutPictureFolders(Func<string> post)
+    {
+        Directory.Move(SiteFile("product"), SiteFile("product.away"));
+        try
+        {
+            return post();
+        }
+        finally
+        {
+            Directory.Move(SiteFile("product.away"), SiteFile("product"));
+        }
+    }
+
     static string AddProduct(string classid, string name)
     {
         string id = Db.Scalar("select coalesce(max(productid),0)+1 from Lt_products");
@@ -229,25 +243,14 @@ public class AdminProductTests
         var uploads = Regex.Matches(page, "type=\"file\" name=\"([^\"]+)\"");
         Assert.Equal(2, uploads.Count);
         string name = "pro" + Unique();
-        Directory.Move(SiteFile("product"), SiteFile("product.away"));   // a picture that can't be saved adds no product
-        try
-        {
-            answer = web.Postback(url, page, F("ptypeid", types[1], "product_name", name, "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
-                "product_price1", "12", "product_price2", "10", "product_order", "1", field, "red", "Lt_content", "about",
-                "product_last_large", kept + "," + large[2] + ",", "product_large", kept + ","), "sub_button",
-                new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("small.jpg", Jpeg) });
-        }
-        finally
-        {
-            Directory.Move(SiteFile("product.away"), SiteFile("product"));
-        }
+        var fields = F("ptypeid", types[1], "product_name", name, "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
+            "product_price1", "12", "product_price2", "10", "product_order", "1", field, "red", "Lt_content", "about",
+            "product_last_large", kept + "," + large[2] + ",", "product_large", kept + ",");
+        var pictures = new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("small.jpg", Jpeg) };
+        answer = WithoutPictureFolders(() => web.Postback(url, page, fields, "sub_button", pictures));   // a picture that can't be saved adds no product
         Assert.Contains("Product not added", answer);
         Assert.Equal("0", Db.Scalar("select count(*) from Lt_products where product_name=@p0", name));
-        page = web.Get(url);
-        answer = web.Postback(url, page, F("ptypeid", types[1], "product_name", name, "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
-            "product_price1", "12", "product_price2", "10", "product_order", "1", field, "red", "Lt_content", "about",
-            "product_last_large", kept + "," + large[2] + ",", "product_large", kept + ","), "sub_button",
-            new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("small.jpg", Jpeg)});
+        answer = web.Postback(url, web.Get(url), fields, "sub_button", pictures);
         Assert.Contains("Product added", answer);
         string id = Db.Scalar("select productid from Lt_products where product_name=@p0", name);
         Assert.Equal(types[1], Db.Scalar("select ptypeid from Lt_products where productid=@p0", int.Parse(id)));
@@ -264,25 +267,15 @@ public class AdminProductTests
         Assert.Contains($"value=\"{name}\"", page);
         Assert.Contains($"value=\"red\"", page);
         uploads = Regex.Matches(page, "type=\"file\" name=\"([^\"]+)\"");
-        Directory.Move(SiteFile("product"), SiteFile("product.away"));   // nor does it save an edit
-        try
-        {
-            answer = web.Postback(url, page, F("ptypeid", types[0], "product_name", name + "b", "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
-                "product_price1", "12", "product_price2", "9", "product_order", "1", field, "blue", "Lt_content", "about", "product_last_large", "", "product_large", ""), "sub_button",
-                new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("new.jpg", Jpeg) });
-        }
-        finally
-        {
-            Directory.Move(SiteFile("product.away"), SiteFile("product"));
-        }
+        fields = F("ptypeid", types[0], "product_name", name + "b", "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
+            "product_price1", "12", "product_price2", "9", "product_order", "1", field, "5\" blue", "Lt_content", "about",
+            "product_last_large", large[3] + "," + large[4] + ",", "product_large", large[3] + ",");
+        pictures = new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("new.jpg", Jpeg) };
+        answer = WithoutPictureFolders(() => web.Postback(url, page, fields, "sub_button", pictures));   // nor does it save an edit
         Assert.Contains("Product not saved", answer);
         Assert.Equal(name, Db.Scalar("select product_name from Lt_products where productid=@p0", int.Parse(id)));
-        page = web.Get(url);
         System.Threading.Thread.Sleep(1100); // picture names are stamped to the second
-        answer = web.Postback(url, page, F("ptypeid", types[0], "product_name", name + "b", "product_no", "N1", "tags_title", "", "tags_keywords", "", "tags_description", "",
-            "product_price1", "12", "product_price2", "9", "product_order", "1", field, "5\" blue", "Lt_content", "about",
-            "product_last_large", large[3] + "," + large[4] + ",", "product_large", large[3] + ","), "sub_button",
-            new Dictionary<string, (string, byte[])> { [uploads[0].Groups[1].Value] = ("new.jpg", Jpeg) });
+        answer = web.Postback(url, web.Get(url), fields, "sub_button", pictures);
         Assert.Contains("Product saved", answer);
         Assert.Equal(name + "b", Db.Scalar("select product_name from Lt_products where productid=@p0", int.Parse(id)));
         Assert.Equal(types[0], Db.Scalar("select ptypeid from Lt_products where productid=@p0", int.Parse(id)));
